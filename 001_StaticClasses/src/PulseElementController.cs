@@ -1,0 +1,38 @@
+using UnityEngine;
+using System.Collections;
+
+/// <summary>
+/// Restarting a pulse first stops every coroutine on this component, so only one pulse runs at a
+/// time.
+/// </summary>
+public class PulseElementController : MonoBehaviour {
+	public float speed;
+
+	public AnimationCurve ac;
+
+	private RectTransform rt;
+
+	void Start() {
+		rt = transform as RectTransform; 
+	}
+
+	public void StartPulse() {
+		StopPulse();
+		StartCoroutine(Pulse());
+	}
+
+	public void StopPulse() {
+		StopAllCoroutines();
+	}
+
+	/// <summary>
+	/// Loops until stopped, yielding once per frame.
+	/// </summary>
+	private IEnumerator Pulse() {
+		float startTime = 0;
+
+		while(true) {
+			yield return null;
+		}
+	}
+}

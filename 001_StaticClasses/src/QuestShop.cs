@@ -1,0 +1,63 @@
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.Purchasing;
+using CodeStage.AntiCheat.ObscuredTypes;
+
+public class QuestShop : MonoBehaviour
+{
+    public QuestPointCard PointCard;
+    public Image VideoBack;
+    public Image VideoIcon;
+
+    public static QuestShop Instance = null;
+
+    public QuestShop()
+    {
+    }
+
+    public void Awake()
+    {
+        Instance = this;
+    }
+
+    private void OnEnable()
+    {
+        UpdateWindow();
+    }
+
+    public void UpdateWindow()
+    {
+        // The gem price shown comes from the server record; the point count of 20 is fixed here,
+        // not taken from that record.
+        Player.QuestsPurchasing q1 = OnlineBuffer.Instance.GetBuyQuestPoints();
+
+		QuestPointPack p1 = new QuestPointPack ();
+		p1.ID = q1.ID;
+		p1.Price = q1.Gems;
+
+        if (p1 != null)
+        {
+            PointCard.SetInfo(20, (int)p1.Price);
+        }
+    }
+
+    //Video ADS code
+    public void ShowVideo()
+    {
+		// Compares the last watch time plus four hours (14400 seconds) against server time, so the
+		// check follows the server clock, not the device clock.
+		if ((OnlineBuffer.Instance.CurrentUserData.lastWatchVideoTime + (4 * 3600)) < OnlineBuffer.ServerTime)
+        {
+			Debug.Log("Video Ads is not supported at this platform");
+        }
+        else
+        {
+            Interface.Instance.ShowMessageWindow(1, TextController.Instance.getText("Label_AdError"), string.Empty);
+        }
+    }
+
+    public void Close()
+    {
+        Interface.Instance.CloseQuestShop();
+    }
+}

@@ -1,0 +1,30 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class RushRatingCard : MonoBehaviour
+{
+	public Text rank;
+	public Text level;
+	public Text name;
+	public Text attacker_rating;
+	public Text week_grabbed;
+	public Text total_grabbed;
+	public int userID;
+	public Image clan;
+	public Transform down;
+
+	public void OnPress()
+	{
+		Debug.Log("press");
+		// All cards share one panel, so pressing any card while it is open closes it rather than
+		// moving it.
+		if (RushRatingWindow.Instance.additionalPanel.activeSelf)
+		{
+			RushRatingWindow.Instance.closeAdditionalPanel();
+		}
+		else
+		{
+			RushRatingWindow.Instance.openAdditionalPanel(down);
+		}
+	}
+}

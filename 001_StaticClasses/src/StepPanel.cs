@@ -1,0 +1,22 @@
+using UnityEngine;
+using TMPro;
+
+/// <summary>
+/// Has no behaviour of its own.
+/// </summary>
+public class StepPanel : MonoBehaviour
+{
+
+
+    // Use this for initialization
+    void Start()
+    {
+
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+
+    }
+}
