@@ -1,0 +1,9 @@
+/// <summary>
+/// Highlight of the cloth slots: Allowed (the default) shows green, One red, Clear none.
+/// </summary>
+public enum AddItemInCellType
+{
+    Allowed,
+    One,
+    Clear
+}

@@ -1,0 +1,18 @@
+using UnityEngine;
+
+/// <summary>
+/// The battle screen; windowFrom says which window the battle was started from.
+/// </summary>
+public class BattlePanel : MonoBehaviour
+{
+    public enum WindowFromID
+    {
+        MAIN,
+        QUEST,
+        LEAGUE,
+        CLAN,
+        RUSH
+    }
+
+    public WindowFromID windowFrom;
+}

@@ -1,0 +1,4 @@
+// Only a `using` names this namespace of the game's.
+namespace BattleResultNamespace_1
+{
+}

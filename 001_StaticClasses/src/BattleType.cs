@@ -1,0 +1,11 @@
+public enum BattleType
+{
+    None,
+    Quest,
+    Event,
+    PVPLeague,
+    PVPClan,
+    Rush,
+    PersonalRaid,
+    ClanRaid
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// Card of one building of the buildings window.
+/// </summary>
+public class BuildingCard : MonoBehaviour
+{
+    public int BuildingID;
+    public bool isAlreadyConstructed;
+}

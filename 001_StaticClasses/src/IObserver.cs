@@ -1,0 +1,7 @@
+/// <summary>
+/// Told by an IObservable (TextController) after its data changed.
+/// </summary>
+public interface IObserver
+{
+    void UpdateObserver();
+}

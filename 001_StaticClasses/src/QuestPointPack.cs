@@ -1,0 +1,5 @@
+public class QuestPointPack
+{
+    public int ID;
+    public int Price;
+}

@@ -1,0 +1,6 @@
+public enum ResourceType
+{
+    Gold,
+    Crystals,
+    MagicDust
+}

@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class TaskType
+{
+    public int ID;
+    public string Name;
+}

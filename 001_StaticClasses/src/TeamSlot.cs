@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class TeamSlot
+{
+    public int ID;
+    public int NeedGold;
+}

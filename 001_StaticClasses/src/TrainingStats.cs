@@ -1,0 +1,14 @@
+using System;
+
+/// <summary>
+/// A kind of training from the static data: its name, length and the stats it adds.
+/// </summary>
+[Serializable]
+public class TrainingStats
+{
+    public int ID;
+    public string Name;
+    public int Length;
+    public int Price;
+    public int[] Stats = new int[4];
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Whether a cloth slot holds an item.
+/// </summary>
+public enum TypeCell
+{
+    Empty,
+    Filled
+}

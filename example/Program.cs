@@ -1,0 +1,157 @@
+// The host's part: Unity's player as a console program. It builds the scene, runs the start,
+// then reads one command a line from standard input and prints what it shows (see README).
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static class Program
+{
+    public static void Main(string[] args)
+    {
+        string url = args.Length > 0 ? args[0] : "http://127.0.0.1:9/";
+        Scene.Build(url);
+        Settle();
+
+        string line;
+        while ((line = Console.ReadLine()) != null)
+        {
+            string[] words = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0 || words[0].StartsWith("#"))
+                continue;
+            try
+            {
+                Run(words);
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine("error: " + (e.InnerException ?? e).Message);
+            }
+            Settle();
+        }
+    }
+
+    /// <summary>
+    /// Runs frames until the requests under way are answered.
+    /// </summary>
+    public static void Settle()
+    {
+        for (int i = 0; i < 2 || (EngineHost.PendingRequests > 0 && i < 50); i++)
+        {
+            EngineHost.RunFrame();
+        }
+    }
+
+    public static void Run(string[] words)
+    {
+        switch (words[0])
+        {
+            case "open":
+            case "close":
+                Find(words[1]).SetActive(words[0] == "open");
+                break;
+            case "click":
+                Click(Find(words[1]), words[2], words.Skip(3).ToArray());
+                break;
+            case "tick":
+                EngineHost.Tick(float.Parse(words[1], CultureInfo.InvariantCulture));
+                break;
+            case "point":
+                GameObject[] targets = words.Skip(1).Select(Find).ToArray();
+                EngineHost.SetRaycastTargets(targets);
+                EngineHost.SetMousePosition(targets[0].transform.position);
+                EngineHost.PressMouse();
+                break;
+            case "key":
+                EngineHost.HoldKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true));
+                break;
+            case "show":
+                Show(Find(words[1]).transform, words[1]);
+                break;
+            default:
+                Console.WriteLine("unknown command: " + words[0]);
+                break;
+        }
+    }
+
+    /// <summary>
+    /// A scene object by name, or by path from one ("Interface/MessageWindow").
+    /// </summary>
+    public static GameObject Find(string name)
+    {
+        string[] path = name.Split('/');
+        GameObject root;
+        if (!Scene.Objects.TryGetValue(path[0], out root))
+            root = GameObject.Find(path[0]);
+        if (root == null)
+            throw new ArgumentException("no object " + path[0]);
+        Transform found = path.Length > 1 ? root.transform.Find(string.Join("/", path.Skip(1))) : root.transform;
+        if (found == null)
+            throw new ArgumentException("no object " + name);
+        return found.gameObject;
+    }
+
+    /// <summary>
+    /// Calls a public method of a component on the object, as a button does.
+    /// </summary>
+    public static void Click(GameObject target, string method, string[] args)
+    {
+        foreach (MonoBehaviour component in target.GetComponents<MonoBehaviour>())
+        {
+            MethodInfo info = component.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
+                .FirstOrDefault(m => m.Name == method && m.GetParameters().Length == args.Length);
+            if (info == null)
+                continue;
+            object[] values = info.GetParameters().Select((p, i) => Convert(args[i], p.ParameterType)).ToArray();
+            try
+            {
+                info.Invoke(component, values);
+            }
+            catch (TargetInvocationException e)
+            {
+                Debug.LogException(e.InnerException);
+            }
+            return;
+        }
+        throw new ArgumentException("no method " + method + " on " + target.name);
+    }
+
+    private static object Convert(string value, Type type)
+    {
+        if (type.IsEnum)
+            return Enum.Parse(type, value, true);
+        return System.Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
+    }
+
+    /// <summary>
+    /// Prints every active object under the root with its text, if any, one "path: text" a line.
+    /// </summary>
+    public static void Show(Transform t, string path)
+    {
+        if (!t.gameObject.activeInHierarchy)
+            return;
+        string text = TextOf(t.gameObject);
+        Console.WriteLine(text == null ? path : path + ": " + text.Replace("\n", "\\n"));
+        for (int i = 0; i < t.childCount; i++)
+        {
+            Transform child = t.GetChild(i);
+            Show(child, path + "/" + child.name);
+        }
+    }
+
+    private static string TextOf(GameObject go)
+    {
+        Text text = go.GetComponent<Text>();
+        if (text != null)
+            return text.text;
+        TMP_Text tmp = go.GetComponent<TMP_Text>();
+        if (tmp != null)
+            return tmp.text;
+        InputField input = go.GetComponent<InputField>();
+        return input != null ? input.text : null;
+    }
+}

@@ -1,0 +1,247 @@
+// Stand-in for UnityEngine's WWW/WWWForm (a real HTTP request through HttpClient) and JsonUtility
+// (handed on to System.Text.Json under Unity's rules: public and [SerializeField] fields only).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net.Http;
+using System.Reflection;
+using System.Text;
+using System.Text.Json;
+using System.Text.Json.Serialization;
+using System.Text.Json.Serialization.Metadata;
+using System.Threading.Tasks;
+
+namespace UnityEngine;
+
+public sealed class WWWForm
+{
+    internal readonly List<KeyValuePair<string, string>> fields = new();
+
+    public void AddField(string fieldName, string value) => fields.Add(new KeyValuePair<string, string>(fieldName, value ?? ""));
+    public void AddField(string fieldName, int i) => AddField(fieldName, i.ToString());
+}
+
+/// <summary>An HTTP request (GET, or a form POST) started at construction; a coroutine yielding it resumes once it is done.</summary>
+public class WWW : CustomYieldInstruction, IDisposable
+{
+    private static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
+    private static readonly List<Task> inflight = new();
+    private volatile bool done;
+    private byte[] data = new byte[0];
+    private string errorText;
+    private Texture2D tex;
+
+    public WWW(string url) : this(url, null)
+    {
+    }
+
+    public WWW(string url, WWWForm form)
+    {
+        this.url = url;
+        HttpContent content = form is null ? null : new FormUrlEncodedContent(form.fields);
+        lock (inflight)
+        {
+            inflight.Add(Task.Run(() => Send(content)));
+        }
+    }
+
+    private async Task Send(HttpContent content)
+    {
+        try
+        {
+            using var request = new HttpRequestMessage(content is null ? HttpMethod.Get : HttpMethod.Post, url) { Content = content };
+            using HttpResponseMessage response = await client.SendAsync(request).ConfigureAwait(false);
+            data = await response.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
+            errorText = response.IsSuccessStatusCode ? null : (int)response.StatusCode + " " + response.ReasonPhrase;
+        }
+        catch (Exception ex)
+        {
+            errorText = ex is TaskCanceledException ? "Request timeout" : ex.InnerException?.Message ?? ex.Message;
+        }
+        finally
+        {
+            done = true;
+        }
+    }
+
+    private static Task[] Running()
+    {
+        lock (inflight)
+        {
+            inflight.RemoveAll(t => t.IsCompleted);
+            return inflight.ToArray();
+        }
+    }
+
+    internal static int Pending => Running().Length;
+    internal static bool AwaitAll(float timeoutSeconds) => Task.WaitAll(Running(), TimeSpan.FromSeconds(timeoutSeconds));
+
+    public string url { get; }
+    public bool isDone => done;
+    public float progress => done ? 1f : 0f;
+    public string error => done ? errorText : null;
+    public byte[] bytes => done ? data : new byte[0];
+    public string text => done ? Encoding.UTF8.GetString(data).TrimStart('\uFEFF') : "";
+    public override bool keepWaiting => !done;
+
+    /// <summary>A blank texture with the size the PNG or JPEG answer declares.</summary>
+    public Texture2D texture
+    {
+        get
+        {
+            if (tex is null)
+            {
+                tex = new Texture2D(2, 2);
+                tex.LoadImage(bytes);
+            }
+            return tex;
+        }
+    }
+
+    public void Dispose()
+    {
+    }
+}
+
+public static class JsonUtility
+{
+    private static readonly Dictionary<string, Type> types = new();
+    internal static readonly JsonDocumentOptions DocOptions = new JsonDocumentOptions { AllowTrailingCommas = true, CommentHandling = JsonCommentHandling.Skip };
+
+    internal static readonly JsonSerializerOptions Options = new JsonSerializerOptions
+    {
+        IncludeFields = true,
+        NumberHandling = JsonNumberHandling.AllowReadingFromString,
+        AllowTrailingCommas = true,
+        ReadCommentHandling = JsonCommentHandling.Skip,
+        Converters = { new LenientString(), new LenientBool() },
+        TypeInfoResolver = new DefaultJsonTypeInfoResolver { Modifiers = { UnityFields } }
+    };
+
+    private static readonly JsonSerializerOptions Pretty = new(Options) { WriteIndented = true };
+
+    public static T FromJson<T>(string json) => (T)FromJson(json, typeof(T));
+
+    public static object FromJson(string json, Type type)
+    {
+        if (typeof(Object).IsAssignableFrom(type))
+        {
+            throw new ArgumentException("Cannot deserialize JSON to new instances of type '" + type.Name + ".'");
+        }
+        return string.IsNullOrEmpty(json) ? null : JsonSerializer.Deserialize(json, type, Options);
+    }
+
+    public static void FromJsonOverwrite(string json, object objectToOverwrite)
+    {
+        using JsonDocument doc = JsonDocument.Parse(json, DocOptions);
+        Overwrite(doc.RootElement, objectToOverwrite);
+    }
+
+    public static string ToJson(object obj, bool prettyPrint = false) => obj is null ? "" : JsonSerializer.Serialize(obj, obj.GetType(), prettyPrint ? Pretty : Options);
+
+    /// <summary>Sets each field the JSON object names; the others keep their values.</summary>
+    internal static void Overwrite(JsonElement root, object target)
+    {
+        if (root.ValueKind != JsonValueKind.Object)
+        {
+            return;
+        }
+        foreach (JsonProperty p in root.EnumerateObject())
+        {
+            FieldInfo f = Fields(target.GetType()).FirstOrDefault(x => x.Name == p.Name);
+            f?.SetValue(target, p.Value.Deserialize(f.FieldType, Options));
+        }
+    }
+
+    /// <summary>A type by full or short name, from every loaded assembly.</summary>
+    internal static Type FindType(string name)
+    {
+        lock (types)
+        {
+            if (!types.TryGetValue(name, out Type found))
+            {
+                foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+                {
+                    try
+                    {
+                        found ??= a.GetType(name) ?? a.GetTypes().FirstOrDefault(t => t.Name == name);
+                    }
+                    catch (ReflectionTypeLoadException)
+                    {
+                    }
+                }
+                types[name] = found;
+            }
+            return found;
+        }
+    }
+
+    private static IEnumerable<FieldInfo> Fields(Type type)
+    {
+        const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+        for (Type t = type; t is not null && t != typeof(object) && t != typeof(Object); t = t.BaseType)
+        {
+            foreach (FieldInfo f in t.GetFields(flags))
+            {
+                if (!f.IsInitOnly && (f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsDefined(typeof(NonSerializedAttribute)) && !typeof(Delegate).IsAssignableFrom(f.FieldType))
+                {
+                    yield return f;
+                }
+            }
+        }
+    }
+
+    // Drops properties, [NonSerialized] fields and engine-object references; adds [SerializeField] private fields.
+    private static void UnityFields(JsonTypeInfo info)
+    {
+        if (info.Kind != JsonTypeInfoKind.Object)
+        {
+            return;
+        }
+        for (int i = info.Properties.Count - 1; i >= 0; i--)
+        {
+            JsonPropertyInfo p = info.Properties[i];
+            if (!(p.AttributeProvider is FieldInfo f) || f.IsDefined(typeof(NonSerializedAttribute)) || typeof(Object).IsAssignableFrom(p.PropertyType))
+            {
+                info.Properties.RemoveAt(i);
+            }
+        }
+        foreach (FieldInfo f in Fields(info.Type).Where(f => !f.IsPublic && !typeof(Object).IsAssignableFrom(f.FieldType)))
+        {
+            JsonPropertyInfo p = info.CreateJsonPropertyInfo(f.FieldType, f.Name);
+            p.Get = f.GetValue;
+            p.Set = f.SetValue;
+            info.Properties.Add(p);
+        }
+    }
+
+    // A number or boolean where a string field stands is read as its text.
+    private sealed class LenientString : JsonConverter<string>
+    {
+        public override string Read(ref Utf8JsonReader r, Type t, JsonSerializerOptions o)
+        {
+            if (r.TokenType == JsonTokenType.String || r.TokenType == JsonTokenType.Null)
+            {
+                return r.GetString();
+            }
+            using JsonDocument d = JsonDocument.ParseValue(ref r);
+            return d.RootElement.GetRawText();
+        }
+
+        public override void Write(Utf8JsonWriter w, string v, JsonSerializerOptions o) => w.WriteStringValue(v);
+    }
+
+    // 0/1 and "true"/"1" are read as booleans too.
+    private sealed class LenientBool : JsonConverter<bool>
+    {
+        public override bool Read(ref Utf8JsonReader r, Type t, JsonSerializerOptions o) => r.TokenType switch
+        {
+            JsonTokenType.True => true,
+            JsonTokenType.Number => r.GetDouble() != 0,
+            JsonTokenType.String => r.GetString() is string s && (s == "1" || s.Equals("true", StringComparison.OrdinalIgnoreCase)),
+            _ => false
+        };
+
+        public override void Write(Utf8JsonWriter w, bool v, JsonSerializerOptions o) => w.WriteBooleanValue(v);
+    }
+}

@@ -1,0 +1,21 @@
+// Stand-in for the ZipUtil plugin: Unzip hands on to System.IO.Compression.
+using System.IO;
+using System.IO.Compression;
+
+public static class ZipUtil
+{
+    public static void Unzip(string zipFilePath, string location)
+    {
+        Directory.CreateDirectory(location);
+        ZipFile.ExtractToDirectory(zipFilePath, location, true);
+    }
+
+    public static void Zip(string zipFileName, params string[] files)
+    {
+        using ZipArchive zip = ZipFile.Open(zipFileName, ZipArchiveMode.Create);
+        foreach (string f in files)
+        {
+            zip.CreateEntryFromFile(f, Path.GetFileName(f));
+        }
+    }
+}
