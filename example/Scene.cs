@@ -68,6 +68,16 @@ public static class Scene
         }
     }
 
+    /// <summary>
+    /// A prefab of one component, its fields filled like the scene's.
+    /// </summary>
+    public static GameObject Prefab(Type type)
+    {
+        GameObject prefab = EngineHost.CreatePrefab(type.Name);
+        Fill(prefab.AddComponent(type), prefab.transform);
+        return prefab;
+    }
+
     public static T Get<T>() where T : Component
     {
         return Objects[typeof(T).Name].GetComponent<T>();

@@ -26,12 +26,16 @@ public class PulseElementController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Loops until stopped, yielding once per frame.
+	/// Loops until stopped, yielding once per frame: the element's scale follows the curve over
+	/// one unit of time, speed cycles a second.
 	/// </summary>
 	private IEnumerator Pulse() {
 		float startTime = 0;
 
 		while(true) {
+			startTime += Time.deltaTime * speed;
+			float scale = ac.Evaluate(startTime % 1f);
+			rt.localScale = new Vector3(scale, scale, 1f);
 			yield return null;
 		}
 	}

@@ -255,6 +255,94 @@ public class ServerController : MonoBehaviour
         }
         OnlineBuffer.Instance.QuestPointsOffer.ID = answer["quest_points"]["id"].AsInt;
         OnlineBuffer.Instance.QuestPointsOffer.Gems = answer["quest_points"]["gems"].AsInt;
+
+        JSONNode war = answer["clan_war"];
+        ClanWarController.Instance.ClanID1 = war["clan1"]["id"].AsInt;
+        ClanWarController.Instance.Clan1 = ParseWarClan(war["clan1"]);
+        ClanWarController.Instance.Clan2 = ParseWarClan(war["clan2"]);
+        ClanWarController.Instance.EndTime = war["end_time"].AsInt;
+
+        Player.Instance.AllHeroes.Clear();
+        Player.Instance.BattleHeroes.Clear();
+        foreach (JSONNode node in answer["heroes"].AsArray)
+        {
+            Hero hero = ParseHero(node);
+            Player.Instance.AllHeroes.Add(hero);
+            if (node["battle"].AsBool)
+                Player.Instance.BattleHeroes.Add(hero);
+        }
+        LoadItems(answer["items"]);
+        if (ClanWarController.OnDataUpdate != null)
+            ClanWarController.OnDataUpdate();
+    }
+
+    private static ClanWarController.WarClan ParseWarClan(JSONNode clan)
+    {
+        return clan["id"].AsInt == 0 ? null : new ClanWarController.WarClan { ClanID = clan["id"].AsInt, Name = clan["name"].Value, Regions = clan["regions"].AsInt };
+    }
+
+    /// <summary>
+    /// A hero as the server sends it: {HeroID, UserID, Level, RareLevel, BasicClass, stats: [{id, value}]}.
+    /// </summary>
+    private static Hero ParseHero(JSONNode node)
+    {
+        Hero hero = new Hero();
+        hero.HeroID = node["HeroID"].AsInt;
+        hero.UserID = node["UserID"].AsInt;
+        hero.Level = node["Level"].AsInt;
+        hero.RareLevel = node["RareLevel"].AsInt;
+        hero.BasicClass = node["BasicClass"].AsInt;
+        foreach (JSONNode stat in node["stats"].AsArray)
+        {
+            hero.Stats.AddEffect(stat["id"].AsInt, stat["value"].AsFloat);
+        }
+        return hero;
+    }
+
+    /// <summary>
+    /// The player's items, {itemID, itemLevel, Name, ItemStatID, ItemStatValue, copies: [{id, hero,
+    /// slot}]}; the copies worn go to ClothAtUnit. Item objects are kept, as cards hold them.
+    /// </summary>
+    private void LoadItems(JSONNode items)
+    {
+        OnlineBuffer buffer = OnlineBuffer.Instance;
+        buffer.ClothAtUnit.Clear();
+        Player.Instance.ItemsIDs.Clear();
+        foreach (JSONNode node in items.AsArray)
+        {
+            int id = node["itemID"].AsInt;
+            Item item;
+            if (!buffer.itemsDB.TryGetValue(id, out item))
+            {
+                item = new Item();
+                item.itemID = id;
+                item.ico = Storage.Instance.itemsIcons != null && id < Storage.Instance.itemsIcons.Length ? Storage.Instance.itemsIcons[id] : null;
+                buffer.itemsDB[id] = item;
+            }
+            item.itemLevel = node["itemLevel"].AsInt;
+            item.Name = TextController.Instance.getText(node["Name"].Value);
+            item.ItemStatID = node["ItemStatID"].AsInt;
+            item.ItemStatValue = node["ItemStatValue"].AsFloat;
+            item.itemsOnHero.Clear();
+            foreach (JSONNode copy in node["copies"].AsArray)
+            {
+                item.itemsOnHero[copy["id"].AsInt] = new Item.ItemOnHero { heroID = copy["hero"].AsInt, heroSlot = copy["slot"].AsInt };
+                if (copy["hero"].AsInt != 0)
+                    buffer.ClothAtUnit[copy["id"].AsInt] = item;
+            }
+            item.itemCount = item.GetFreeCount();
+            Player.Instance.ItemsIDs.Add(id);
+        }
+    }
+
+    private static List<Hero> ParseHeroes(JSONNode array)
+    {
+        List<Hero> heroes = new List<Hero>();
+        foreach (JSONNode node in array.AsArray)
+        {
+            heroes.Add(ParseHero(node));
+        }
+        return heroes;
     }
 
     private static List<T> FromJsonArray<T>(JSONNode array)
@@ -395,7 +483,7 @@ public class ServerController : MonoBehaviour
             {
                 PersonalRaidUser raider = new PersonalRaidUser();
                 raider.setUser(JsonUtility.FromJson<RushUser>(member["user"].ToString()));
-                raider.SetAllUnits(FromJsonArray<Hero>(member["heroes"]));
+                raider.SetAllUnits(ParseHeroes(member["heroes"]));
                 members[raider.User.UserID] = raider;
             }
             if (isClan)
@@ -412,7 +500,7 @@ public class ServerController : MonoBehaviour
     {
         Send("raid_fight", new object[] { "clan", isClan ? 1 : 0 }, answer =>
         {
-            OnlineBuffer.Instance.EnemyTeam = FromJsonArray<Hero>(answer["enemy"]);
+            OnlineBuffer.Instance.EnemyTeam = ParseHeroes(answer["enemy"]);
             FightController.Instance.gold = Player.Instance.Gold;
         });
     }

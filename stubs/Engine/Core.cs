@@ -10,7 +10,7 @@ public class Object
 {
     private static int lastId;
     [NonSerialized] internal bool destroyed;
-    [NonSerialized] private readonly int id = ++lastId;
+    [NonSerialized] private int id = ++lastId;
     [NonSerialized] private string objectName;
 
     public virtual string name
@@ -20,7 +20,13 @@ public class Object
     }
 
     internal virtual bool Alive => !destroyed;
-    internal Object ShallowCopy() => (Object)MemberwiseClone();
+    internal Object ShallowCopy()
+    {
+        var copy = (Object)MemberwiseClone();
+        copy.id = ++lastId;
+        copy.destroyed = false;
+        return copy;
+    }
     public int GetInstanceID() => id;
 
     private static bool IsNull(Object o) => o is null || !o.Alive;

@@ -24,7 +24,6 @@ internal static class Cloner
         if (src is null)
         {
             Object copy = original.ShallowCopy();
-            copy.destroyed = false;
             copy.name = original.name + "(Clone)";
             return copy;
         }

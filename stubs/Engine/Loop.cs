@@ -116,10 +116,10 @@ public static class EngineHost
         EventSystems.EventSystem.raycastTargets.AddRange(targets ?? new GameObject[0]);
     }
 
-    /// <summary>A blank asset of the type, as Resources gives for sprites and prefabs (a GameObject one is not in the scene).</summary>
-    public static Object CreatePlaceholder(Type type, string name) => Resources.Placeholder(type, name);
-
     /// <summary>The live top-level objects, in creation order.</summary>
+    /// <summary>A prefab: an asset object, outside the scene, that Instantiate copies.</summary>
+    public static GameObject CreatePrefab(string name) => new GameObject(name, true);
+
     public static List<GameObject> GetRootObjects() => Engine.objects.FindAll(g => !g.destroyed && g.tr.parentT is null);
 }
 

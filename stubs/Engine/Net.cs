@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Text;
 using System.Text.Json;
 using System.Text.Json.Serialization;
@@ -197,6 +198,12 @@ public static class JsonUtility
         if (info.Kind != JsonTypeInfoKind.Object)
         {
             return;
+        }
+        Type type = info.Type;
+        if (info.CreateObject is null && type.IsClass && !type.IsAbstract && type.GetConstructor(Type.EmptyTypes) is null)
+        {
+            // Unity fills objects without calling a constructor that takes arguments.
+            info.CreateObject = () => type.GetConstructor(BindingFlags.Instance | BindingFlags.NonPublic, Type.EmptyTypes) is ConstructorInfo c ? c.Invoke(null) : RuntimeHelpers.GetUninitializedObject(type);
         }
         for (int i = info.Properties.Count - 1; i >= 0; i--)
         {

@@ -81,7 +81,7 @@ public static class Resources
         }
         foreach (string ext in file is not null && asset && !text ? new[] { ".asset.json", ".json" } : new string[0])
         {
-            if (File.Exists(file + ext) && ReadAsset(File.ReadAllText(file + ext), type, file + ext) is ScriptableObject so)
+            if (File.Exists(file + ext) && ReadAsset(file + ext, type) is ScriptableObject so)
             {
                 return so;
             }
@@ -97,9 +97,18 @@ public static class Resources
         return asset && !any && type.Assembly == typeof(Object).Assembly ? Placeholder(type, Path.GetFileName(path)) : null;
     }
 
-    private static ScriptableObject ReadAsset(string json, Type wanted, string file)
+    private static ScriptableObject ReadAsset(string file, Type wanted)
     {
-        using JsonDocument doc = JsonDocument.Parse(json, JsonUtility.DocOptions);
+        JsonDocument doc;
+        try
+        {
+            doc = JsonDocument.Parse(File.ReadAllText(file), JsonUtility.DocOptions);
+        }
+        catch (JsonException)
+        {
+            return null;
+        }
+        using var owned = doc;
         Type t = wanted == typeof(Object) || wanted.IsAbstract ? null : wanted;
         if (doc.RootElement.ValueKind == JsonValueKind.Object && doc.RootElement.TryGetProperty("$class", out JsonElement cls))
         {
