@@ -1,5 +1,6 @@
 // The host's part: Unity's player as a console program. It builds the scene, runs the start,
 // then reads one command a line from standard input and prints what it shows (see README).
+// Without a server URL it starts the game server's stand-in on a free loopback port.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -13,7 +14,14 @@ public static class Program
 {
     public static void Main(string[] args)
     {
-        string url = args.Length > 0 ? args[0] : "http://127.0.0.1:9/";
+        GameServer server = null;
+        string url = args.Length > 0 ? args[0] : null;
+        if (url == null)
+        {
+            server = new GameServer();
+            server.Start();
+            url = server.Url;
+        }
         Scene.Build(url);
         Settle();
 
@@ -33,6 +41,8 @@ public static class Program
             }
             Settle();
         }
+        if (server != null)
+            server.Stop();
     }
 
     /// <summary>

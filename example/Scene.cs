@@ -17,7 +17,7 @@ public static class Scene
         "ServerController", "ServerLoaderController", "GameServiceController", "TextController",
         "MainController", "Interface", "Storage", "MapController", "FightController", "SoundController",
         "ScreenLoader", "StatusPanel", "AdditionalTutor", "TutorialController", "Stock", "TestControll",
-        "VKToolsEngine", "UIDRAGGER", "PinchZoom"
+        "VKToolsEngine", "UIDRAGGER", "PinchZoom", "InventoryItems", "ProfileItems"
     };
 
     private static readonly Assembly Game = typeof(ServerController).Assembly;
@@ -57,9 +57,15 @@ public static class Scene
         ui.MessageButtonLabel.transform.SetParent(ui.MessageWindow.transform, false);
         ui.MessageWindow.SetActive(false);
 
+        Get<InventoryItems>().CardPrefab = Prefab(typeof(ItemSlot));
+        Get<ProfileItems>().CardPrefab = Prefab(typeof(MiniProfile));
+        Get<TaskList>().CardPrefab = Prefab(typeof(TaskCard));
+        Get<RushRatingWindow>().CardPrefab = Prefab(typeof(RushRatingCard));
+
         ServerController server = Get<ServerController>();
         server.Server = ServerController.ServerUrls.RELEASE;
         server.ServerAddresses = new[] { serverUrl, serverUrl, serverUrl };
+        server.SelectUser = Get<SelectGameUser>();
 
         foreach (KeyValuePair<string, GameObject> pair in Objects)
         {
@@ -88,8 +94,10 @@ public static class Scene
     /// that object; other objects and components get a blank child; serializable structs and
     /// classes are filled inside.
     /// </summary>
-    private static void Fill(object target, Transform parent)
+    private static void Fill(object target, Transform parent, int depth = 0)
     {
+        if (depth > 3)
+            return;
         for (Type t = target.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType)
         {
             foreach (FieldInfo field in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
@@ -97,7 +105,7 @@ public static class Scene
                 if ((field.IsPublic || field.IsDefined(typeof(SerializeField))) && !field.IsDefined(typeof(HideInInspector)))
                 {
                     object value = field.GetValue(target);
-                    object filled = Placeholder(field.FieldType, field.Name, value, parent);
+                    object filled = Placeholder(field.FieldType, field.Name, value, parent, depth);
                     if (filled != value || field.FieldType.IsValueType)
                         field.SetValue(target, filled);
                 }
@@ -105,8 +113,23 @@ public static class Scene
         }
     }
 
-    private static object Placeholder(Type type, string name, object value, Transform parent)
+    /// <summary>
+    /// How many placeholders an empty array of objects gets.
+    /// </summary>
+    public const int ArraySize = 6;
+
+    private static object Placeholder(Type type, string name, object value, Transform parent, int depth)
     {
+        Type element = type.GetElementType();
+        if (type.IsArray && (value == null || ((Array)value).Length == 0) && (typeof(UnityEngine.Object).IsAssignableFrom(element) || IsSerializable(element)))
+        {
+            Array array = Array.CreateInstance(element, ArraySize);
+            for (int i = 0; i < ArraySize; i++)
+            {
+                array.SetValue(Placeholder(element, name + i, null, parent, depth), i);
+            }
+            return array.GetValue(0) == null ? value : array;
+        }
         bool isNull = value == null || (value is UnityEngine.Object o && !o);
         if (type == typeof(GameObject))
         {
@@ -122,7 +145,11 @@ public static class Scene
             if (!isNull)
                 return value;
             GameObject child = Child(name, parent).gameObject;
-            return typeof(Transform).IsAssignableFrom(type) ? child.transform : child.AddComponent(type);
+            if (typeof(Transform).IsAssignableFrom(type))
+                return child.transform;
+            Component component = child.AddComponent(type);
+            Fill(component, child.transform, depth + 1);
+            return component;
         }
         if (typeof(ScriptableObject).IsAssignableFrom(type) || type == typeof(Sprite) || type == typeof(Material))
         {
@@ -132,7 +159,9 @@ public static class Scene
             ((UnityEngine.Object)blank).name = name;
             return blank;
         }
-        if (type.IsDefined(typeof(SerializableAttribute)) && type.Namespace == null && !type.IsEnum && !type.IsPrimitive)
+        if (typeof(UnityEngine.Events.UnityEventBase).IsAssignableFrom(type) && value == null && !type.IsAbstract)
+            return Activator.CreateInstance(type);
+        if (IsSerializable(type))
         {
             if (value == null)
             {
@@ -140,9 +169,14 @@ public static class Scene
                     return null;
                 value = Activator.CreateInstance(type);
             }
-            Fill(value, Child(name, parent));
+            Fill(value, Child(name, parent), depth);
         }
         return value;
+    }
+
+    private static bool IsSerializable(Type type)
+    {
+        return type.IsDefined(typeof(SerializableAttribute)) && type.Namespace == null && !type.IsEnum && !type.IsPrimitive;
     }
 
     private static Transform Child(string name, Transform parent)

@@ -55,6 +55,7 @@ public class Interface : MonoBehaviour
     void Awake()
     {
         Instance = this;
+        OnlineBuffer.OnUpdate += RefreshStatus;
     }
 
     private List<GameObject> Windows
@@ -112,6 +113,14 @@ public class Interface : MonoBehaviour
     public void SetStatusMode(int mode)
     {
         InterfaceMode = (UIMode)mode;
+        RefreshStatus();
+    }
+
+    /// <summary>
+    /// The status panel shows the player's values anew.
+    /// </summary>
+    private void RefreshStatus()
+    {
         if (StatusPanel.Instance != null && ServerController.StaticLoaded)
             StatusPanel.Instance.UpdatePanel();
     }

@@ -139,6 +139,8 @@ public class ServerController : MonoBehaviour
             ScreenLoader.Instance.SetActive(false);
             if (Stock.Instance != null)
                 Stock.Instance.UpdateStock();
+            if (!OnlineBuffer.Instance.CurrentUserData.tutorial_done && !TutorialController.InProgress)
+                TutorialController.Instance.StartTutorial();
         });
     }
 

@@ -1,5 +1,5 @@
 // The stand-in for the game's server: its state (the accounts of seed.json, the static data), its
-// clock, and what it computes from them (taxes, the full player answer).
+// clock, and what it computes from them (taxes, the full player answer, the rating).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -11,24 +11,16 @@ using System.Text.Json;
 using System.Text.Json.Nodes;
 
 /// <summary>
-/// The server's data: World is seed.json (accounts, sign-in ids, raid members, rating, clan war)
-/// with its relative times made absolute at load; Static is StaticData.json.
+/// World is seed.json (accounts, sign-in ids, raid members, rating, clan war) with its relative
+/// times made absolute at load, each account completed from "account_defaults"; Static is
+/// StaticData.json.
 /// </summary>
 internal class GameServerState
 {
-    private const string Defaults = "{\"cities\":[],\"tasks\":[],\"adv_tutorial\":[],\"tutorials\":[],"
-        + "\"league\":{\"state\":0,\"battles_left\":0,\"joined\":false,\"end_time\":0},\"clan\":{\"id\":0,\"name\":\"\",\"regions\":0},"
-        + "\"stock\":{\"id\":0,\"start_time\":0},\"quest_points\":{\"id\":0,\"gems\":0},"
-        + "\"rush\":{\"rush_attacker_rating\":0,\"rush_gold_grabbed_total\":0,\"rush_gold_grabbed_week\":0},"
-        + "\"raids\":{\"personal\":{\"raid_id\":0,\"last_fight\":0},\"clan\":{\"raid_id\":0,\"last_fight\":0}},"
-        + "\"heroes\":[],\"items\":[],\"trainings\":[]}";
-
-    private static readonly JsonDocumentOptions ReadOptions = new JsonDocumentOptions { AllowTrailingCommas = true, CommentHandling = JsonCommentHandling.Skip };
-
     public readonly string Folder;
+    public readonly string StaticText;
     public readonly JsonObject Static;
     public readonly JsonObject World;
-    public readonly string StaticText;
     public int Offset;
 
     public GameServerState(string folder)
@@ -37,19 +29,19 @@ internal class GameServerState
         StaticText = File.ReadAllText(Path.Combine(folder, "StaticData.json"));
         Static = Parse(StaticText);
         World = Parse(File.ReadAllText(Path.Combine(folder, "seed.json")));
-        HashSet<string> timeKeys = new HashSet<string>(Arr(World, "relative_time_keys").Select(k => (string)k));
-        MakeTimesAbsolute(World, timeKeys, Now);
-        JsonObject defaults = Parse(Defaults);
-        foreach (JsonObject account in Arr(World, "accounts").Cast<JsonObject>())
+        MakeTimesAbsolute(World, new HashSet<string>(Arr(World, "relative_time_keys").Select(k => (string)k)), Now);
+        foreach (JsonNode account in Arr(World, "accounts"))
         {
-            foreach (KeyValuePair<string, JsonNode> pair in defaults)
+            foreach (KeyValuePair<string, JsonNode> pair in (JsonObject)World["account_defaults"])
             {
-                if (account[pair.Key] == null)
-                    account[pair.Key] = pair.Value.DeepClone();
+                account[pair.Key] = account[pair.Key] ?? pair.Value.DeepClone();
             }
         }
     }
 
+    /// <summary>
+    /// Real Unix seconds plus the offset that AdvanceTime moves.
+    /// </summary>
     public int Now
     {
         get { return (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds() + Offset; }
@@ -67,54 +59,36 @@ internal class GameServerState
 
     public JsonObject Account(int id)
     {
-        return Arr(World, "accounts").Cast<JsonObject>().FirstOrDefault(a => Int(a["user"]["id"]) == id);
+        return Arr(World, "accounts").OfType<JsonObject>().FirstOrDefault(a => Int(a["user"]["id"]) == id);
     }
 
     /// <summary>
     /// The account a sign-in id is bound to, or 0; "{device_id}" in a bound id stands for the
-    /// device that asks.
+    /// device that asks. An exact binding wins.
     /// </summary>
     public int BoundAccount(string gpId, string deviceId)
     {
-        foreach (KeyValuePair<string, JsonNode> pair in GpIds)
-        {
-            if (pair.Key == gpId)
-                return Int(pair.Value);
-        }
-        foreach (KeyValuePair<string, JsonNode> pair in GpIds)
-        {
-            if (pair.Key.Contains("{device_id}") && pair.Key.Replace("{device_id}", deviceId ?? string.Empty) == gpId)
-                return Int(pair.Value);
-        }
-        return 0;
+        JsonNode exact = GpIds[gpId];
+        JsonNode pattern = GpIds.FirstOrDefault(p => p.Key.Contains("{device_id}") && p.Key.Replace("{device_id}", deviceId) == gpId).Value;
+        return Int(exact ?? pattern);
     }
 
-    #region Taxes
     /// <summary>
-    /// Gold per hour: the Gold of the captured cities, plus each building's GoldReward for every
-    /// captured city that holds it (MainController.UpdateTaxes).
+    /// Gold per hour as MainController.UpdateTaxes counts it: the Gold of the captured cities, plus
+    /// each building's GoldReward (when above 0) for every captured city that holds it.
     /// </summary>
     public float Income(JsonObject account)
     {
         JsonArray cities = Arr(account, "cities");
         HashSet<int> owned = new HashSet<int>(cities.Select(c => Int(c["id"])));
-        float income = 0;
-        foreach (JsonNode island in Arr(Static, "islands"))
-        {
-            foreach (JsonNode city in island["CityList"].AsArray())
-            {
-                if (owned.Contains(Int(city["ID"])))
-                    income += Int(city["Gold"]);
-            }
-        }
+        int gold = Arr(Static, "islands").SelectMany(i => Arr(i, "CityList")).Where(c => owned.Contains(Int(c["ID"]))).Sum(c => Int(c["Gold"]));
         foreach (JsonNode building in Arr(Static, "buildings"))
         {
             int id = Int(building["ID"]);
             int holders = cities.Where(c => Arr(c, "buildings").Any(b => Int(b) == id)).Select(c => Int(c["id"])).Distinct().Count();
-            if (Int(building["GoldReward"]) > 0)
-                income += Int(building["GoldReward"]) * holders;
+            gold += Math.Max(0, Int(building["GoldReward"])) * holders;
         }
-        return income;
+        return gold;
     }
 
     /// <summary>
@@ -122,9 +96,8 @@ internal class GameServerState
     /// </summary>
     public int StoredTax(JsonObject account)
     {
-        JsonNode config = Static["config"];
-        int[] periods = config["tax_periods"].AsArray().Select(Int).ToArray();
-        int[] rates = config["tax_rates"].AsArray().Select(Int).ToArray();
+        int[] periods = Arr(Static["config"], "tax_periods").Select(Int).ToArray();
+        int[] rates = Arr(Static["config"], "tax_rates").Select(Int).ToArray();
         float income = Income(account);
         int elapsed = Math.Max(0, Now - Int(account["user"]["last_tax_time"]));
         int start = 0;
@@ -141,12 +114,9 @@ internal class GameServerState
         }
         return (int)stored;
     }
-    #endregion
 
-    #region Answers
     /// <summary>
-    /// The full player answer: the user, the captured cities, lists, league, clan, offer, clan war,
-    /// heroes and items.
+    /// The full player answer; the clan war is the player's clan against the seed's "clan_war".
     /// </summary>
     public JsonObject Full(JsonObject account)
     {
@@ -155,49 +125,44 @@ internal class GameServerState
         {
             answer[key] = account[key].DeepClone();
         }
-        JsonObject war = (JsonObject)World["clan_war"];
-        bool atWar = Int(account["clan"]["id"]) != 0 && war != null && Int(war["clan2"]["id"]) != 0;
-        JsonObject none = new JsonObject { ["id"] = 0, ["name"] = string.Empty, ["regions"] = 0 };
+        JsonNode war = World["clan_war"];
+        bool atWar = Int(account["clan"]["id"]) != 0 && Int(war?["clan2"]?["id"]) != 0;
+        JsonNode none = Parse("{\"id\":0,\"name\":\"\",\"regions\":0}");
         answer["clan_war"] = new JsonObject
         {
             ["clan1"] = atWar ? account["clan"].DeepClone() : none.DeepClone(),
-            ["clan2"] = atWar ? war["clan2"].DeepClone() : none.DeepClone(),
+            ["clan2"] = atWar ? war["clan2"].DeepClone() : none,
             ["end_time"] = atWar ? Int(war["end_time"]) : 0
         };
         return answer;
     }
 
     /// <summary>
-    /// The account as a raid member: {user: {UserID, UserName, ClanName, Level, LeagueID}, heroes}.
+    /// The account as a raid member: {user: {UserID, UserName, ClanName, Level, LeagueID}, heroes
+    /// (the battle team)}.
     /// </summary>
     public JsonObject RaidMember(JsonObject account)
     {
         JsonNode user = account["user"];
-        JsonArray heroes = new JsonArray(Arr(account, "heroes").Where(h => Bool(h["battle"])).Select(h => h.DeepClone()).ToArray());
-        return new JsonObject
-        {
-            ["user"] = new JsonObject
-            {
-                ["UserID"] = Int(user["id"]),
-                ["UserName"] = (string)user["name"],
-                ["ClanName"] = (string)account["clan"]["name"],
-                ["Level"] = Int(user["level"]),
-                ["LeagueID"] = Int(user["league_id"])
-            },
-            ["heroes"] = heroes
-        };
+        JsonObject member = new JsonObject { ["UserID"] = Int(user["id"]), ["UserName"] = (string)user["name"], ["ClanName"] = (string)account["clan"]["name"] };
+        member["Level"] = Int(user["level"]);
+        member["LeagueID"] = Int(user["league_id"]);
+        JsonNode[] heroes = Arr(account, "heroes").Where(h => Bool(h["battle"])).Select(h => h.DeepClone()).ToArray();
+        return new JsonObject { ["user"] = member, ["heroes"] = new JsonArray(heroes) };
     }
 
     /// <summary>
-    /// The rating list: the seed's players and the current player, with the rush columns.
+    /// The rating list: the seed's players and the current player with its "rush" columns.
     /// </summary>
     public List<JsonObject> Rating()
     {
         List<JsonObject> users = Arr(World, "rating").Select(u => (JsonObject)u.DeepClone()).ToList();
-        JsonObject me = (JsonObject)Current["rush"].DeepClone();
-        me["id"] = Int(Current["user"]["id"]);
-        me["name"] = (string)Current["user"]["name"];
-        me["level"] = Int(Current["user"]["level"]);
+        JsonNode user = Current["user"];
+        JsonObject me = new JsonObject { ["id"] = Int(user["id"]), ["name"] = (string)user["name"], ["level"] = Int(user["level"]) };
+        foreach (KeyValuePair<string, JsonNode> column in (JsonObject)Current["rush"])
+        {
+            me[column.Key] = column.Value.DeepClone();
+        }
         users.Add(me);
         return users;
     }
@@ -207,48 +172,37 @@ internal class GameServerState
         using (MemoryStream memory = new MemoryStream())
         {
             using (ZipArchive zip = new ZipArchive(memory, ZipArchiveMode.Create, true))
+            using (Stream entry = zip.CreateEntry("StaticData.json").Open())
             {
-                using (Stream entry = zip.CreateEntry("StaticData.json").Open())
-                {
-                    byte[] bytes = Encoding.UTF8.GetBytes(StaticText);
-                    entry.Write(bytes, 0, bytes.Length);
-                }
+                entry.Write(Encoding.UTF8.GetBytes(StaticText));
             }
             return memory.ToArray();
         }
     }
 
+    /// <summary>
+    /// locale_{lang}.json, or locale_en.json for a language without a file.
+    /// </summary>
     public byte[] Locale(string lang)
     {
-        string file = Path.Combine(Folder, "locale_" + Path.GetFileName(lang ?? "en") + ".json");
-        if (!File.Exists(file))
-            file = Path.Combine(Folder, "locale_en.json");
-        return File.ReadAllBytes(file);
+        string file = Path.Combine(Folder, "locale_" + Path.GetFileName(lang) + ".json");
+        return File.ReadAllBytes(File.Exists(file) ? file : Path.Combine(Folder, "locale_en.json"));
     }
-    #endregion
 
-    #region JSON helpers
     public static JsonObject Parse(string text)
     {
-        return (JsonObject)JsonNode.Parse(text, null, ReadOptions);
+        return (JsonObject)JsonNode.Parse(text, null, new JsonDocumentOptions { AllowTrailingCommas = true, CommentHandling = JsonCommentHandling.Skip });
     }
 
+    /// <summary>
+    /// A number, a numeric string or a boolean as a number; anything else (or null) is 0.
+    /// </summary>
     public static double Num(JsonNode node)
     {
-        if (node == null)
-            return 0;
-        switch (node.GetValueKind())
-        {
-            case JsonValueKind.Number:
-                return double.Parse(node.ToJsonString(), CultureInfo.InvariantCulture);
-            case JsonValueKind.String:
-                double value;
-                return double.TryParse(node.GetValue<string>(), NumberStyles.Float, CultureInfo.InvariantCulture, out value) ? value : 0;
-            case JsonValueKind.True:
-                return 1;
-            default:
-                return 0;
-        }
+        JsonValueKind kind = node == null ? JsonValueKind.Null : node.GetValueKind();
+        string text = kind == JsonValueKind.String ? node.GetValue<string>() : kind == JsonValueKind.Number ? node.ToJsonString() : null;
+        double value;
+        return kind == JsonValueKind.True ? 1 : double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out value) ? value : 0;
     }
 
     public static int Int(JsonNode node)
@@ -263,7 +217,7 @@ internal class GameServerState
 
     public static JsonArray Arr(JsonNode parent, string key)
     {
-        return parent[key] as JsonArray ?? new JsonArray();
+        return parent?[key] as JsonArray ?? new JsonArray();
     }
 
     /// <summary>
@@ -281,23 +235,17 @@ internal class GameServerState
 
     private static void MakeTimesAbsolute(JsonNode node, HashSet<string> keys, int now)
     {
-        if (node is JsonObject obj)
+        JsonObject obj = node as JsonObject;
+        foreach (string key in obj == null ? new List<string>() : obj.Select(p => p.Key).ToList())
         {
-            foreach (string key in obj.Select(p => p.Key).ToList())
-            {
-                if (keys.Contains(key) && obj[key] != null && obj[key].GetValueKind() == JsonValueKind.Number && Int(obj[key]) != 0)
-                    obj[key] = now + Int(obj[key]);
-                else
-                    MakeTimesAbsolute(obj[key], keys, now);
-            }
+            if (keys.Contains(key) && obj[key]?.GetValueKind() == JsonValueKind.Number && Int(obj[key]) != 0)
+                obj[key] = now + Int(obj[key]);
+            else
+                MakeTimesAbsolute(obj[key], keys, now);
         }
-        else if (node is JsonArray array)
+        foreach (JsonNode item in node as JsonArray ?? new JsonArray())
         {
-            foreach (JsonNode item in array)
-            {
-                MakeTimesAbsolute(item, keys, now);
-            }
+            MakeTimesAbsolute(item, keys, now);
         }
     }
-    #endregion
 }
