@@ -2,15 +2,44 @@ using System.IO;
 using UnityEngine;
 
 /// <summary>
-/// The example's scene for a test, with the server entry pointing where nothing answers.
+/// The example's scene for a test: with the game server's stand-in, or with the server entry
+/// pointing where nothing answers.
 /// </summary>
 public static class TestScene
 {
-    public static void Build(string serverUrl = "http://127.0.0.1:9/")
+    public static GameServer Server;
+
+    /// <summary>
+    /// A fresh server from its seed, and the scene started against it.
+    /// </summary>
+    public static GameServer Start(string cacheFolder = null)
+    {
+        if (Server != null)
+            Server.Stop();
+        Server = new GameServer();
+        Server.Start();
+        Build(Server.Url, cacheFolder);
+        return Server;
+    }
+
+    public static void Build(string serverUrl = "http://127.0.0.1:9/", string cacheFolder = null)
     {
         Scene.Build(serverUrl);
-        EngineHost.PersistentDataPath = Directory.CreateTempSubdirectory("game-test").FullName;
+        EngineHost.PersistentDataPath = cacheFolder ?? Directory.CreateTempSubdirectory("game-test").FullName;
         Program.Settle();
+    }
+
+    /// <summary>
+    /// What the example's show command prints for that object.
+    /// </summary>
+    public static string Show(string name)
+    {
+        StringWriter output = new StringWriter();
+        TextWriter console = System.Console.Out;
+        System.Console.SetOut(output);
+        Program.Run(new[] { "show", name });
+        System.Console.SetOut(console);
+        return output.ToString();
     }
 
     public static T Open<T>() where T : Component
