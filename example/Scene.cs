@@ -6,7 +6,7 @@ using System.Linq;
 using System.Reflection;
 using UnityEngine;
 
-public static class Scene
+public static partial class Scene
 {
     /// <summary>
     /// The parts the scene shows from the start; every other object waits inactive until something
@@ -62,6 +62,13 @@ public static class Scene
         Get<TaskList>().CardPrefab = Prefab(typeof(TaskCard));
         Get<RushRatingWindow>().CardPrefab = Prefab(typeof(RushRatingCard));
 
+        WireTaxes();
+        WireRaids();
+        WireRatings();
+        WireStory();
+        WireShop();
+        WireInventory();
+
         ServerController server = Get<ServerController>();
         server.Server = ServerController.ServerUrls.RELEASE;
         server.ServerAddresses = new[] { serverUrl, serverUrl, serverUrl };
@@ -73,6 +80,15 @@ public static class Scene
                 pair.Value.SetActive(true);
         }
     }
+
+    // What each job's part of the scene needs (prefabs, arrays, components on placeholders), one
+    // file a part: SceneTaxes.cs and so on.
+    static partial void WireTaxes();
+    static partial void WireRaids();
+    static partial void WireRatings();
+    static partial void WireStory();
+    static partial void WireShop();
+    static partial void WireInventory();
 
     /// <summary>
     /// A prefab of one component, its fields filled like the scene's.
