@@ -46,13 +46,16 @@ public static class Program
     }
 
     /// <summary>
-    /// Runs frames until the requests under way are answered.
+    /// Runs frames until the requests under way are answered and two frames pass without a new one.
     /// </summary>
     public static void Settle()
     {
-        for (int i = 0; i < 2 || (EngineHost.PendingRequests > 0 && i < 50); i++)
+        int idle = 0;
+        for (int i = 0; i < 100 && idle < 2; i++)
         {
+            int started = EngineHost.RequestsStarted;
             EngineHost.RunFrame();
+            idle = EngineHost.RequestsStarted == started && EngineHost.PendingRequests == 0 ? idle + 1 : 0;
         }
     }
 

@@ -22,6 +22,8 @@ public static class EngineHost
 
     public static bool QuitRequested { get; internal set; }
     public static int PendingRequests => WWW.Pending;
+    /// <summary>How many WWW requests have been started so far.</summary>
+    public static int RequestsStarted => WWW.Started;
 
     /// <summary>The folder Resources.Load reads; by default 001_StaticClasses/Resources found upward from the program.</summary>
     public static string ResourcesPath

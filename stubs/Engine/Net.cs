@@ -43,6 +43,7 @@ public class WWW : CustomYieldInstruction, IDisposable
         lock (inflight)
         {
             inflight.Add(Task.Run(() => Send(content)));
+            Started++;
         }
     }
 
@@ -75,6 +76,7 @@ public class WWW : CustomYieldInstruction, IDisposable
     }
 
     internal static int Pending => Running().Length;
+    internal static int Started;
     internal static bool AwaitAll(float timeoutSeconds) => Task.WaitAll(Running(), TimeSpan.FromSeconds(timeoutSeconds));
 
     public string url { get; }
