@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-public class RushRatingCard : MonoBehaviour
+public class RushRatingCard : ListMember
 {
 	public Text rank;
 	public Text level;
@@ -12,6 +12,13 @@ public class RushRatingCard : MonoBehaviour
 	public int userID;
 	public Image clan;
 	public Transform down;
+
+	/// <summary>
+	/// The window writes the card's texts from the server's list.
+	/// </summary>
+	public override void UpdateInfo()
+	{
+	}
 
 	public void OnPress()
 	{
@@ -24,6 +31,7 @@ public class RushRatingCard : MonoBehaviour
 		}
 		else
 		{
+			RushRatingWindow.Instance.SelectedMember = this;
 			RushRatingWindow.Instance.openAdditionalPanel(down);
 		}
 	}
