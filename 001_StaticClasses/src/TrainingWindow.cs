@@ -20,6 +20,15 @@ public class TrainingWindow : MonoBehaviour
     }
 
     /// <summary>
+    /// The window opens for the hero selected in the heroes' list.
+    /// </summary>
+    void OnEnable()
+    {
+        if (ProfileItems.Instance != null && ProfileItems.Instance.SelectedMember != null)
+            HeroID = ((MiniProfile)ProfileItems.Instance.SelectedMember).HeroID;
+    }
+
+    /// <summary>
     /// Sent upwards by the TrainingButton with this hash when it gets selected: the other selected
     /// buttons go back to normal, disabled ones stay disabled.
     /// </summary>
