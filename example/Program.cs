@@ -92,7 +92,8 @@ public static class Program
     }
 
     /// <summary>
-    /// A scene object by name, or by path from one ("Interface/MessageWindow").
+    /// A scene object by name, or by path from one ("Interface/MessageWindow"); "Name#2" is the
+    /// second child of that name.
     /// </summary>
     public static GameObject Find(string name)
     {
@@ -102,7 +103,13 @@ public static class Program
             root = GameObject.Find(path[0]);
         if (root == null)
             throw new ArgumentException("no object " + path[0]);
-        Transform found = path.Length > 1 ? root.transform.Find(string.Join("/", path.Skip(1))) : root.transform;
+        Transform found = root.transform;
+        foreach (string part in path.Skip(1))
+        {
+            // "IslandCard(Clone)#2": the second child of that name.
+            string[] nth = part.Split('#');
+            found = found == null ? null : Enumerable.Range(0, found.childCount).Select(found.GetChild).Where(c => c.name == nth[0]).ElementAtOrDefault(nth.Length > 1 ? int.Parse(nth[1]) - 1 : 0);
+        }
         if (found == null)
             throw new ArgumentException("no object " + name);
         return found.gameObject;

@@ -9,6 +9,7 @@ public abstract class ListMember : MonoBehaviour
     public int Index;
     public int Type;
     public Image BackImage;
+    [HideInInspector]
     public MemberList List;
 
     public Color SelectedColor = new Color(1f, 0.9f, 0.5f, 1f);

@@ -86,8 +86,6 @@ public class MainController : MonoBehaviour
         for (int i = 0; i < periods.Length; i++)
         {
             int inPeriod = Mathf.Min(elapsed - start, periods[i]);
-            if (inPeriod <= 0)
-                break;
             stored += income * rates[i] / 100f * inPeriod / 3600f;
             if (elapsed - start < periods[i])
             {
