@@ -18,7 +18,6 @@ public static partial class Scene
         }
         rating.additionalPanel.SetActive(false);
         RushRatingCard card = rating.CardPrefab.GetComponent<RushRatingCard>();
-        Object.DestroyImmediate(card.List.gameObject);
         card.List = rating;
 
         Interface ui = Get<Interface>();

@@ -39,7 +39,6 @@ public static partial class Scene
         panel.CardType = cardType;
         foreach (ListMember member in row.GetComponentsInChildren<ListMember>(true))
         {
-            Object.DestroyImmediate(member.List.gameObject);
             member.List = list;
         }
         panel.Card1.TargetColor = panel.Card2.TargetColor = panel.Card1.SelectedColor;

@@ -68,7 +68,9 @@ public class ShopTests
         int pack = (int)(30 * MainController.TaxesPerHourBest);
         int offer = System.Math.Max(10000, (int)(20 * MainController.TaxesPerHourBest));
 
-        Click("TestBuyButton", "TestBuy");
+        ShopController.Instance.BuyItem("com.studio.game.coinspack_1");
+        EngineHost.Tick(0.1f);
+        Program.Settle();
         Assert.Equal(5000 + pack, Player.Instance.Gold);
         Click("Stock", "BuyStock");
         UnityPurchasing.TestSetPaid(false);

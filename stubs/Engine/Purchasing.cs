@@ -144,15 +144,15 @@ public static class UnityPurchasing
 
         public void InitiatePurchase(string productId)
         {
-            Product p = System.Array.Find(products, x => x.definition.id == productId);
-            if (p is null)
-            {
-                p = new Product(new ProductDefinition(productId, ProductType.Consumable));
-                Engine.Post(() => listener.OnPurchaseFailed(p, PurchaseFailureReason.ProductUnavailable));
-            }
-            else if (!paid)
+            // Unpaid comes first: every purchase fails as unpaid, whatever the product.
+            Product p = System.Array.Find(products, x => x.definition.id == productId) ?? new Product(new ProductDefinition(productId, ProductType.Consumable));
+            if (!paid)
             {
                 Engine.Post(() => listener.OnPurchaseFailed(p, PurchaseFailureReason.PaymentDeclined));
+            }
+            else if (!System.Array.Exists(products, x => x.definition.id == productId))
+            {
+                Engine.Post(() => listener.OnPurchaseFailed(p, PurchaseFailureReason.ProductUnavailable));
             }
             else
             {
