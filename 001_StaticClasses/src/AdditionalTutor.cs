@@ -447,6 +447,11 @@ public class AdditionalTutor : MonoBehaviour, IObserver
 
     public void checkTaxes()
     {
+        // Collected at least once: the last collect is later than the registration.
+        if (OnlineBuffer.Instance.LastTaxTime > Player.Instance.GetRegisterTime())
+        {
+            sendEndTutor(TutorialType.CollectTax);
+        }
     }
 
     public void checkMagicUpdate()

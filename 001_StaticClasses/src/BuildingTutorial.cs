@@ -37,6 +37,11 @@ public class BuildingTutorial : MonoBehaviour
 
     public void StartTutor(int ID)
     {
+        curTutor = FindTutor(ID);
+        curStep = 0;
+        isPassRaycasts = false;
+        bg.SetActive(true);
+        MakeStep();
     }
 
     /// <summary>

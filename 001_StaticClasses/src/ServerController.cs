@@ -141,6 +141,8 @@ public class ServerController : MonoBehaviour
                 Stock.Instance.UpdateStock();
             if (!OnlineBuffer.Instance.CurrentUserData.tutorial_done && !TutorialController.InProgress)
                 TutorialController.Instance.StartTutorial();
+            // The localization's observers (the guided tutorial) show the loaded player.
+            TextController.Instance.NotifyObservers();
         });
     }
 
@@ -391,12 +393,12 @@ public class ServerController : MonoBehaviour
 
     public void SetTutorialStep(int tutorialID)
     {
-        Send("tutorial_step", new object[] { "tutorial_id", tutorialID });
+        Send("tutorial_step", new object[] { "tutorial_id", tutorialID }, answer => TextController.Instance.NotifyObservers());
     }
 
     public void RewardTutorial(int recordID)
     {
-        Send("tutorial_reward", new object[] { "record_id", recordID });
+        Send("tutorial_reward", new object[] { "record_id", recordID }, answer => TextController.Instance.NotifyObservers());
     }
 
     public void SendStorylineStep(int resultID)
