@@ -40,6 +40,8 @@ public class InventoryItems : MemberList
                 card.transform.localScale = Vector3.one;
             }
         }
+        if (CardList.Count > 0)
+            SlideArea.GetComponent<ScrollClamp>().SetCards(CardList[0].transform, CardList[CardList.Count - 1].transform);
         UpdateFilters();
     }
 

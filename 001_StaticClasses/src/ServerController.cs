@@ -333,6 +333,7 @@ public class ServerController : MonoBehaviour
                 item.itemsOnHero[copy["id"].AsInt] = new Item.ItemOnHero { heroID = copy["hero"].AsInt, heroSlot = copy["slot"].AsInt };
                 if (copy["hero"].AsInt != 0)
                     buffer.ClothAtUnit[copy["id"].AsInt] = item;
+                InventoryItems.Instance.SetClothBonuses(item.ItemStatID, Player.Instance.AllHeroes.Find(h => h.HeroID == copy["hero"].AsInt), item.ItemStatValue, item.ItemStatID > 7, true, item);
             }
             item.itemCount = item.GetFreeCount();
             Player.Instance.ItemsIDs.Add(id);

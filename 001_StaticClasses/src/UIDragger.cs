@@ -123,14 +123,13 @@ public class UIDRAGGER : MonoBehaviour, IDragHandler, IEndDragHandler {
             InventoryItems.Instance.SetClothBonuses(LocalSlot.MyItem.ItemStatID, Hero.MyHero, LocalSlot.MyItem.ItemStatValue, IsHero, false, LocalSlot.MyItem);
 
             int ItemKey = -1;
-            // ClothAtUnit is keyed by server item ID; the scan finds the key whose item lists this
-            // container's server ID among its hero placements. If several match, the last one
-            // wins.
+            // ClothAtUnit is keyed by server item ID; the scan finds this container's server ID
+            // among the keys and their items' hero placements.
             foreach (KeyValuePair<int, Item> pair in OnlineBuffer.Instance.ClothAtUnit)
             {
                 foreach (KeyValuePair<int, Item.ItemOnHero> itemOnHero in pair.Value.itemsOnHero)
                 {
-                    if (SelectClothContainer.ServerItemID == itemOnHero.Key)
+                    if (SelectClothContainer.ServerItemID == itemOnHero.Key && pair.Key == itemOnHero.Key)
                     {
                         ItemKey = pair.Key;
                     }
@@ -230,6 +229,7 @@ public class UIDRAGGER : MonoBehaviour, IDragHandler, IEndDragHandler {
                 }
                 if (result.gameObject.tag == "DragItem")
                 {
+                    selectImage(result.gameObject.GetComponent<Image>(), Input.mousePosition);
                     // A second press within catchTime (0.25 s) of the previous one counts as a
                     // double tap and dresses the item into the first empty slot. lastClickTime is
                     // updated after the loop, so each press compares against the one before it.
