@@ -42,8 +42,6 @@ public static partial class Scene
             inventory.ItemLevels[i].Level = i + 1;
             inventory.ItemLevels[i].transform.SetParent(items.SlideObject.transform, false);
         }
-        foreach (GameObject prefab in new[] { items.CardPrefab, heroes.CardPrefab })
-            prefab.GetComponent<ListMember>().List.gameObject.SetActive(false);
         items.CardPrefab.GetComponent<ItemSlot>().ico.gameObject.tag = "DragItem";
 
         ScrollClamp vertical = items.SlideArea.gameObject.AddComponent<ScrollClamp>();

@@ -102,8 +102,7 @@ public class ShopTests
     public void TrainingButtonsTrainTheSelectedHero()
     {
         TestScene.Start();
-        Program.Run(new[] { "close", "ProfileItems" });
-        Program.Run(new[] { "open", "ProfileItems" });
+        Program.Run(new[] { "open", "Inventory" });
         TrainingWindow window = TestScene.Open<TrainingWindow>();
         TrainingButton[] buttons = window.GetComponentsInChildren<TrainingButton>();
         Assert.Equal("Speed", buttons[3].NameLabel.text);
