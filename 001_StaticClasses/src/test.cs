@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-#pragma warning disable CS8981 // the scene names this class in lower case
-
 /// <summary>
 /// The entries that ButtonElement rows show.
 /// </summary>

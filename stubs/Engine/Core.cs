@@ -3,30 +3,20 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine;
 
 public class Object
 {
     private static int lastId;
-    [NonSerialized] internal bool destroyed;
-    [NonSerialized] private int id = ++lastId;
-    [NonSerialized] private string objectName;
+    internal bool destroyed;
+    private int id = ++lastId;
 
-    public virtual string name
-    {
-        get => objectName;
-        set => objectName = value;
-    }
+    public virtual string name { get; set; }
 
     internal virtual bool Alive => !destroyed;
-    internal Object ShallowCopy()
-    {
-        var copy = (Object)MemberwiseClone();
-        copy.id = ++lastId;
-        copy.destroyed = false;
-        return copy;
-    }
+
     public int GetInstanceID() => id;
 
     private static bool IsNull(Object o) => o is null || !o.Alive;
@@ -37,39 +27,22 @@ public class Object
     public override int GetHashCode() => id;
     public override string ToString() => (Alive ? name : "null") + " (" + GetType().FullName + ")";
 
-    public static void Destroy(Object obj, float t = 0f) => Engine.Destroy(obj, t);
+    public static void Destroy(Object obj) => Engine.Destroy(obj);
     public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
-    public static void DontDestroyOnLoad(Object target)
-    {
-    }
-
-    public static Object Instantiate(Object original) => Cloner.Clone(original, null, false, null, null);
-    public static Object Instantiate(Object original, Transform parent, bool worldPositionStays = false) => Cloner.Clone(original, parent, worldPositionStays, null, null);
-    public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent = null) => Cloner.Clone(original, parent, false, position, rotation);
-    public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
-    public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays = false) where T : Object => (T)Instantiate((Object)original, parent, worldPositionStays);
-    public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent = null) where T : Object => (T)Instantiate((Object)original, position, rotation, parent);
-
-    public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
-    public static Object FindObjectOfType(Type type) => Engine.FindAll(type).Find(o => true);
-    public static T[] FindObjectsOfType<T>() where T : Object => Engine.FindAll(typeof(T)).ConvertAll(o => (T)o).ToArray();
+    public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original, null, null, null);
+    public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent = null) where T : Object => (T)Cloner.Clone(original, parent, position, rotation);
 }
 
 public sealed class GameObject : Object
 {
-    [NonSerialized] internal readonly List<Component> components = new();
-    [NonSerialized] internal Transform tr;
-    [NonSerialized] internal bool selfActive = true;
-    [NonSerialized] internal bool isAsset;
+    internal readonly List<Component> components = new();
+    internal Transform tr;
+    internal bool selfActive = true;
+    internal bool isAsset;
 
     public GameObject(string name = "New Game Object") : this(name, false)
     {
         Engine.objects.Add(this);
-    }
-
-    public GameObject(string name, params Type[] components) : this(name)
-    {
-        Array.ForEach(components, t => AddComponent(t));
     }
 
     // A bare object (an asset, or a copy that Instantiate fills); not yet in the scene.
@@ -95,12 +68,9 @@ public sealed class GameObject : Object
     }
 
     public Transform transform => tr;
-    public GameObject gameObject => this;
     public string tag { get; set; } = "Untagged";
-    public int layer { get; set; }
     public bool activeSelf => selfActive;
-    public bool activeInHierarchy => !destroyed && !isAsset && selfActive && (tr.parentT is null || tr.parentT.gameObject.activeInHierarchy);
-    public bool CompareTag(string t) => tag == t;
+    public bool activeInHierarchy => !destroyed && !isAsset && selfActive && (tr.parentT is null || tr.parentT.go.activeInHierarchy);
 
     public void SetActive(bool value)
     {
@@ -119,16 +89,6 @@ public sealed class GameObject : Object
         {
             return tr;
         }
-        foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
-        {
-            foreach (Type need in req.types)
-            {
-                if (need is not null && GetComponent(need) is null)
-                {
-                    AddComponent(need);
-                }
-            }
-        }
         var c = (Component)Activator.CreateInstance(type, true);
         Attach(c);
         if (c is Behaviour b)
@@ -138,10 +98,8 @@ public sealed class GameObject : Object
         return c;
     }
 
-    public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
-    public Component GetComponent(Type type) => components.Find(c => type.IsInstanceOfType(c) && !c.destroyed);
+    public T GetComponent<T>() => (T)(object)components.Find(c => c is T && !c.destroyed);
     public T[] GetComponents<T>() => Collect<T>(true, false).ToArray();
-    public T GetComponentInChildren<T>(bool includeInactive = false) => Collect<T>(includeInactive, true).Find(c => true);
     public T[] GetComponentsInChildren<T>(bool includeInactive = false) => Collect<T>(includeInactive, true).ToArray();
 
     internal List<T> Collect<T>(bool includeInactive, bool recurse, List<T> list = null)
@@ -164,56 +122,8 @@ public sealed class GameObject : Object
         return list;
     }
 
-    public T GetComponentInParent<T>(bool includeInactive = false)
-    {
-        for (Transform t = tr; t is not null; t = t.parentT)
-        {
-            T c = t.go.GetComponent<T>();
-            if (c is not null && (includeInactive || t.go.activeInHierarchy))
-            {
-                return c;
-            }
-        }
-        return default;
-    }
-
-    public void SendMessage(string methodName, object value = null) => Engine.SendMessage(new[] { this }, methodName, value);
-
-    public void SendMessageUpwards(string methodName, object value = null)
-    {
-        var chain = new List<GameObject>();
-        for (Transform t = tr; t is not null; t = t.parentT)
-        {
-            chain.Add(t.go);
-        }
-        Engine.SendMessage(chain, methodName, value);
-    }
-
-    /// <summary>An active object by name, or by a path of names ("Canvas/Window/Title").</summary>
-    public static GameObject Find(string name)
-    {
-        string[] parts = name.Split('/', StringSplitOptions.RemoveEmptyEntries);
-        foreach (GameObject g in Engine.objects.ToArray())
-        {
-            if (parts.Length == 0 || !g.activeInHierarchy || g.name != parts[parts.Length - 1])
-            {
-                continue;
-            }
-            Transform t = g.tr;
-            int i = parts.Length - 1;
-            for (; i > 0 && t.parentT is not null && t.parentT.name == parts[i - 1]; i--)
-            {
-                t = t.parentT;
-            }
-            if (i == 0 && (!name.StartsWith("/") || t.parentT is null))
-            {
-                return g;
-            }
-        }
-        return null;
-    }
-
-    public static GameObject FindWithTag(string tag) => Engine.objects.Find(g => g.activeInHierarchy && g.tag == tag);
+    /// <summary>An active object by name.</summary>
+    public static GameObject Find(string name) => Engine.objects.ToArray().FirstOrDefault(g => name != "" && g.activeInHierarchy && g.name == name);
 }
 
 public class Component : Object
@@ -223,12 +133,6 @@ public class Component : Object
     internal override bool Alive => !destroyed && go is not null && !go.destroyed;
     public GameObject gameObject => go;
     public Transform transform => go?.tr;
-
-    public string tag
-    {
-        get => go.tag;
-        set => go.tag = value;
-    }
 
     public override string name
     {
@@ -241,13 +145,9 @@ public class Component : Object
 
     public bool CompareTag(string t) => go.tag == t;
     public T GetComponent<T>() => go.GetComponent<T>();
-    public Component GetComponent(Type type) => go.GetComponent(type);
-    public T[] GetComponents<T>() => go.GetComponents<T>();
-    public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
     public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
-    public T GetComponentInParent<T>(bool includeInactive = false) => go.GetComponentInParent<T>(includeInactive);
-    public void SendMessage(string methodName, object value = null) => go.SendMessage(methodName, value);
-    public void SendMessageUpwards(string methodName, object value = null) => go.SendMessageUpwards(methodName, value);
+
+    public void SendMessageUpwards(string methodName, object value = null) => Engine.SendMessageUpwards(transform, methodName, value);
 }
 
 public class Behaviour : Component
@@ -268,37 +168,19 @@ public class Behaviour : Component
             }
         }
     }
-
-    public bool isActiveAndEnabled => enabledValue && go is not null && go.activeInHierarchy;
 }
 
 public class MonoBehaviour : Behaviour
 {
     [NonSerialized] internal bool started;
-    [NonSerialized] internal int running;
 
     public static void print(object message) => Debug.Log(message);
 
     public void Invoke(string methodName, float time) => Engine.AddInvoke(this, methodName, time, -1f);
     public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.AddInvoke(this, methodName, time, repeatRate);
     public void CancelInvoke(string methodName = null) => Engine.invokes.RemoveAll(e => e.owner == this && (methodName is null || e.name == methodName));
-    public bool IsInvoking(string methodName = null) => Engine.invokes.Exists(e => e.owner == this && (methodName is null || e.name == methodName));
-
-    public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine, null);
-
-    public Coroutine StartCoroutine(string methodName, object value = null)
-    {
-        object r = Engine.CallMethod(this, methodName, value, out bool found);
-        if (!found)
-        {
-            Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
-        }
-        return r is IEnumerator e ? Engine.StartCoroutine(this, e, methodName) : null;
-    }
-
+    public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
     public void StopCoroutine(Coroutine routine) => Engine.StopCoroutines(c => c == routine);
-    public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutines(c => c.owner == this && c.routine == routine);
-    public void StopCoroutine(string methodName) => Engine.StopCoroutines(c => c.owner == this && c.methodName == methodName);
     public void StopAllCoroutines() => Engine.StopCoroutines(c => c.owner == this);
 }
 
@@ -336,65 +218,4 @@ public sealed class HeaderAttribute : Attribute
     public HeaderAttribute(string header)
     {
     }
-}
-
-[AttributeUsage(AttributeTargets.Field)]
-public sealed class RangeAttribute : Attribute
-{
-    public RangeAttribute(float min, float max)
-    {
-    }
-}
-
-[AttributeUsage(AttributeTargets.Field)]
-public sealed class TooltipAttribute : Attribute
-{
-    public TooltipAttribute(string tooltip)
-    {
-    }
-}
-
-[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-public sealed class SpaceAttribute : Attribute
-{
-    public SpaceAttribute(float height = 8f)
-    {
-    }
-}
-
-[AttributeUsage(AttributeTargets.Field)]
-public sealed class TextAreaAttribute : Attribute
-{
-    public TextAreaAttribute(int minLines = 3, int maxLines = 3)
-    {
-    }
-}
-
-[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-public sealed class RequireComponent : Attribute
-{
-    internal readonly Type[] types;
-
-    public RequireComponent(Type a, Type b = null, Type c = null)
-    {
-        types = new[] { a, b, c };
-    }
-}
-
-[AttributeUsage(AttributeTargets.Class)]
-public sealed class ExecuteInEditMode : Attribute
-{
-}
-
-[AttributeUsage(AttributeTargets.Class)]
-public sealed class DisallowMultipleComponent : Attribute
-{
-}
-
-[AttributeUsage(AttributeTargets.Class)]
-public sealed class CreateAssetMenuAttribute : Attribute
-{
-    public string fileName { get; set; }
-    public string menuName { get; set; }
-    public int order { get; set; }
 }

@@ -7,7 +7,6 @@ namespace UnityEngine.Events;
 public delegate void UnityAction();
 public delegate void UnityAction<T0>(T0 arg0);
 
-[Serializable]
 public abstract class UnityEventBase
 {
     [NonSerialized] internal readonly List<Delegate> calls = new();
@@ -15,11 +14,9 @@ public abstract class UnityEventBase
     public void RemoveAllListeners() => calls.Clear();
 }
 
-[Serializable]
 public class UnityEvent : UnityEventBase
 {
     public void AddListener(UnityAction call) => calls.Add(call);
-    public void RemoveListener(UnityAction call) => calls.Remove(call);
 
     public void Invoke()
     {
@@ -30,11 +27,9 @@ public class UnityEvent : UnityEventBase
     }
 }
 
-[Serializable]
 public class UnityEvent<T0> : UnityEventBase
 {
     public void AddListener(UnityAction<T0> call) => calls.Add(call);
-    public void RemoveListener(UnityAction<T0> call) => calls.Remove(call);
 
     public void Invoke(T0 arg0)
     {

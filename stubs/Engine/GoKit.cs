@@ -1,5 +1,5 @@
-// Stand-in for GoKit (Go, GoTween, GoTweenConfig): tweens the named properties or fields of a
-// target linearly over the frames the host runs.
+// Stand-in for GoKit (Go, GoTween, GoTweenConfig): tweens the named colour properties or fields of
+// a target linearly over the frames the host runs.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -7,61 +7,29 @@ using UnityEngine;
 
 public class GoTweenConfig
 {
-    internal readonly List<(string name, object end, bool relative)> props = new List<(string, object, bool)>();
-    internal Action<GoTween> completeHandler;
+    internal readonly List<(string name, Color end)> props = new();
 
-    public float delay { get; set; }
-
-    private GoTweenConfig Prop(string name, object end, bool relative)
+    public GoTweenConfig colorProp(string name, Color end)
     {
-        props.Add((name, end, relative));
-        return this;
-    }
-
-    public GoTweenConfig floatProp(string name, float end, bool isRelative = false) => Prop(name, end, isRelative);
-    public GoTweenConfig colorProp(string name, Color end, bool isRelative = false) => Prop(name, end, isRelative);
-    public GoTweenConfig vector2Prop(string name, Vector2 end, bool isRelative = false) => Prop(name, end, isRelative);
-    public GoTweenConfig vector3Prop(string name, Vector3 end, bool isRelative = false) => Prop(name, end, isRelative);
-    public GoTweenConfig position(Vector3 end, bool isRelative = false) => Prop("position", end, isRelative);
-    public GoTweenConfig localPosition(Vector3 end, bool isRelative = false) => Prop("localPosition", end, isRelative);
-    public GoTweenConfig scale(Vector3 end, bool isRelative = false) => Prop("localScale", end, isRelative);
-
-    public GoTweenConfig setDelay(float seconds)
-    {
-        delay = seconds;
-        return this;
-    }
-
-    public GoTweenConfig onComplete(Action<GoTween> handler)
-    {
-        completeHandler += handler;
+        props.Add((name, end));
         return this;
     }
 }
 
 public class GoTween
 {
+    private readonly object target;
+    private readonly float duration;
     private readonly GoTweenConfig config;
     private List<Action<float>> setters;
     private float elapsed;
+    internal bool isComplete;
 
     internal GoTween(object target, float duration, GoTweenConfig config)
     {
         this.target = target;
         this.duration = duration;
         this.config = config;
-    }
-
-    public object target { get; }
-    public float duration { get; }
-    public bool isComplete { get; private set; }
-
-    public void destroy() => isComplete = true;
-
-    public void complete()
-    {
-        elapsed = float.MaxValue / 2f;
-        Update(0f);
     }
 
     internal void Update(float dt)
@@ -72,46 +40,24 @@ public class GoTween
             return;
         }
         elapsed += dt;
-        float t = elapsed - config.delay;
-        if (t < 0f)
-        {
-            return;
-        }
-        setters ??= config.props.ConvertAll(p => Setter(p.name, p.end, p.relative));
-        float k = duration <= 0f ? 1f : Mathf.Clamp01(t / duration);
+        setters ??= config.props.ConvertAll(p => Setter(p.name, p.end));
+        float k = duration <= 0f ? 1f : Mathf.Clamp01(elapsed / duration);
         setters.ForEach(s => s?.Invoke(k));
-        if (k >= 1f)
-        {
-            isComplete = true;
-            config.completeHandler?.Invoke(this);
-        }
+        isComplete = k >= 1f;
     }
 
     // Reads the start value now and gives a setter from progress 0..1 to the value.
-    private Action<float> Setter(string name, object end, bool relative)
+    private Action<float> Setter(string name, Color end)
     {
         const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
         PropertyInfo prop = target.GetType().GetProperty(name, flags);
         FieldInfo field = prop is null ? target.GetType().GetField(name, flags) : null;
-        Action<object> set = prop is not null ? v => prop.SetValue(target, v) : field is not null ? v => field.SetValue(target, v) : null;
-        switch (prop is not null ? prop.GetValue(target) : field?.GetValue(target))
+        if ((prop is not null ? prop.GetValue(target) : field?.GetValue(target)) is Color a)
         {
-            case float a:
-                float fb = (float)end + (relative ? a : 0f);
-                return t => set(a + (fb - a) * t);
-            case Color a:
-                Color cb = (Color)end + (relative ? a : Color.clear);
-                return t => set(a + (cb - a) * t);
-            case Vector2 a:
-                Vector2 vb = (Vector2)end + (relative ? a : Vector2.zero);
-                return t => set(a + (vb - a) * t);
-            case Vector3 a:
-                Vector3 wb = (Vector3)end + (relative ? a : Vector3.zero);
-                return t => set(a + (wb - a) * t);
-            default:
-                Debug.LogError("GoTween: " + target.GetType().Name + " has no float, colour or vector '" + name + "' to tween.");
-                return null;
+            return t => (prop is not null ? (Action<object, object>)prop.SetValue : field.SetValue)(target, a + (end - a) * t);
         }
+        Debug.LogError("GoTween: " + target.GetType().Name + " has no colour '" + name + "' to tween.");
+        return null;
     }
 }
 
@@ -126,8 +72,6 @@ public static class Go
         return tween;
     }
 
-    public static void killAllTweensWithTarget(object target) => tweens.FindAll(t => ReferenceEquals(t.target, target)).ForEach(t => t.destroy());
-
     internal static void Update(float dt)
     {
         foreach (GoTween t in tweens.ToArray())
@@ -139,7 +83,7 @@ public static class Go
             catch (Exception ex)
             {
                 Debug.LogException(ex);
-                t.destroy();
+                t.isComplete = true;
             }
         }
         tweens.RemoveAll(t => t.isComplete);

@@ -14,21 +14,15 @@ internal static class Cloner
     private const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
     private static readonly object Keep = new();
 
-    internal static Object Clone(Object original, Transform parent, bool worldStays, Vector3? position, Quaternion? rotation)
+    internal static Object Clone(Object original, Transform parent, Vector3? position, Quaternion? rotation)
     {
         if (original is null)
         {
             throw new ArgumentException("The Object you want to instantiate is null.");
         }
-        GameObject src = original as GameObject ?? (original as Component)?.gameObject;
-        if (src is null)
-        {
-            Object copy = original.ShallowCopy();
-            copy.name = original.name + "(Clone)";
-            return copy;
-        }
+        GameObject src = original as GameObject ?? ((Component)original).gameObject;
         var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
-        var gos = new List<(GameObject, GameObject)>();
+        var gos = new List<GameObject>();
         GameObject root = CopyTree(src, map, gos);
         foreach (var pair in new List<KeyValuePair<object, object>>(map))
         {
@@ -44,17 +38,9 @@ internal static class Cloner
             rt.parentT = parent;
             parent.children.Add(rt);
         }
-        if (position.HasValue)
-        {
-            rt.position = position.Value;
-            rt.rotation = rotation.Value;
-        }
-        else if (parent is null || worldStays)
-        {
-            rt.position = src.tr.position;
-            rt.rotation = src.tr.rotation;
-        }
-        foreach (var (_, copy) in gos)
+        rt.position = position ?? src.tr.position;
+        rt.rotation = rotation ?? src.tr.rotation;
+        foreach (GameObject copy in gos)
         {
             Engine.objects.Add(copy);
             foreach (Component c in copy.components)
@@ -69,12 +55,11 @@ internal static class Cloner
         return (Object)map[original];
     }
 
-    private static GameObject CopyTree(GameObject src, Dictionary<object, object> map, List<(GameObject, GameObject)> gos)
+    private static GameObject CopyTree(GameObject src, Dictionary<object, object> map, List<GameObject> gos)
     {
-        var g = new GameObject(src.name, false, false) { tag = src.tag, layer = src.layer };
-        g.selfActive = src.selfActive;
+        var g = new GameObject(src.name, false, false) { tag = src.tag, selfActive = src.selfActive };
         map[src] = g;
-        gos.Add((src, g));
+        gos.Add(g);
         foreach (Component c in src.components)
         {
             if (c.destroyed)

@@ -4,6 +4,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine;
@@ -14,13 +15,6 @@ public static class EngineHost
     private static string resourcesPath;
     private static string dataPath;
 
-    /// <summary>Clock step of one frame, in seconds.</summary>
-    public static float FrameStep { get; set; } = 0.1f;
-
-    /// <summary>When true (the default) each frame first waits for the WWW requests in flight.</summary>
-    public static bool WaitForRequests { get; set; } = true;
-
-    public static bool QuitRequested { get; internal set; }
     public static int PendingRequests => WWW.Pending;
     /// <summary>How many WWW requests have been started so far.</summary>
     public static int RequestsStarted => WWW.Started;
@@ -66,9 +60,7 @@ public static class EngineHost
         Engine.pendingDestroy.Clear();
         Engine.posted.Clear();
         Engine.frameCount = 0;
-        Engine.time = Engine.unscaledTime = 0d;
-        Time.timeScale = 1f;
-        QuitRequested = false;
+        Engine.time = 0d;
         PlayerPrefs.DeleteAll();
         Input.Reset();
         EventSystems.EventSystem.raycastTargets.Clear();
@@ -78,35 +70,29 @@ public static class EngineHost
         Purchasing.UnityPurchasing.TestSetPaid(false);
     }
 
-    /// <summary>Runs frames of FrameStep until that much (unscaled) clock has passed.</summary>
+    /// <summary>Runs frames until that much clock has passed.</summary>
     public static void Tick(float seconds)
     {
-        double end = Engine.unscaledTime + seconds;
-        while (Engine.unscaledTime + 1e-4 < end)
+        double end = Engine.time + seconds;
+        while (Engine.time + 1e-4 < end)
         {
             RunFrame();
         }
     }
 
-    /// <summary>One frame: Start, FixedUpdate, Update, Invoke, coroutines, tweens, LateUpdate, end of frame, Destroy.</summary>
+    /// <summary>One frame, once the WWW requests in flight are done.</summary>
     public static void RunFrame()
     {
-        if (WaitForRequests)
-        {
-            AwaitRequests();
-        }
-        Engine.RunFrame(FrameStep);
+        WWW.AwaitAll(30f);
+        Engine.RunFrame();
     }
 
-    /// <summary>Blocks until every WWW request in flight is done; false on timeout.</summary>
-    public static bool AwaitRequests(float timeoutSeconds = 30f) => WWW.AwaitAll(timeoutSeconds);
+    public static void SetMousePosition(Vector3 position) => Input.mousePosition = position;
 
-    public static void SetMousePosition(Vector3 position) => Input.mousePositionValue = position;
+    /// <summary>A click: GetMouseButtonDown(0) is true on the next frame.</summary>
+    public static void PressMouse() => Input.pressPending = true;
 
-    /// <summary>A click: GetMouseButtonDown and GetMouseButton on the next frame, GetMouseButtonUp on the one after.</summary>
-    public static void PressMouse(int button = 0) => Input.pressPending |= 1 << button;
-
-    /// <summary>GetKey and GetKeyDown are true for this key during the next frame.</summary>
+    /// <summary>GetKey is true for this key during the next frame.</summary>
     public static void HoldKey(KeyCode key) => Input.keysPending.Add(key);
 
     public static void SetTouches(params Touch[] touches) => Input.touchList = touches ?? new Touch[0];
@@ -115,14 +101,11 @@ public static class EngineHost
     public static void SetRaycastTargets(params GameObject[] targets)
     {
         EventSystems.EventSystem.raycastTargets.Clear();
-        EventSystems.EventSystem.raycastTargets.AddRange(targets ?? new GameObject[0]);
+        EventSystems.EventSystem.raycastTargets.AddRange(targets);
     }
 
-    /// <summary>The live top-level objects, in creation order.</summary>
     /// <summary>A prefab: an asset object, outside the scene, that Instantiate copies.</summary>
     public static GameObject CreatePrefab(string name) => new GameObject(name, true);
-
-    public static List<GameObject> GetRootObjects() => Engine.objects.FindAll(g => !g.destroyed && g.tr.parentT is null);
 }
 
 internal sealed class InvokeEntry
@@ -135,29 +118,23 @@ internal sealed class InvokeEntry
 
 internal static class Engine
 {
+    internal const float Delta = 0.1f;
     internal static readonly List<GameObject> objects = new();
     internal static readonly List<MonoBehaviour> behaviours = new();
     internal static readonly List<Coroutine> coroutines = new();
     internal static readonly List<InvokeEntry> invokes = new();
-    internal static readonly List<(Object obj, double at)> pendingDestroy = new List<(Object, double)>();
-    internal static readonly List<Action> posted = new();
+    internal static readonly List<Object> pendingDestroy = new();
+    internal static readonly List<Action> posted = new(); // run at the start of the next frame (the store's callbacks)
     internal static bool inFrame;
     internal static int frameCount;
-    internal static double time, unscaledTime;
-    internal static float deltaTime = 0.1f, unscaledDeltaTime = 0.1f;
+    internal static double time;
     private static readonly Dictionary<(Type, string, bool), MethodInfo> methods = new();
 
-    /// <summary>Queues an action for the start of the next frame (the store's callbacks).</summary>
-    internal static void Post(Action a) => posted.Add(a);
-
-    internal static void RunFrame(float step)
+    internal static void RunFrame()
     {
         inFrame = true;
         frameCount++;
-        unscaledDeltaTime = step;
-        deltaTime = step * Time.timeScale;
-        unscaledTime += step;
-        time += deltaTime;
+        time += Delta;
         Input.BeginFrame();
         try
         {
@@ -188,18 +165,12 @@ internal static class Engine
             Message("FixedUpdate");
             Message("Update");
             RunInvokes();
-            RunCoroutines(false);
-            Go.Update(deltaTime);
+            RunCoroutines();
+            Go.Update(Delta);
             Message("LateUpdate");
-            RunCoroutines(true);
-            foreach (var p in pendingDestroy.ToArray())
-            {
-                if (p.at <= time)
-                {
-                    pendingDestroy.Remove(p);
-                    DestroyNow(p.obj);
-                }
-            }
+            Object[] due = pendingDestroy.ToArray();
+            pendingDestroy.Clear();
+            Array.ForEach(due, DestroyNow);
         }
         finally
         {
@@ -221,7 +192,7 @@ internal static class Engine
         }
     }
 
-    /// <summary>A method by name, private or public, declared on the type or a base; parameterless, or with one parameter when allowArg.</summary>
+    /// <summary>A method by name on the type or a base; parameterless, or with one parameter when allowArg.</summary>
     internal static MethodInfo FindMethod(Type type, string name, bool allowArg)
     {
         lock (methods)
@@ -246,13 +217,6 @@ internal static class Engine
         return m is null ? null : Invoke(target, m, null);
     }
 
-    internal static object CallMethod(Object target, string name, object arg, out bool found)
-    {
-        MethodInfo m = FindMethod(target.GetType(), name, true);
-        found = m is not null;
-        return found ? Invoke(target, m, m.GetParameters().Length == 1 ? new[] { arg } : null) : null;
-    }
-
     private static object Invoke(object target, MethodInfo m, object[] args)
     {
         try
@@ -266,17 +230,18 @@ internal static class Engine
         }
     }
 
-    internal static void SendMessage(IEnumerable<GameObject> targets, string name, object value)
+    internal static void SendMessageUpwards(Transform from, string name, object value)
     {
         bool any = false;
-        foreach (GameObject g in targets)
+        for (GameObject g = from?.go; g is not null; g = g.tr.parentT?.go)
         {
             foreach (Component c in g.activeInHierarchy ? g.components.ToArray() : new Component[0])
             {
-                if (c is MonoBehaviour mb && mb.Alive)
+                MethodInfo m = c is MonoBehaviour mb && mb.Alive ? FindMethod(c.GetType(), name, true) : null;
+                if (m is not null)
                 {
-                    CallMethod(mb, name, value, out bool found);
-                    any |= found;
+                    any = true;
+                    Invoke(c, m, m.GetParameters().Length == 1 ? new[] { value } : null);
                 }
             }
         }
@@ -304,20 +269,17 @@ internal static class Engine
             b.enableCalled = want;
             Call(b, want ? "OnEnable" : "OnDisable");
         }
-        if (b is MonoBehaviour mb && mb.running > 0 && !b.go.activeInHierarchy)
+        if (!b.go.activeInHierarchy)
         {
-            StopCoroutines(c => c.owner == mb);
+            StopCoroutines(c => c.owner == b);
         }
     }
 
     internal static void SyncTree(GameObject g)
     {
-        foreach (Component c in g.components.ToArray())
+        foreach (Behaviour b in g.components.OfType<Behaviour>().ToArray())
         {
-            if (c is Behaviour b)
-            {
-                SyncBehaviour(b);
-            }
+            SyncBehaviour(b);
         }
         foreach (Transform child in g.tr.children.ToArray())
         {
@@ -325,66 +287,34 @@ internal static class Engine
         }
     }
 
-    internal static List<Object> FindAll(Type type)
-    {
-        var list = new List<Object>();
-        foreach (GameObject g in objects.ToArray())
-        {
-            if (g.activeInHierarchy)
-            {
-                list.AddRange(type.IsInstanceOfType(g) ? new Object[] { g } : g.components.FindAll(c => type.IsInstanceOfType(c) && !c.destroyed));
-            }
-        }
-        return list;
-    }
+    internal static Component FindFirst(Predicate<Component> match) => objects.ToArray().Where(g => g.activeInHierarchy).SelectMany(g => g.components).FirstOrDefault(c => !c.destroyed && match(c));
 
     // Inside a frame, destruction waits for the frame's end, as the engine's does; outside one it is at once.
-    internal static void Destroy(Object obj, float t)
+    internal static void Destroy(Object obj)
     {
-        if (obj is null)
+        if (obj is not null)
         {
-            return;
+            if (inFrame) pendingDestroy.Add(obj); else DestroyNow(obj);
         }
-        if (t <= 0f && !inFrame) DestroyNow(obj); else pendingDestroy.Add((obj, time + t));
     }
 
+    // The scripts destroy only game objects.
     internal static void DestroyNow(Object obj)
     {
-        if (obj is null || obj.destroyed)
+        var g = (GameObject)obj;
+        if (g is null || g.destroyed)
         {
             return;
         }
-        if (obj is GameObject g)
+        List<Component> all = g.Collect<Component>(true, true);
+        all.ForEach(Disable);
+        foreach (Component c in all)
         {
-            List<Component> all = g.Collect<Component>(true, true);
-            foreach (Component c in all)
-            {
-                Disable(c);
-            }
-            foreach (Component c in all)
-            {
-                Finish(c);
-                c.go.destroyed = true;
-            }
-            g.tr.parentT?.children.Remove(g.tr);
-            g.tr.parentT = null;
-        }
-        else if (obj is Transform)
-        {
-            Debug.LogError("Destroying the Transform component of a GameObject is not permitted.");
-        }
-        else if (obj is Component c)
-        {
-            Disable(c);
             Finish(c);
-            c.go?.components.Remove(c);
+            c.go.destroyed = true;
         }
-        else
-        {
-            Call(obj, "OnDisable");
-            Call(obj, "OnDestroy");
-            obj.destroyed = true;
-        }
+        g.tr.parentT?.children.Remove(g.tr);
+        g.tr.parentT = null;
     }
 
     private static void Disable(Component c)
@@ -410,10 +340,7 @@ internal static class Engine
         c.destroyed = true;
     }
 
-    internal static void AddInvoke(MonoBehaviour owner, string name, float delay, float rate)
-    {
-        invokes.Add(new InvokeEntry { owner = owner, name = name, at = time + Math.Max(0f, delay), rate = rate });
-    }
+    internal static void AddInvoke(MonoBehaviour owner, string name, float delay, float rate) => invokes.Add(new InvokeEntry { owner = owner, name = name, at = time + Math.Max(0f, delay), rate = rate });
 
     private static void RunInvokes()
     {
@@ -440,15 +367,14 @@ internal static class Engine
         }
     }
 
-    internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+    internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
     {
         if (owner.go is null || !owner.go.activeInHierarchy)
         {
             Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
             return null;
         }
-        var c = new Coroutine { owner = owner, routine = routine ?? throw new NullReferenceException("routine is null"), methodName = methodName };
-        owner.running++;
+        var c = new Coroutine { owner = owner, routine = routine ?? throw new NullReferenceException("routine is null") };
         coroutines.Add(c);
         Step(c);
         return c;
@@ -464,12 +390,8 @@ internal static class Engine
 
     private static void End(Coroutine c)
     {
-        if (!c.done)
-        {
-            c.done = true;
-            c.owner.running--;
-            coroutines.Remove(c);
-        }
+        c.done = true;
+        coroutines.Remove(c);
     }
 
     private static void Step(Coroutine c)
@@ -496,31 +418,20 @@ internal static class Engine
         }
         else if (c.wait is IEnumerator nested)
         {
-            c.wait = StartCoroutine(c.owner, nested, null);
+            c.wait = StartCoroutine(c.owner, nested);
         }
     }
 
     // null and anything else wait one frame; WaitForSeconds the clock; a Coroutine its end; WWW its answer.
-    private static bool Ready(Coroutine c, bool endOfFrame)
+    private static bool Ready(Coroutine c) => c.wait switch
     {
-        if (c.wait is WaitForEndOfFrame || endOfFrame)
-        {
-            return c.wait is WaitForEndOfFrame && endOfFrame;
-        }
-        switch (c.wait)
-        {
-            case WaitForSeconds _:
-                return c.stepFrame < frameCount && time + 1e-6 >= c.resumeAt;
-            case Coroutine other:
-                return other.done;
-            case CustomYieldInstruction cy:
-                return !cy.keepWaiting;
-            default:
-                return c.stepFrame < frameCount;
-        }
-    }
+        WaitForSeconds => c.stepFrame < frameCount && time + 1e-6 >= c.resumeAt,
+        Coroutine other => other.done,
+        WWW www => www.done,
+        _ => c.stepFrame < frameCount
+    };
 
-    private static void RunCoroutines(bool endOfFrame)
+    private static void RunCoroutines()
     {
         foreach (Coroutine c in coroutines.ToArray())
         {
@@ -528,7 +439,7 @@ internal static class Engine
             {
                 End(c);
             }
-            else if (!c.done && Ready(c, endOfFrame))
+            else if (!c.done && Ready(c))
             {
                 Step(c);
             }
@@ -536,65 +447,34 @@ internal static class Engine
     }
 }
 
-public class YieldInstruction
-{
-}
-
-public sealed class Coroutine : YieldInstruction
+public sealed class Coroutine
 {
     internal MonoBehaviour owner;
     internal IEnumerator routine;
-    internal string methodName;
     internal bool done;
     internal object wait;
     internal double resumeAt;
     internal int stepFrame;
 }
 
-public sealed class WaitForSeconds : YieldInstruction
+public sealed class WaitForSeconds
 {
     internal readonly float seconds;
 
-    public WaitForSeconds(float seconds)
-    {
-        this.seconds = seconds;
-    }
-}
-
-public sealed class WaitForEndOfFrame : YieldInstruction
-{
-}
-
-public abstract class CustomYieldInstruction
-{
-    public abstract bool keepWaiting { get; }
+    public WaitForSeconds(float seconds) => this.seconds = seconds;
 }
 
 public static class Time
 {
-    private static float scale = 1f;
-
     public static float time => (float)Engine.time;
-    public static float deltaTime => Engine.deltaTime;
-    public static float fixedDeltaTime => EngineHost.FrameStep;
-    public static float unscaledTime => (float)Engine.unscaledTime;
-    public static float unscaledDeltaTime => Engine.unscaledDeltaTime;
-    public static float realtimeSinceStartup => (float)Engine.unscaledTime;
-    public static int frameCount => Engine.frameCount;
-
-    public static float timeScale
-    {
-        get => scale;
-        set => scale = Math.Max(0f, value);
-    }
+    public static float deltaTime => Engine.Delta;
+    public static float realtimeSinceStartup => (float)Engine.time;
 }
 
 public enum LogType
 {
     Error,
-    Assert,
-    Warning,
-    Log,
+    Log = 3,
     Exception
 }
 
@@ -603,14 +483,11 @@ public static class Debug
     private static void Write(LogType type, object message, string stack = "")
     {
         string text = message?.ToString() ?? "Null";
-        (type == LogType.Log || type == LogType.Warning ? Console.Out : Console.Error).WriteLine(type == LogType.Log ? text : type + ": " + text);
+        (type == LogType.Log ? Console.Out : Console.Error).WriteLine(type == LogType.Log ? text : type + ": " + text);
         Application.RaiseLog(text, stack, type);
     }
 
     public static void Log(object message) => Write(LogType.Log, message);
-    public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
-    public static void LogWarning(object message) => Write(LogType.Warning, message);
     public static void LogError(object message) => Write(LogType.Error, message);
-    public static void LogErrorFormat(string format, params object[] args) => LogError(string.Format(format, args));
     public static void LogException(Exception exception) => Write(LogType.Exception, exception, exception.StackTrace ?? "");
 }

@@ -4,7 +4,6 @@ using System;
 
 namespace UnityEngine;
 
-[Serializable]
 public struct Vector2
 {
     public float x, y;
@@ -16,29 +15,19 @@ public struct Vector2
     }
 
     public static Vector2 zero => new(0f, 0f);
-    public static Vector2 one => new(1f, 1f);
     public float magnitude => MathF.Sqrt(x * x + y * y);
-    public Vector2 normalized => magnitude > 1e-5f ? this / magnitude : zero;
 
-    public static float Distance(Vector2 a, Vector2 b) => (a - b).magnitude;
     public static Vector2 Scale(Vector2 a, Vector2 b) => new(a.x * b.x, a.y * b.y);
-    public static Vector2 Lerp(Vector2 a, Vector2 b, float t) => a + (b - a) * Mathf.Clamp01(t);
-    public static Vector2 operator +(Vector2 a, Vector2 b) => new(a.x + b.x, a.y + b.y);
     public static Vector2 operator -(Vector2 a, Vector2 b) => new(a.x - b.x, a.y - b.y);
-    public static Vector2 operator -(Vector2 a) => new(-a.x, -a.y);
     public static Vector2 operator *(Vector2 a, float d) => new(a.x * d, a.y * d);
-    public static Vector2 operator *(float d, Vector2 a) => a * d;
-    public static Vector2 operator /(Vector2 a, float d) => new(a.x / d, a.y / d);
     public static bool operator ==(Vector2 a, Vector2 b) => (a - b).magnitude < 1e-5f;
     public static bool operator !=(Vector2 a, Vector2 b) => !(a == b);
     public static implicit operator Vector2(Vector3 v) => new(v.x, v.y);
     public static implicit operator Vector3(Vector2 v) => new(v.x, v.y, 0f);
     public override bool Equals(object o) => o is Vector2 v && x == v.x && y == v.y;
     public override int GetHashCode() => HashCode.Combine(x, y);
-    public override string ToString() => $"({x:F2}, {y:F2})";
 }
 
-[Serializable]
 public struct Vector3
 {
     public float x, y, z;
@@ -52,30 +41,23 @@ public struct Vector3
 
     public static Vector3 zero => new(0f, 0f, 0f);
     public static Vector3 one => new(1f, 1f, 1f);
-    public static Vector3 up => new(0f, 1f, 0f);
     public float magnitude => MathF.Sqrt(x * x + y * y + z * z);
     public Vector3 normalized => magnitude > 1e-5f ? this / magnitude : zero;
 
     public void Set(float newX, float newY, float newZ) => this = new Vector3(newX, newY, newZ);
 
-    public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
     public static Vector3 Cross(Vector3 a, Vector3 b) => new(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
     public static Vector3 Scale(Vector3 a, Vector3 b) => new(a.x * b.x, a.y * b.y, a.z * b.z);
     public static Vector3 Lerp(Vector3 a, Vector3 b, float t) => a + (b - a) * Mathf.Clamp01(t);
     public static Vector3 operator +(Vector3 a, Vector3 b) => new(a.x + b.x, a.y + b.y, a.z + b.z);
     public static Vector3 operator -(Vector3 a, Vector3 b) => new(a.x - b.x, a.y - b.y, a.z - b.z);
-    public static Vector3 operator -(Vector3 a) => new(-a.x, -a.y, -a.z);
     public static Vector3 operator *(Vector3 a, float d) => new(a.x * d, a.y * d, a.z * d);
     public static Vector3 operator *(float d, Vector3 a) => a * d;
     public static Vector3 operator /(Vector3 a, float d) => new(a.x / d, a.y / d, a.z / d);
-    public static bool operator ==(Vector3 a, Vector3 b) => (a - b).magnitude < 1e-5f;
-    public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
     public override bool Equals(object o) => o is Vector3 v && x == v.x && y == v.y && z == v.z;
     public override int GetHashCode() => HashCode.Combine(x, y, z);
-    public override string ToString() => $"({x:F2}, {y:F2}, {z:F2})";
 }
 
-[Serializable]
 public struct Quaternion
 {
     public float x, y, z, w;
@@ -98,12 +80,6 @@ public struct Quaternion
         return new Quaternion(0f, MathF.Sin(e.y * h), 0f, MathF.Cos(e.y * h)) * new Quaternion(MathF.Sin(e.x * h), 0f, 0f, MathF.Cos(e.x * h)) * new Quaternion(0f, 0f, MathF.Sin(e.z * h), MathF.Cos(e.z * h));
     }
 
-    public static Quaternion Euler(float x, float y, float z) => Euler(new Vector3(x, y, z));
-
-    public Vector3 eulerAngles => new(Deg(MathF.Asin(Mathf.Clamp(2f * (w * x - y * z), -1f, 1f))), Deg(MathF.Atan2(2f * (w * y + x * z), 1f - 2f * (x * x + y * y))), Deg(MathF.Atan2(2f * (w * z + x * y), 1f - 2f * (x * x + z * z))));
-
-    private static float Deg(float rad) => (rad * Mathf.Rad2Deg + 360f) % 360f;
-
     public static Quaternion operator *(Quaternion a, Quaternion b) => new(
         a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
         a.w * b.y + a.y * b.w + a.z * b.x - a.x * b.z,
@@ -118,7 +94,6 @@ public struct Quaternion
     }
 }
 
-[Serializable]
 public struct Color
 {
     public float r, g, b, a;
@@ -135,23 +110,16 @@ public struct Color
     public static Color black => new(0f, 0f, 0f);
     public static Color red => new(1f, 0f, 0f);
     public static Color green => new(0f, 1f, 0f);
-    public static Color blue => new(0f, 0f, 1f);
     public static Color yellow => new(1f, 0.92156863f, 0.015686275f);
     public static Color gray => new(0.5f, 0.5f, 0.5f);
-    public static Color clear => new(0f, 0f, 0f, 0f);
 
-    public static Color Lerp(Color x, Color y, float t) => x + (y - x) * Mathf.Clamp01(t);
     public static Color operator *(Color c, float d) => new(c.r * d, c.g * d, c.b * d, c.a * d);
     public static Color operator +(Color x, Color y) => new(x.r + y.r, x.g + y.g, x.b + y.b, x.a + y.a);
     public static Color operator -(Color x, Color y) => new(x.r - y.r, x.g - y.g, x.b - y.b, x.a - y.a);
-    public static bool operator ==(Color x, Color y) => MathF.Abs(x.r - y.r) + MathF.Abs(x.g - y.g) + MathF.Abs(x.b - y.b) + MathF.Abs(x.a - y.a) < 1e-5f;
-    public static bool operator !=(Color x, Color y) => !(x == y);
-    public override bool Equals(object o) => o is Color c && c == this;
+    public override bool Equals(object o) => o is Color c && MathF.Abs(r - c.r) + MathF.Abs(g - c.g) + MathF.Abs(b - c.b) + MathF.Abs(a - c.a) < 1e-5f;
     public override int GetHashCode() => HashCode.Combine(r, g, b, a);
-    public override string ToString() => $"RGBA({r:F3}, {g:F3}, {b:F3}, {a:F3})";
 }
 
-[Serializable]
 public struct Rect
 {
     public float x, y, width, height;
@@ -171,50 +139,28 @@ public struct Rect
     public Vector2 size => new(width, height);
     public Vector2 center => new(x + width / 2f, y + height / 2f);
 
-    public bool Contains(Vector2 p) => p.x >= Math.Min(x, x + width) && p.x < Math.Max(x, x + width) && p.y >= Math.Min(y, y + height) && p.y < Math.Max(y, y + height);
-    public bool Contains(Vector3 p) => Contains((Vector2)p);
+    public bool Contains(Vector3 p) => p.x >= Math.Min(x, x + width) && p.x < Math.Max(x, x + width) && p.y >= Math.Min(y, y + height) && p.y < Math.Max(y, y + height);
 }
 
 public static class Mathf
 {
-    public const float PI = MathF.PI;
     public const float Deg2Rad = MathF.PI / 180f;
-    public const float Rad2Deg = 180f / MathF.PI;
 
     public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
     public static int Clamp(int v, int min, int max) => v < min ? min : v > max ? max : v;
     public static float Clamp01(float v) => Clamp(v, 0f, 1f);
-    public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
-    public static float Abs(float v) => MathF.Abs(v);
-    public static int Abs(int v) => Math.Abs(v);
-    public static float Min(float a, float b) => MathF.Min(a, b);
     public static int Min(int a, int b) => Math.Min(a, b);
     public static float Max(float a, float b) => MathF.Max(a, b);
     public static int Max(int a, int b) => Math.Max(a, b);
-    public static float Sqrt(float v) => MathF.Sqrt(v);
-    public static float Pow(float v, float p) => MathF.Pow(v, p);
-    public static float Sin(float v) => MathF.Sin(v);
-    public static float Cos(float v) => MathF.Cos(v);
-    public static float Sign(float v) => v >= 0f ? 1f : -1f;
-    public static float Floor(float v) => MathF.Floor(v);
-    public static float Ceil(float v) => MathF.Ceiling(v);
-    public static float Round(float v) => MathF.Round(v);
-    public static int FloorToInt(float v) => (int)MathF.Floor(v);
-    public static int CeilToInt(float v) => (int)MathF.Ceiling(v);
-    public static int RoundToInt(float v) => (int)MathF.Round(v);
-    public static bool Approximately(float a, float b) => MathF.Abs(b - a) < MathF.Max(1e-6f * MathF.Max(MathF.Abs(a), MathF.Abs(b)), 1e-7f);
 }
 
 public static class Random
 {
     private static readonly System.Random rng = new();
 
-    public static float value => (float)rng.NextDouble();
     public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);
-    public static float Range(float min, float max) => min + value * (max - min);
 }
 
-[Serializable]
 public struct Keyframe
 {
     public float time, value;
@@ -232,10 +178,7 @@ public class AnimationCurve
 {
     public Keyframe[] keys;
 
-    public AnimationCurve(params Keyframe[] keys)
-    {
-        this.keys = keys ?? new Keyframe[0];
-    }
+    public AnimationCurve(params Keyframe[] keys) => this.keys = keys ?? new Keyframe[0];
 
     public float Evaluate(float t)
     {

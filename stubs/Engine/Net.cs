@@ -23,31 +23,26 @@ public sealed class WWWForm
 }
 
 /// <summary>An HTTP request (GET, or a form POST) started at construction; a coroutine yielding it resumes once it is done.</summary>
-public class WWW : CustomYieldInstruction, IDisposable
+public class WWW
 {
     private static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
     private static readonly List<Task> inflight = new();
-    private volatile bool done;
+    internal volatile bool done;
     private byte[] data = new byte[0];
     private string errorText;
     private Texture2D tex;
 
-    public WWW(string url) : this(url, null)
+    public WWW(string url, WWWForm form = null)
     {
-    }
-
-    public WWW(string url, WWWForm form)
-    {
-        this.url = url;
         HttpContent content = form is null ? null : new FormUrlEncodedContent(form.fields);
         lock (inflight)
         {
-            inflight.Add(Task.Run(() => Send(content)));
+            inflight.Add(Task.Run(() => Send(url, content)));
             Started++;
         }
     }
 
-    private async Task Send(HttpContent content)
+    private async Task Send(string url, HttpContent content)
     {
         try
         {
@@ -77,15 +72,11 @@ public class WWW : CustomYieldInstruction, IDisposable
 
     internal static int Pending => Running().Length;
     internal static int Started;
-    internal static bool AwaitAll(float timeoutSeconds) => Task.WaitAll(Running(), TimeSpan.FromSeconds(timeoutSeconds));
+    internal static void AwaitAll(float timeoutSeconds) => Task.WaitAll(Running(), TimeSpan.FromSeconds(timeoutSeconds));
 
-    public string url { get; }
-    public bool isDone => done;
-    public float progress => done ? 1f : 0f;
     public string error => done ? errorText : null;
     public byte[] bytes => done ? data : new byte[0];
     public string text => done ? Encoding.UTF8.GetString(data).TrimStart('\uFEFF') : "";
-    public override bool keepWaiting => !done;
 
     /// <summary>A blank texture with the size the PNG or JPEG answer declares.</summary>
     public Texture2D texture
@@ -100,15 +91,10 @@ public class WWW : CustomYieldInstruction, IDisposable
             return tex;
         }
     }
-
-    public void Dispose()
-    {
-    }
 }
 
 public static class JsonUtility
 {
-    private static readonly Dictionary<string, Type> types = new();
     internal static readonly JsonDocumentOptions DocOptions = new JsonDocumentOptions { AllowTrailingCommas = true, CommentHandling = JsonCommentHandling.Skip };
 
     internal static readonly JsonSerializerOptions Options = new JsonSerializerOptions
@@ -121,34 +107,11 @@ public static class JsonUtility
         TypeInfoResolver = new DefaultJsonTypeInfoResolver { Modifiers = { UnityFields } }
     };
 
-    private static readonly JsonSerializerOptions Pretty = new(Options) { WriteIndented = true };
-
-    public static T FromJson<T>(string json) => (T)FromJson(json, typeof(T));
-
-    public static object FromJson(string json, Type type)
-    {
-        if (typeof(Object).IsAssignableFrom(type))
-        {
-            throw new ArgumentException("Cannot deserialize JSON to new instances of type '" + type.Name + ".'");
-        }
-        return string.IsNullOrEmpty(json) ? null : JsonSerializer.Deserialize(json, type, Options);
-    }
-
-    public static void FromJsonOverwrite(string json, object objectToOverwrite)
-    {
-        using JsonDocument doc = JsonDocument.Parse(json, DocOptions);
-        Overwrite(doc.RootElement, objectToOverwrite);
-    }
-
-    public static string ToJson(object obj, bool prettyPrint = false) => obj is null ? "" : JsonSerializer.Serialize(obj, obj.GetType(), prettyPrint ? Pretty : Options);
+    public static T FromJson<T>(string json) => (T)(string.IsNullOrEmpty(json) ? null : JsonSerializer.Deserialize(json, typeof(T), Options));
 
     /// <summary>Sets each field the JSON object names; the others keep their values.</summary>
     internal static void Overwrite(JsonElement root, object target)
     {
-        if (root.ValueKind != JsonValueKind.Object)
-        {
-            return;
-        }
         foreach (JsonProperty p in root.EnumerateObject())
         {
             FieldInfo f = Fields(target.GetType()).FirstOrDefault(x => x.Name == p.Name);
@@ -159,24 +122,18 @@ public static class JsonUtility
     /// <summary>A type by full or short name, from every loaded assembly.</summary>
     internal static Type FindType(string name)
     {
-        lock (types)
+        Type found = null;
+        foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
         {
-            if (!types.TryGetValue(name, out Type found))
+            try
             {
-                foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
-                {
-                    try
-                    {
-                        found ??= a.GetType(name) ?? a.GetTypes().FirstOrDefault(t => t.Name == name);
-                    }
-                    catch (ReflectionTypeLoadException)
-                    {
-                    }
-                }
-                types[name] = found;
+                found ??= a.GetType(name) ?? a.GetTypes().FirstOrDefault(t => t.Name == name);
             }
-            return found;
+            catch (ReflectionTypeLoadException)
+            {
+            }
         }
+        return found;
     }
 
     private static IEnumerable<FieldInfo> Fields(Type type)

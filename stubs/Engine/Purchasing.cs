@@ -7,34 +7,23 @@ namespace UnityEngine.Purchasing;
 
 public enum ProductType
 {
-    Consumable,
-    NonConsumable,
-    Subscription
+    Consumable
 }
 
 public enum PurchaseFailureReason
 {
-    PurchasingUnavailable,
-    ExistingPurchasePending,
-    ProductUnavailable,
-    SignatureInvalid,
-    UserCancelled,
-    PaymentDeclined,
-    DuplicateTransaction,
-    Unknown
+    ProductUnavailable = 2,
+    PaymentDeclined = 5
 }
 
 public enum PurchaseProcessingResult
 {
-    Complete,
-    Pending
+    Complete
 }
 
 public enum InitializationFailureReason
 {
-    PurchasingUnavailable,
-    NoProductsAvailable,
-    AppNotKnown
+    NoProductsAvailable = 1
 }
 
 public interface IStoreListener
@@ -47,9 +36,7 @@ public interface IStoreListener
 
 public interface IStoreController
 {
-    Product[] products { get; }
     void InitiatePurchase(string productId);
-    void ConfirmPendingPurchase(Product product);
 }
 
 public interface IExtensionProvider
@@ -67,35 +54,22 @@ public sealed class StandardPurchasingModule : IPurchasingModule
 
 public class ProductDefinition
 {
-    public ProductDefinition(string id, ProductType type)
-    {
-        this.id = id;
-        this.type = type;
-    }
+    internal ProductDefinition(string id) => this.id = id;
 
     public string id { get; }
-    public ProductType type { get; }
 }
 
 public class Product
 {
-    internal Product(ProductDefinition definition)
-    {
-        this.definition = definition;
-    }
+    internal Product(string id) => definition = new ProductDefinition(id);
 
     public ProductDefinition definition { get; }
-    public string transactionID { get; internal set; }
     public string receipt { get; internal set; }
-    public bool hasReceipt => receipt is not null;
 }
 
 public class PurchaseEventArgs
 {
-    internal PurchaseEventArgs(Product product)
-    {
-        purchasedProduct = product;
-    }
+    internal PurchaseEventArgs(Product product) => purchasedProduct = product;
 
     public Product purchasedProduct { get; }
 }
@@ -108,7 +82,7 @@ public class ConfigurationBuilder
 
     public ConfigurationBuilder AddProduct(string id, ProductType type)
     {
-        products.Add(new Product(new ProductDefinition(id, type)));
+        products.Add(new Product(id));
         return this;
     }
 }
@@ -118,13 +92,13 @@ public static class UnityPurchasing
     private static bool paid;
     private static int transactions;
 
-    /// <summary>The test switch: true makes purchases go through as paid; false (the default, and after EngineHost.Reset) declines them.</summary>
+    /// <summary>The test switch: true makes purchases go through as paid; false (the default, and after Reset) declines them.</summary>
     public static void TestSetPaid(bool isPaid) => paid = isPaid;
 
     public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
     {
         var store = new Store(listener, builder.products.ToArray());
-        Engine.Post(() =>
+        Engine.posted.Add(() =>
         {
             if (store.products.Length == 0) listener.OnInitializeFailed(InitializationFailureReason.NoProductsAvailable); else listener.OnInitialized(store, store);
         });
@@ -133,6 +107,7 @@ public static class UnityPurchasing
     private sealed class Store : IStoreController, IExtensionProvider
     {
         private readonly IStoreListener listener;
+        internal readonly Product[] products;
 
         public Store(IStoreListener listener, Product[] products)
         {
@@ -140,30 +115,24 @@ public static class UnityPurchasing
             this.products = products;
         }
 
-        public Product[] products { get; }
-
         public void InitiatePurchase(string productId)
         {
             // Unpaid comes first: every purchase fails as unpaid, whatever the product.
-            Product p = System.Array.Find(products, x => x.definition.id == productId) ?? new Product(new ProductDefinition(productId, ProductType.Consumable));
+            Product p = System.Array.Find(products, x => x.definition.id == productId) ?? new Product(productId);
             if (!paid)
             {
-                Engine.Post(() => listener.OnPurchaseFailed(p, PurchaseFailureReason.PaymentDeclined));
+                Engine.posted.Add(() => listener.OnPurchaseFailed(p, PurchaseFailureReason.PaymentDeclined));
             }
             else if (!System.Array.Exists(products, x => x.definition.id == productId))
             {
-                Engine.Post(() => listener.OnPurchaseFailed(p, PurchaseFailureReason.ProductUnavailable));
+                Engine.posted.Add(() => listener.OnPurchaseFailed(p, PurchaseFailureReason.ProductUnavailable));
             }
             else
             {
-                p.transactionID = "standin-" + ++transactions;
-                p.receipt = "{\"Store\":\"StandIn\",\"TransactionID\":\"" + p.transactionID + "\",\"Payload\":\"" + productId + "\"}";
-                Engine.Post(() => listener.ProcessPurchase(new PurchaseEventArgs(p)));
+                string transaction = "standin-" + ++transactions;
+                p.receipt = "{\"Store\":\"StandIn\",\"TransactionID\":\"" + transaction + "\",\"Payload\":\"" + productId + "\"}";
+                Engine.posted.Add(() => listener.ProcessPurchase(new PurchaseEventArgs(p)));
             }
-        }
-
-        public void ConfirmPendingPurchase(Product product)
-        {
         }
     }
 }

@@ -1,5 +1,5 @@
-// Stand-in for SimpleJSON (JSONNode, JSONArray, JSONClass, JSONData): a dynamic JSON tree whose
-// parsing and writing are handed on to System.Text.Json.
+// Stand-in for SimpleJSON (JSONNode, JSONArray, JSONClass): a JSON tree, read only, whose parsing
+// and writing are handed on to System.Text.Json.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -12,82 +12,23 @@ using System.Text.Json;
 
 namespace SimpleJSON;
 
-internal enum Kind
-{
-    Array,
-    Object,
-    String,
-    Number,
-    Boolean,
-    Null,
-    Missing
-}
-
 /// <summary>
-/// A node. A missing key or index gives a node that equals null, reads as "" / 0 / false /
-/// empty array, and adds itself to its parent when a value is set on it.
+/// A node. A missing key or index gives a node that equals null and reads as "" / 0 / false /
+/// empty array.
 /// </summary>
 public abstract class JSONNode : IEnumerable<KeyValuePair<string, JSONNode>>
 {
-    private static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
-
-    internal abstract Kind Tag { get; }
-
-    public virtual JSONNode this[string key]
-    {
-        get => new JSONLazyCreator(this, key);
-        set => Add(key, value);
-    }
-
-    public virtual JSONNode this[int index]
-    {
-        get => new JSONLazyCreator(this, null);
-        set => Add(null, value);
-    }
-
-    public virtual string Value
-    {
-        get => "";
-        set => Set(value, Kind.String);
-    }
-
+    public virtual JSONNode this[string key] => new JSONMissing();
+    public virtual JSONNode this[int index] => new JSONMissing();
+    public virtual string Value => "";
     public virtual int Count => 0;
     public virtual JSONArray AsArray => this as JSONArray;
     public virtual JSONClass AsObject => this as JSONClass;
-
-    public virtual void Add(string key, JSONNode item)
-    {
-    }
-
-    public void Add(JSONNode item) => Add(null, item);
-
-    public int AsInt
-    {
-        get => (int)AsDouble;
-        set => Set(value.ToString(Inv), Kind.Number);
-    }
-
-    public float AsFloat
-    {
-        get => (float)AsDouble;
-        set => Set(value.ToString("R", Inv), Kind.Number);
-    }
-
-    public double AsDouble
-    {
-        get => double.TryParse(Value, NumberStyles.Float, Inv, out double d) ? d : Value == "true" ? 1d : 0d;
-        set => Set(value.ToString("R", Inv), Kind.Number);
-    }
-
-    public bool AsBool
-    {
-        get => bool.TryParse(Value, out bool b) ? b : AsDouble != 0d;
-        set => Set(value ? "true" : "false", Kind.Boolean);
-    }
-
-    internal virtual void Set(string text, Kind kind)
-    {
-    }
+    public int AsInt => (int)AsDouble;
+    public float AsFloat => (float)AsDouble;
+    public bool AsBool => bool.TryParse(Value, out bool b) ? b : AsDouble != 0d;
+    private double AsDouble => double.TryParse(Value, NumberStyles.Float, CultureInfo.InvariantCulture, out double d) ? d : Value == "true" ? 1d : 0d;
+    internal virtual bool IsNull => false;
 
     public IEnumerator<KeyValuePair<string, JSONNode>> GetEnumerator() => Pairs().GetEnumerator();
     IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
@@ -134,26 +75,16 @@ public abstract class JSONNode : IEnumerable<KeyValuePair<string, JSONNode>>
                 var a = new JSONArray();
                 foreach (JsonElement item in e.EnumerateArray())
                 {
-                    a.Add(From(item));
+                    a.list.Add(From(item));
                 }
                 return a;
-            case JsonValueKind.String:
-                return new JSONData(e.GetString());
-            case JsonValueKind.Number:
-                return new JSONData(e.GetRawText(), Kind.Number);
-            case JsonValueKind.True:
-            case JsonValueKind.False:
-                return new JSONData(e.GetRawText(), Kind.Boolean);
             default:
-                return new JSONData("", Kind.Null);
+                return new JSONData(e);
         }
     }
 
-    public static implicit operator JSONNode(string s) => s == null ? null : new JSONData(s);
     public static implicit operator string(JSONNode d) => d == null ? null : d.Value;
     public static implicit operator JSONNode(KeyValuePair<string, JSONNode> pair) => pair.Value;
-
-    private bool IsNull => Tag == Kind.Null || Tag == Kind.Missing;
 
     public static bool operator ==(JSONNode a, object b)
     {
@@ -175,21 +106,10 @@ public abstract class JSONNode : IEnumerable<KeyValuePair<string, JSONNode>>
 
 public class JSONArray : JSONNode
 {
-    private readonly List<JSONNode> list = new();
+    internal readonly List<JSONNode> list = new();
 
-    internal override Kind Tag => Kind.Array;
-
-    public override JSONNode this[int index]
-    {
-        get => index >= 0 && index < list.Count ? list[index] : new JSONLazyCreator(this, null);
-        set
-        {
-            if (index >= 0 && index < list.Count) list[index] = value ?? new JSONData("", Kind.Null); else Add(null, value);
-        }
-    }
-
+    public override JSONNode this[int index] => index >= 0 && index < list.Count ? list[index] : new JSONMissing();
     public override int Count => list.Count;
-    public override void Add(string key, JSONNode item) => list.Add(item ?? new JSONData("", Kind.Null));
     internal override IEnumerable<KeyValuePair<string, JSONNode>> Pairs() => list.Select(n => new KeyValuePair<string, JSONNode>(null, n)).ToArray();
 
     internal override void WriteTo(Utf8JsonWriter w)
@@ -204,28 +124,17 @@ public class JSONClass : JSONNode
 {
     private readonly List<KeyValuePair<string, JSONNode>> items = new();
 
-    internal override Kind Tag => Kind.Object;
-
     private int IndexOf(string key) => items.FindIndex(p => p.Key == key);
 
-    public override JSONNode this[string key]
-    {
-        get => IndexOf(key) is int i && i >= 0 ? items[i].Value : new JSONLazyCreator(this, key);
-        set => Add(key, value);
-    }
-
-    public override JSONNode this[int index]
-    {
-        get => index >= 0 && index < items.Count ? items[index].Value : new JSONLazyCreator(this, null);
-        set => Add(index >= 0 && index < items.Count ? items[index].Key : null, value);
-    }
-
+    public override JSONNode this[string key] => IndexOf(key) is int i && i >= 0 ? items[i].Value : new JSONMissing();
+    public override JSONNode this[int index] => index >= 0 && index < items.Count ? items[index].Value : new JSONMissing();
     public override int Count => items.Count;
 
-    public override void Add(string key, JSONNode item)
+    // A repeated key keeps its first place and takes the last value.
+    internal void Add(string key, JSONNode item)
     {
-        var pair = new KeyValuePair<string, JSONNode>(key ?? Guid.NewGuid().ToString(), item ?? new JSONData("", Kind.Null));
-        int i = IndexOf(pair.Key);
+        var pair = new KeyValuePair<string, JSONNode>(key, item);
+        int i = IndexOf(key);
         if (i >= 0) items[i] = pair; else items.Add(pair);
     }
 
@@ -244,94 +153,41 @@ public class JSONClass : JSONNode
 }
 
 /// <summary>A string, number, boolean or null value; Value is its text.</summary>
-public class JSONData : JSONNode
+internal sealed class JSONData : JSONNode
 {
-    private string text;
-    private Kind kind;
+    private readonly JsonValueKind kind;
+    private readonly string text;
 
-    public JSONData(string value) : this(value, Kind.String)
+    public JSONData(JsonElement e)
     {
+        kind = e.ValueKind;
+        text = kind == JsonValueKind.String ? e.GetString() : kind == JsonValueKind.Null ? "" : e.GetRawText();
     }
 
-    internal JSONData(string value, Kind kind)
-    {
-        text = value ?? "";
-        this.kind = kind;
-    }
-
-    internal override Kind Tag => kind;
-
-    public override string Value
-    {
-        get => text;
-        set => Set(value, Kind.String);
-    }
-
-    internal override void Set(string value, Kind k)
-    {
-        text = value ?? "";
-        kind = k;
-    }
+    public override string Value => text;
+    internal override bool IsNull => kind == JsonValueKind.Null;
 
     internal override void WriteTo(Utf8JsonWriter w)
     {
         switch (kind)
         {
-            case Kind.Number:
-                w.WriteRawValue(text);
+            case JsonValueKind.String:
+                w.WriteStringValue(text);
                 break;
-            case Kind.Boolean:
-                w.WriteBooleanValue(text == "true");
-                break;
-            case Kind.Null:
+            case JsonValueKind.Null:
                 w.WriteNullValue();
                 break;
             default:
-                w.WriteStringValue(text);
+                w.WriteRawValue(text);
                 break;
         }
     }
 }
 
-internal sealed class JSONLazyCreator : JSONNode
+internal sealed class JSONMissing : JSONNode
 {
-    private JSONNode parent;
-    private readonly string key;
-
-    public JSONLazyCreator(JSONNode parent, string key)
-    {
-        this.parent = parent;
-        this.key = key;
-    }
-
-    internal override Kind Tag => Kind.Missing;
     public override JSONArray AsArray => new JSONArray();
     public override JSONClass AsObject => new JSONClass();
-
-    private T Attach<T>(T node) where T : JSONNode
-    {
-        parent?.Add(key, node);
-        parent = null;
-        return node;
-    }
-
-    public override JSONNode this[int index]
-    {
-        get => new JSONLazyCreator(this, null);
-        set => Attach(new JSONArray()).Add(value);
-    }
-
-    public override JSONNode this[string k]
-    {
-        get => new JSONLazyCreator(this, k);
-        set => Attach(new JSONClass()).Add(k, value);
-    }
-
-    public override void Add(string k, JSONNode item)
-    {
-        if (k == null) Attach(new JSONArray()).Add(item); else Attach(new JSONClass()).Add(k, item);
-    }
-
-    internal override void Set(string value, Kind kind) => Attach(new JSONData(value, kind));
+    internal override bool IsNull => true;
     internal override void WriteTo(Utf8JsonWriter w) => w.WriteNullValue();
 }

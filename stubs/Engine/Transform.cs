@@ -1,82 +1,50 @@
 // Stand-in for UnityEngine.Transform and RectTransform: a plain hierarchy of local values; world
 // values are derived through the parents (translation, rotation, scale).
 using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine;
 
-public class Transform : Component, IEnumerable
+public class Transform : Component
 {
     [NonSerialized] internal Transform parentT;
     [NonSerialized] internal readonly List<Transform> children = new();
-    private Vector3 localPositionValue;
-    private Quaternion localRotationValue = Quaternion.identity;
-    private Vector3 localScaleValue = Vector3.one;
+    private Quaternion localRotation = Quaternion.identity;
 
-    public Transform parent
-    {
-        get => parentT;
-        set => SetParent(value, true);
-    }
-
-    public Transform root => parentT is null ? this : parentT.root;
+    public Transform parent => parentT;
     public int childCount => children.Count;
-
-    public Vector3 localPosition
-    {
-        get => localPositionValue;
-        set => localPositionValue = value;
-    }
-
-    public Quaternion localRotation
-    {
-        get => localRotationValue;
-        set => localRotationValue = value;
-    }
-
-    public Vector3 localScale
-    {
-        get => localScaleValue;
-        set => localScaleValue = value;
-    }
+    public Vector3 localPosition { get; set; }
+    public Vector3 localScale { get; set; } = Vector3.one;
 
     public Vector3 position
     {
-        get => parentT is null ? localPositionValue : parentT.TransformPoint(localPositionValue);
-        set => localPositionValue = parentT is null ? value : parentT.InverseTransformPoint(value);
+        get => parentT is null ? localPosition : parentT.TransformPoint(localPosition);
+        set => localPosition = parentT is null ? value : parentT.InverseTransformPoint(value);
     }
 
     public Quaternion rotation
     {
-        get => parentT is null ? localRotationValue : parentT.rotation * localRotationValue;
-        set => localRotationValue = parentT is null ? value : Quaternion.Inverse(parentT.rotation) * value;
+        get => parentT is null ? localRotation : parentT.rotation * localRotation;
+        set => localRotation = parentT is null ? value : Quaternion.Inverse(parentT.rotation) * value;
     }
 
     public Vector3 eulerAngles
     {
-        get => rotation.eulerAngles;
         set => rotation = Quaternion.Euler(value);
     }
 
-    public Vector3 localEulerAngles
-    {
-        get => localRotationValue.eulerAngles;
-        set => localRotationValue = Quaternion.Euler(value);
-    }
-
-    public Vector3 lossyScale => parentT is null ? localScaleValue : Vector3.Scale(parentT.lossyScale, localScaleValue);
+    public Vector3 lossyScale => parentT is null ? localScale : Vector3.Scale(parentT.lossyScale, localScale);
 
     public Vector3 TransformPoint(Vector3 p)
     {
-        Vector3 v = localPositionValue + localRotationValue * Vector3.Scale(localScaleValue, p);
+        Vector3 v = localPosition + localRotation * Vector3.Scale(localScale, p);
         return parentT is null ? v : parentT.TransformPoint(v);
     }
 
-    public Vector3 InverseTransformPoint(Vector3 p)
+    internal Vector3 InverseTransformPoint(Vector3 p)
     {
-        Vector3 v = Quaternion.Inverse(localRotationValue) * ((parentT is null ? p : parentT.InverseTransformPoint(p)) - localPositionValue);
-        return Divide(v, localScaleValue);
+        Vector3 v = Quaternion.Inverse(localRotation) * ((parentT is null ? p : parentT.InverseTransformPoint(p)) - localPosition);
+        return Divide(v, localScale);
     }
 
     private static Vector3 Divide(Vector3 a, Vector3 b) => new Vector3(b.x == 0f ? 0f : a.x / b.x, b.y == 0f ? 0f : a.y / b.y, b.z == 0f ? 0f : a.z / b.z);
@@ -100,7 +68,7 @@ public class Transform : Component, IEnumerable
         {
             position = wp;
             rotation = wr;
-            localScaleValue = Divide(ws, p is null ? Vector3.one : p.lossyScale);
+            localScale = Divide(ws, p is null ? Vector3.one : p.lossyScale);
         }
         if (!go.isAsset)
         {
@@ -121,7 +89,6 @@ public class Transform : Component, IEnumerable
         return t;
     }
 
-    public bool IsChildOf(Transform p) => this == p || (parentT is not null && parentT.IsChildOf(p));
     public int GetSiblingIndex() => parentT is null ? 0 : parentT.children.IndexOf(this);
 
     public void SetSiblingIndex(int index)
@@ -135,62 +102,16 @@ public class Transform : Component, IEnumerable
 
     public void SetAsFirstSibling() => SetSiblingIndex(0);
     public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-    public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 }
 
-/// <summary>anchoredPosition is the local position's x/y; rect comes from sizeDelta and pivot.</summary>
+/// <summary>rect comes from sizeDelta about a centred pivot.</summary>
 public sealed class RectTransform : Transform
 {
-    public enum Axis
-    {
-        Horizontal,
-        Vertical
-    }
-
     public Vector2 sizeDelta = new(100f, 100f);
-    public Vector2 pivot = new(0.5f, 0.5f);
     public Vector2 anchorMin = new(0.5f, 0.5f);
     public Vector2 anchorMax = new(0.5f, 0.5f);
 
-    public Vector2 anchoredPosition
-    {
-        get => localPosition;
-        set => localPosition = new Vector3(value.x, value.y, localPosition.z);
-    }
-
-    public Rect rect => new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y);
-
-    public Vector2 offsetMin
-    {
-        get => anchoredPosition - Vector2.Scale(sizeDelta, pivot);
-        set => SetOffsets(value, offsetMax);
-    }
-
-    public Vector2 offsetMax
-    {
-        get => anchoredPosition + Vector2.Scale(sizeDelta, Vector2.one - pivot);
-        set => SetOffsets(offsetMin, value);
-    }
-
-    private void SetOffsets(Vector2 min, Vector2 max)
-    {
-        sizeDelta = max - min;
-        anchoredPosition = min + Vector2.Scale(sizeDelta, pivot);
-    }
-
-    public void SetSizeWithCurrentAnchors(Axis axis, float size)
-    {
-        if (axis == Axis.Horizontal) sizeDelta.x = size; else sizeDelta.y = size;
-    }
-
-    public void GetWorldCorners(Vector3[] corners)
-    {
-        Rect r = rect;
-        corners[0] = TransformPoint(new Vector3(r.x, r.y));
-        corners[1] = TransformPoint(new Vector3(r.x, r.y + r.height));
-        corners[2] = TransformPoint(new Vector3(r.x + r.width, r.y + r.height));
-        corners[3] = TransformPoint(new Vector3(r.x + r.width, r.y));
-    }
+    public Rect rect => new Rect(-sizeDelta.x / 2f, -sizeDelta.y / 2f, sizeDelta.x, sizeDelta.y);
 }
 
 public static class RectTransformUtility
@@ -200,8 +121,6 @@ public static class RectTransformUtility
         localPoint = rect.InverseTransformPoint(screenPoint);
         return true;
     }
-
-    public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint, Camera cam = null) => rect.rect.Contains(rect.InverseTransformPoint(screenPoint));
 }
 
 public class UnityException : Exception

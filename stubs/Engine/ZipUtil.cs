@@ -9,13 +9,4 @@ public static class ZipUtil
         Directory.CreateDirectory(location);
         ZipFile.ExtractToDirectory(zipFilePath, location, true);
     }
-
-    public static void Zip(string zipFileName, params string[] files)
-    {
-        using ZipArchive zip = ZipFile.Open(zipFileName, ZipArchiveMode.Create);
-        foreach (string f in files)
-        {
-            zip.CreateEntryFromFile(f, Path.GetFileName(f));
-        }
-    }
 }
