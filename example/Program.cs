@@ -120,6 +120,14 @@ public static class Program
     /// </summary>
     public static void Click(GameObject target, string method, string[] args)
     {
+        // "onClick" presses the object's button: its listeners run when it is interactable.
+        Button button = target.GetComponent<Button>();
+        if (method == "onClick" && button != null)
+        {
+            if (button.interactable)
+                button.onClick.Invoke();
+            return;
+        }
         foreach (MonoBehaviour component in target.GetComponents<MonoBehaviour>())
         {
             MethodInfo info = component.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
@@ -144,6 +152,8 @@ public static class Program
     {
         if (type.IsEnum)
             return Enum.Parse(type, value, true);
+        if (value.StartsWith("{"))
+            return typeof(JsonUtility).GetMethod("FromJson").MakeGenericMethod(type).Invoke(null, new object[] { value });
         return System.Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
     }
 

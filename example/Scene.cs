@@ -229,5 +229,8 @@ public static partial class Scene
         ServerController.StaticLoaded = false;
         ClanWarIsland.MapLoaded = false;
         TutorialController.InProgress = false;
+        MainController.InBattle = false;
+        MainController.CurrentBattle = BattleType.None;
+        Interface.InterfaceMode = Interface.UIMode.Team;
     }
 }

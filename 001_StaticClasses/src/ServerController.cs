@@ -245,6 +245,7 @@ public class ServerController : MonoBehaviour
         ClanController.Instance.ClanID = clan["id"].AsInt;
         ClanController.Instance.ClanName = clan["name"].Value;
         ClanController.Instance.RegionsCount = clan["regions"].AsInt;
+        OnlineBuffer.Instance.ClanMembers = FromJsonArray<RushUser>(clan["members"]);
 
         JSONNode stock = answer["stock"];
         OnlineBuffer.StockAvaliable = stock["id"].AsInt > 0;
@@ -483,7 +484,9 @@ public class ServerController : MonoBehaviour
             OnlineBuffer.RaidModel raid = isClan ? OnlineBuffer.Instance.CurrentClanRaid : OnlineBuffer.Instance.CurrentPersonalRaid;
             raid.RaidID = answer["raid"]["raid_id"].AsInt;
             raid.LastFightTime = answer["raid"]["last_fight"].AsInt;
-            Dictionary<int, PersonalRaidUser> members = new Dictionary<int, PersonalRaidUser>();
+            // Filled in place: the raid panels keep the dictionary they were given.
+            Dictionary<int, PersonalRaidUser> members = isClan ? OnlineBuffer.Instance.RaidsClanMembers : OnlineBuffer.Instance.RaidsPersonalMembers;
+            members.Clear();
             foreach (JSONNode member in answer["members"].AsArray)
             {
                 PersonalRaidUser raider = new PersonalRaidUser();
@@ -491,10 +494,6 @@ public class ServerController : MonoBehaviour
                 raider.SetAllUnits(ParseHeroes(member["heroes"]));
                 members[raider.User.UserID] = raider;
             }
-            if (isClan)
-                OnlineBuffer.Instance.RaidsClanMembers = members;
-            else
-                OnlineBuffer.Instance.RaidsPersonalMembers = members;
             Action update = isClan ? OnClanRaidUpdate : OnPersonalRaidUpdate;
             if (update != null)
                 update();
