@@ -99,6 +99,7 @@ public class RaidsTests
         Run("open", "TournamentMenu");
         Assert.Contains("A league battle is available!", TestScene.Show("Interface/hint"));
         Run("click", "TournamentMenu", "startAnimaCollapse", "true");
+        Assert.Equal("isOpen", Scene.Get<TournamentMenu>().GetComponent<Animator>().trigger);
         Assert.Contains("League: Silver League\\n3\nTournamentMenu/labels/Raid: Raids\\n2 / 3\nTournamentMenu/labels/Clan: Clan battle", TestScene.Show("TournamentMenu/labels"));
 
         ServerController.Instance.RaidPersonalRegister(1);

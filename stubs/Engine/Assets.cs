@@ -70,9 +70,12 @@ public enum AnimatorUpdateMode
 public class Animator : Behaviour
 {
     public AnimatorUpdateMode updateMode;
+    /// <summary>The last trigger set.</summary>
+    public string trigger;
 
     public void SetTrigger(string name)
     {
+        trigger = name;
     }
 }
 
