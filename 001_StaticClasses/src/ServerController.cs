@@ -502,11 +502,8 @@ public class ServerController : MonoBehaviour
 
     private void SendFight(bool isClan)
     {
-        Send("raid_fight", new object[] { "clan", isClan ? 1 : 0 }, answer =>
-        {
-            OnlineBuffer.Instance.EnemyTeam = ParseHeroes(answer["enemy"]);
-            FightController.Instance.gold = Player.Instance.Gold;
-        });
+        FightController.Instance.gold = Player.Instance.Gold;
+        Send("raid_fight", new object[] { "clan", isClan ? 1 : 0 }, answer => OnlineBuffer.Instance.EnemyTeam = ParseHeroes(answer["enemy"]));
     }
     #endregion
 
