@@ -17,7 +17,8 @@ public static partial class Scene
         "ServerController", "ServerLoaderController", "GameServiceController", "TextController",
         "MainController", "Interface", "Storage", "MapController", "FightController", "SoundController",
         "ScreenLoader", "StatusPanel", "AdditionalTutor", "TutorialController", "Stock", "TestControll",
-        "VKToolsEngine", "UIDRAGGER", "PinchZoom", "InventoryItems", "ProfileItems", "TutorialButton", "ManagePanel", "BuildingTutorial"
+        "VKToolsEngine", "UIDRAGGER", "PinchZoom", "InventoryItems", "ProfileItems", "TutorialButton",
+        "ManagePanel", "BuildingTutorial"
     };
 
     private static readonly Assembly Game = typeof(ServerController).Assembly;
