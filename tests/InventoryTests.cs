@@ -8,12 +8,6 @@ public class InventoryTests
 {
     const string Sword = "InventoryItems/SlideObject/ItemLevels0/ItemSlot(Clone)";
 
-    static void Run(params string[] words)
-    {
-        Program.Run(words);
-        Program.Settle();
-    }
-
     /// <summary>
     /// The server's record of one item copy: "hero" and "slot".
     /// </summary>
@@ -30,8 +24,8 @@ public class InventoryTests
     static void OpenInventory()
     {
         TestScene.Start();
-        Run("tick", "2");
-        Run("open", "Inventory");
+        TestScene.Run("tick", "2");
+        TestScene.Run("open", "Inventory");
     }
 
     [Fact]
@@ -42,9 +36,9 @@ public class InventoryTests
         Assert.True(Slot(2).Icon.gameObject.activeSelf);
         Assert.Equal(3, Inventory.Instance.ItemLevels[0].getSlot(3).MyItem.itemID);
 
-        Run("click", Sword, "Press");
+        TestScene.Run("click", Sword, "Press");
         Assert.Same(Inventory.Instance.SelectImages.GreenSelect, Slot(1).SelectImage.sprite);
-        Run("point", "Inventory/ClothContainer1");
+        TestScene.Run("point", "Inventory/ClothContainer1");
         Assert.Equal(1, (int)Copy(101)["hero"]);
         Assert.Equal(1, (int)Copy(101)["slot"]);
         Assert.True(Slot(1).Icon.gameObject.activeSelf);
@@ -52,10 +46,10 @@ public class InventoryTests
         Assert.Contains("PowerLabel: 409", TestScene.Show("Inventory/ProfileItems"));
         Assert.Contains("CountLabel: 1", TestScene.Show(Sword));
 
-        Run("point", "Inventory/ClothContainer1");
+        TestScene.Run("point", "Inventory/ClothContainer1");
         Assert.Contains("InfoWindow/NameLabel: Iron Sword", TestScene.Show("InfoWindow"));
         Assert.True(Slot(1).CloseLabel.activeSelf);
-        Run("point", "Inventory/ClothContainer1");
+        TestScene.Run("point", "Inventory/ClothContainer1");
         Assert.Equal(0, (int)Copy(101)["hero"]);
         Assert.False(Slot(1).Icon.gameObject.activeSelf);
         Assert.False(Slot(1).CloseLabel.activeSelf);
@@ -71,10 +65,10 @@ public class InventoryTests
     public void AnItemWithNoFreeCopyIsNotSent()
     {
         OpenInventory();
-        Run("click", "InventoryItems/SlideObject/ItemLevels1/ItemSlot(Clone)", "Press");
+        TestScene.Run("click", "InventoryItems/SlideObject/ItemLevels1/ItemSlot(Clone)", "Press");
         Assert.Same(Inventory.Instance.SelectImages.RedSelect, Slot(1).SelectImage.sprite);
 
-        Run("point", "Inventory/ClothContainer1");
+        TestScene.Run("point", "Inventory/ClothContainer1");
         Assert.Equal(0, (int)Copy(101)["hero"]);
         Assert.False(Slot(1).Icon.gameObject.activeSelf);
         Assert.Single(OnlineBuffer.Instance.ClothAtUnit);
@@ -93,15 +87,15 @@ public class InventoryTests
         float basePower = hero.GetBasePower();
         InventoryItems.Instance.Select(InventoryItems.Instance.CardList.First(c => ((ItemSlot)c).MyItem.itemID == 3));
 
-        Run("point", "Inventory/ClothContainer5");
+        TestScene.Run("point", "Inventory/ClothContainer5");
         Assert.Equal(0.05f, (float)hero.ItemHeroBonus.GetEffect(13).Value, 4);
         Assert.Equal(power + 0.05f, hero.GetPowerHero(), 3);
         UIDRAGGER.Instance.AddItem(Slot(5).gameObject, 104);
         Assert.Equal(power + 0.05f, hero.GetPowerHero(), 3);
         Assert.Equal(0, ((ItemSlot)InventoryItems.Instance.SelectedMember).FreeCount);
 
-        Run("point", "Inventory/ClothContainer5");
-        Run("point", "Inventory/ClothContainer5");
+        TestScene.Run("point", "Inventory/ClothContainer5");
+        TestScene.Run("point", "Inventory/ClothContainer5");
         Assert.Equal(0, (float)hero.ItemHeroBonus.GetEffect(13).Value, 4);
         Assert.Equal(power, hero.GetPowerHero(), 3);
         Assert.Equal(basePower, hero.GetBasePower());
@@ -116,14 +110,14 @@ public class InventoryTests
     public void DoubleTapAndDragDressAndEachCopyComesOffAlone()
     {
         OpenInventory();
-        Run("click", Sword, "Press");
-        Run("point", Sword + "/ico");
-        Run("point", Sword + "/ico");
+        TestScene.Run("click", Sword, "Press");
+        TestScene.Run("point", Sword + "/ico");
+        TestScene.Run("point", Sword + "/ico");
         Assert.Equal(1, (int)Copy(101)["slot"]);
 
-        Run("tick", "1");
-        Run("click", Sword, "Press");
-        Run("point", Sword + "/ico");
+        TestScene.Run("tick", "1");
+        TestScene.Run("click", Sword, "Press");
+        TestScene.Run("point", Sword + "/ico");
         GameObject slot4 = Program.Find("Inventory/ClothContainer4");
         PointerEventData drop = new PointerEventData(EventSystem.current) { position = slot4.transform.position };
         UIDRAGGER.Instance.OnDrag(drop);
@@ -133,14 +127,14 @@ public class InventoryTests
         Assert.Equal(4, (int)Copy(102)["slot"]);
         Assert.True(Slot(4).Icon.gameObject.activeSelf);
 
-        Run("point", "Inventory/ClothContainer1");
-        Run("click", "UIDRAGGER", "RemoveClothButton");
+        TestScene.Run("point", "Inventory/ClothContainer1");
+        TestScene.Run("click", "UIDRAGGER", "RemoveClothButton");
         Assert.Equal(0, (int)Copy(101)["hero"]);
         Assert.Equal(1, (int)Copy(102)["hero"]);
         Assert.True(OnlineBuffer.Instance.ClothAtUnit.ContainsKey(102));
 
-        Run("click", Sword, "Press");
-        Run("point", "Inventory/ClothContainer3");
+        TestScene.Run("click", Sword, "Press");
+        TestScene.Run("point", "Inventory/ClothContainer3");
         Assert.Equal(3, (int)Copy(101)["slot"]);
         Assert.True(Slot(3).Icon.gameObject.activeSelf);
     }

@@ -5,40 +5,34 @@ using Status = OnlineBuffer.RaidModel.RaidErrorStatus;
 
 public class RaidsTests
 {
-    static void Run(params string[] words)
-    {
-        Program.Run(words);
-        Program.Settle();
-    }
-
     [Fact]
     public void RaidRegistersFightsAndEntersBattle()
     {
         TestScene.Start();
-        Run("open", "RaidController");
+        TestScene.Run("open", "RaidController");
         string card = "RaidController/personalRaid/raidCards0", members = "RaidController/personalRaid/memberContainer";
         Assert.Contains("raidName: Easy raid", TestScene.Show(card));
         Assert.Contains("/startSearchRaidButton", TestScene.Show(card));
         Assert.Contains("playerName: Selene", TestScene.Show(members));
         Assert.Contains("playerName: Hakon", TestScene.Show("RaidController/clanRaid/memberContainer"));
 
-        Run("click", card, "registerToRaid", "false");
+        TestScene.Run("click", card, "registerToRaid", "false");
         Assert.Equal(1, (int)TestScene.Server.Player["raids"]["personal"]["raid_id"]);
         Assert.Contains("playerName: Aldric", TestScene.Show(members));
         Assert.Contains("/startRaidButton", TestScene.Show(card));
 
-        Run("click", card, "strartRaid", "false");
+        TestScene.Run("click", card, "strartRaid", "false");
         Assert.Equal(3, OnlineBuffer.Instance.EnemyTeam.Count);
         Assert.Equal(2, (int)TestScene.Server.Player["user"]["personalRaidPoints"]);
         // Waves by level: Selene 5, Mira 6, Aldric 7, Torvald 8.
         Assert.Equal(new[] { 3003, 3001, 1001, 3002 }, OnlineBuffer.Instance.RaidsPersonalMembers.Keys);
         Assert.Equal(2, (int)OnlineBuffer.Instance.RaidsPersonalMembers[1001].getUnit(0).RaidWave);
 
-        Run("click", members + "/RaidMemberCard(Clone)", "userPressed");
+        TestScene.Run("click", members + "/RaidMemberCard(Clone)", "userPressed");
         string users = TestScene.Show("RaidController/usersList");
         Assert.True(users.IndexOf("userName: Torvald") < users.IndexOf("userName: Selene"));
 
-        Run("click", "RaidController", "ToFight");
+        TestScene.Run("click", "RaidController", "ToFight");
         Assert.True(MainController.InBattle);
         Assert.True(Interface.Instance.BattlePanel.activeSelf);
         Assert.False(Interface.Instance.RaidController.activeSelf);
@@ -77,10 +71,10 @@ public class RaidsTests
         // Without a clan the clan panel is covered and the server refuses the clan raid.
         TestScene.Server.Player["clan"]["id"] = 0;
         ServerController.Instance.ConnectPhase2();
-        Run("close", "RaidController");
-        Run("open", "RaidController");
+        TestScene.Run("close", "RaidController");
+        TestScene.Run("open", "RaidController");
         Assert.True(Scene.Get<RaidController>().clanRaid.clanExistPanel.activeSelf);
-        Run("click", "RaidController/clanRaid/raidCards0", "registerToRaid", "true");
+        TestScene.Run("click", "RaidController/clanRaid/raidCards0", "registerToRaid", "true");
         Assert.Contains("not in a clan", TestScene.Show("Interface/MessageWindow"));
     }
 
@@ -96,9 +90,9 @@ public class RaidsTests
     public void TournamentMenuRefreshesLabelsAndOpensTheClanWindow()
     {
         TestScene.Start();
-        Run("open", "TournamentMenu");
+        TestScene.Run("open", "TournamentMenu");
         Assert.Contains("A league battle is available!", TestScene.Show("Interface/hint"));
-        Run("click", "TournamentMenu", "startAnimaCollapse", "true");
+        TestScene.Run("click", "TournamentMenu", "startAnimaCollapse", "true");
         Assert.Equal("isOpen", Scene.Get<TournamentMenu>().GetComponent<Animator>().trigger);
         Assert.Contains("League: Silver League\\n3\nTournamentMenu/labels/Raid: Raids\\n2 / 3\nTournamentMenu/labels/Clan: Clan battle", TestScene.Show("TournamentMenu/labels"));
 
@@ -107,28 +101,28 @@ public class RaidsTests
         EngineHost.Tick(1);
         Assert.Contains("Raid: Raids\\nTo battle", TestScene.Show("TournamentMenu/labels"));
 
-        Run("click", "TournamentMenu/buttons/clanWarButton", "onClick");
+        TestScene.Run("click", "TournamentMenu/buttons/clanWarButton", "onClick");
         Assert.True(Interface.Instance.ClanWarListWindow.activeSelf);
 
         // At peace the button is off.
         ClanWarController.Instance.Clan2 = null;
         EngineHost.Tick(1);
-        Run("click", "TournamentMenu/buttons/clanWarButton", "onClick");
+        TestScene.Run("click", "TournamentMenu/buttons/clanWarButton", "onClick");
         Assert.False(Interface.Instance.ClanWarIsland.activeSelf);
 
         ClanController.Instance.ClanID = 0;
         EngineHost.Tick(1);
         Assert.Contains("Clan: Find a clan", TestScene.Show("TournamentMenu/labels"));
-        Run("click", "TournamentMenu/buttons/clanWarButton", "onClick");
+        TestScene.Run("click", "TournamentMenu/buttons/clanWarButton", "onClick");
         Assert.True(Interface.Instance.ClanWindow.activeSelf);
     }
 
     static string Result(BattleType type, bool win, string reward)
     {
-        Run("close", "VictoryWindow");
-        Run("click", "VictoryWindow", "SetWindowType", type.ToString(), win.ToString());
-        Run("click", "VictoryWindow", "SetReward", reward);
-        Run("open", "VictoryWindow");
+        TestScene.Run("close", "VictoryWindow");
+        TestScene.Run("click", "VictoryWindow", "SetWindowType", type.ToString(), win.ToString());
+        TestScene.Run("click", "VictoryWindow", "SetReward", reward);
+        TestScene.Run("open", "VictoryWindow");
         return TestScene.Show("VictoryWindow");
     }
 
@@ -139,11 +133,11 @@ public class RaidsTests
         string quest = Result(BattleType.Quest, true, "{\"Gold\":300,\"Exp\":50,\"Reputation\":2,\"PrevMagicDust\":300}");
         Assert.Contains("QuestRewardPanel/GoldLabel: 300", quest);
         Assert.Contains("QuestRewardPanel/DustLabel: 40", quest);
-        Run("click", "VictoryWindow", "CloseWindow");
+        TestScene.Run("click", "VictoryWindow", "CloseWindow");
         Assert.True(Scene.Objects["QuestWindow"].activeSelf);
 
         Assert.Contains("PVPLoosePanel/GloryLabel: 12", Result(BattleType.PVPLeague, false, "{\"Glory\":12}"));
-        Run("click", "VictoryWindow", "CloseWindow");
+        TestScene.Run("click", "VictoryWindow", "CloseWindow");
         Assert.True(Interface.Instance.LeagueListWindow.activeSelf);
 
         // Rush: 6 kills of 8 is two stars, 20 glory; gold grabbed since the fight began.
@@ -159,7 +153,7 @@ public class RaidsTests
         Assert.Contains("RaidPanel/ChestButton", clan);
         Assert.DoesNotContain("RaidPanel/GoldLabel", clan);
         OnlineBuffer.Instance.itemsDropAfterRaid.Add(OnlineBuffer.Instance.itemsDB[2]);
-        Run("click", "VictoryWindow", "raidClanRewardInfo");
+        TestScene.Run("click", "VictoryWindow", "raidClanRewardInfo");
         string chest = TestScene.Show("VictoryWindow/raidRevardClanPanel");
         Assert.Contains("Names0: " + OnlineBuffer.Instance.itemsDB[2].Name, chest);
         Assert.DoesNotContain("Names1", chest);
@@ -169,17 +163,17 @@ public class RaidsTests
     public void DraftCardAndDataPanelShowARaidWave()
     {
         TestScene.Start();
-        Run("open", "BattlePanel");
-        Run("open", "DraftCard");
-        Run("click", "DraftCard", "SetInfo", "4", "1", "Boss", "NPC", "900", "45");
+        TestScene.Run("open", "BattlePanel");
+        TestScene.Run("open", "DraftCard");
+        TestScene.Run("click", "DraftCard", "SetInfo", "4", "1", "Boss", "NPC", "900", "45");
         DraftCard card = Scene.Get<DraftCard>();
         Assert.Equal("2/4", card.Wave.text);
         Assert.Equal(0.5f, card.Indicator.fillAmount);
-        Run("click", "DraftCard", "RootOff");
+        TestScene.Run("click", "DraftCard", "RootOff");
         Assert.False(BattleInterface.Instance.RaidController.RootEnemyTeam.activeSelf);
 
-        Run("open", "RaidDataPanel");
-        Run("click", "RaidDataPanel", "Set", "3", "2", "1");
+        TestScene.Run("open", "RaidDataPanel");
+        TestScene.Run("click", "RaidDataPanel", "Set", "3", "2", "1");
         Assert.Contains("RaidDataPanel/ReserveCount: 2", TestScene.Show("RaidDataPanel"));
     }
 }

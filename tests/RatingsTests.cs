@@ -4,29 +4,23 @@ using Xunit;
 
 public class RatingsTests
 {
-    private static void Run(params string[] words)
-    {
-        Program.Run(words);
-        Program.Settle();
-    }
-
     [Fact]
     public void RushRatingSortsByTheColumnUnderThePointerAndOpensAProfile()
     {
         TestScene.Start();
         TestScene.Open<RushRatingWindow>();
-        Run("point", "RushRatingWindow/SlideObject");
-        Run("click", "RushRatingWindow", "pressSort");
+        TestScene.Run("point", "RushRatingWindow/SlideObject");
+        TestScene.Run("click", "RushRatingWindow", "pressSort");
         Assert.DoesNotContain("RushRatingCard", TestScene.Show("RushRatingWindow"));
 
-        Run("point", "RushRatingWindow/level");
-        Run("click", "RushRatingWindow", "pressSort");
+        TestScene.Run("point", "RushRatingWindow/level");
+        TestScene.Run("click", "RushRatingWindow", "pressSort");
         string list = TestScene.Show("RushRatingWindow/SlideObject");
         Assert.Equal(6, list.Split('\n').Count(l => l.Contains("/rank: ")));
         Assert.Contains("(Clone)/rank: 1\nRushRatingWindow/SlideObject/RushRatingCard(Clone)/level: 9\nRushRatingWindow/SlideObject/RushRatingCard(Clone)/name: Hakon", list.Replace("\r", ""));
 
-        Run("point", "RushRatingWindow/rush_gold_grabbed_total");
-        Run("click", "RushRatingWindow", "pressSort");
+        TestScene.Run("point", "RushRatingWindow/rush_gold_grabbed_total");
+        TestScene.Run("click", "RushRatingWindow", "pressSort");
         RushRatingCard first = Scene.Get<RushRatingWindow>().SlideObject.transform.GetChild(0).GetComponent<RushRatingCard>();
         Assert.Equal("Selene", first.name.text);
         Assert.Equal("73500", first.total_grabbed.text);
@@ -35,11 +29,11 @@ public class RatingsTests
 
         first.OnPress();
         Assert.True(RushRatingWindow.Instance.additionalPanel.activeSelf);
-        Run("click", "RushRatingWindow", "OpenProfile");
+        TestScene.Run("click", "RushRatingWindow", "OpenProfile");
         Assert.False(RushRatingWindow.Instance.additionalPanel.activeSelf);
         Assert.Contains("ProfileName: Selene", TestScene.Show("Interface/ProfileWindow"));
 
-        Run("click", "RushRatingWindow", "sorted", "gold");
+        TestScene.Run("click", "RushRatingWindow", "sorted", "gold");
         Assert.Contains("MessageLabel: The rating cannot be sorted by this column.", TestScene.Show("Interface/MessageWindow"));
     }
 
@@ -58,7 +52,7 @@ public class RatingsTests
     public void ClanWarMapShowsTheWarAndFollowsItsEnd()
     {
         GameServer server = TestScene.Start();
-        Run("open", "ClanWarIsland");
+        TestScene.Run("open", "ClanWarIsland");
         ClanWarIsland island = Scene.Get<ClanWarIsland>();
 
         Assert.Equal(25, island.MapRootObject.GetComponentsInChildren<UnityEngine.UI.Image>(true).Count(i => i.name.StartsWith("Hex_")));
@@ -75,7 +69,7 @@ public class RatingsTests
         Assert.Equal(new Vector3(124, -13, 0), island.MapRootObject.localPosition);
 
         server.AdvanceTime(86400);
-        Run("click", "ServerController", "GetServerTax");
+        TestScene.Run("click", "ServerController", "GetServerTax");
         Assert.Equal(CastleStatus.Hidden, StatusOf(2));
         Assert.Equal(CastleStatus.Captured, StatusOf(4));
         Assert.Equal(CastleStatus.Hidden, StatusOf(8));
@@ -88,18 +82,18 @@ public class RatingsTests
         MapController map = Scene.Get<MapController>();
         map.MapRoot.localPosition = new Vector3(1000, -1000, 0);
 
-        Run("key", "KeypadMinus");
+        TestScene.Run("key", "KeypadMinus");
         Assert.Equal(0.5f, map.MapRoot.localScale.x, 3);
         Assert.Equal(0.5f, MapController.Scale, 3);
         Assert.Equal(new Vector3(360, -290, 0), map.MapRoot.localPosition);
         for (int i = 0; i < 8; i++)
         {
-            Run("key", "KeypadMinus");
+            TestScene.Run("key", "KeypadMinus");
         }
         Assert.Equal(0.25f, map.MapRoot.localScale.x, 3);
         Assert.Equal(Vector3.zero, map.MapRoot.localPosition);
 
-        Run("key", "KeypadPlus");
+        TestScene.Run("key", "KeypadPlus");
         Assert.Equal(0.3f, map.MapRoot.localScale.x, 3);
 
         EngineHost.SetTouches(new Touch { position = new Vector2(0, 0), deltaPosition = new Vector2(-10, 0) }, new Touch { position = new Vector2(100, 0), deltaPosition = new Vector2(10, 0) });

@@ -25,15 +25,6 @@ public class ShopTests
         return log;
     }
 
-    private static void Click(string target, string method, params string[] args)
-    {
-        List<string> words = new List<string> { "click", target, method };
-        words.AddRange(args);
-        Program.Run(words.ToArray());
-        EngineHost.Tick(0.1f);
-        Program.Settle();
-    }
-
     [Fact]
     public void PackRowsShowTwoPacksAndTheUnpaidBuyIsTold()
     {
@@ -55,7 +46,7 @@ public class ShopTests
         Assert.Equal(gold.Card1.TargetColor, gold.Card1.Glow.color);
         Assert.Contains("Need mobile platform to buy", Logged(gold.Card1.PressBuy));
 
-        Click("TestBuyButton", "TestBuy");
+        TestScene.Click("TestBuyButton", "TestBuy");
         Assert.Equal("The purchase failed (PaymentDeclined)", Message());
         Assert.Equal(5000, User("gold"));
     }
@@ -72,7 +63,7 @@ public class ShopTests
         EngineHost.Tick(0.1f);
         Program.Settle();
         Assert.Equal(5000 + pack, Player.Instance.Gold);
-        Click("Stock", "BuyStock");
+        TestScene.Click("Stock", "BuyStock");
         UnityPurchasing.TestSetPaid(false);
 
         Assert.Equal(5000 + pack + offer, User("gold"));
@@ -88,7 +79,7 @@ public class ShopTests
         QuestShop shop = TestScene.Open<QuestShop>();
         Assert.Equal("10", shop.PointCard.PriceLabel.text);
         Assert.Equal("20", shop.PointCard.CountLabel.text);
-        Click("QuestShop/PointCard", "Press");
+        TestScene.Click("QuestShop/PointCard", "Press");
         Assert.Equal(110, User("crystals"));
         Assert.Equal(35, User("quest_points"));
 
@@ -114,12 +105,12 @@ public class ShopTests
         Assert.Same(window.SelectedButton, buttons[1].GetComponent<UnityEngine.UI.Button>().image.sprite);
         Assert.Same(window.DisabledButton, buttons[2].GetComponent<UnityEngine.UI.Button>().image.sprite);
 
-        Click("TrainingWindow/TrainingButton2", "Train");
+        TestScene.Click("TrainingWindow/TrainingButton2", "Train");
         Assert.Equal(4800, User("gold"));
         Assert.Equal(Player.Instance.AllHeroes[0].HeroID, (int)TestScene.Server.Player["trainings"][0]["hero_id"]);
         Assert.Equal(2, (int)TestScene.Server.Player["trainings"][0]["training_id"]);
 
-        Click("TrainingPointCard", "Press");
+        TestScene.Click("TrainingPointCard", "Press");
         Assert.Equal(119, User("crystals"));
         Assert.Equal(70, User("training_points"));
     }
@@ -131,7 +122,7 @@ public class ShopTests
         SlotWindow window = TestScene.Open<SlotWindow>();
         Assert.Equal("1000", window.PriceLabel.text);
 
-        Click("SlotWindow", "Buy");
+        TestScene.Click("SlotWindow", "Buy");
         Assert.Equal(4000, User("gold"));
         Assert.Equal(3, User("team_slots"));
         Assert.False(window.gameObject.activeSelf);
@@ -144,17 +135,17 @@ public class ShopTests
         SlotWindow slot = Scene.Get<SlotWindow>();
         slot.SetSlotInfo(6);
         slot.gameObject.SetActive(true);
-        Click("SlotWindow", "Buy");
+        TestScene.Click("SlotWindow", "Buy");
         Assert.Equal("You need 5000 gold", Message());
 
         TestScene.Server.Player["user"]["crystals"] = 7;
         ServerController.Instance.ConnectPhase2();
         Program.Settle();
         TestScene.Open<QuestShop>();
-        Click("QuestShop/PointCard", "Press");
+        TestScene.Click("QuestShop/PointCard", "Press");
         Assert.Equal("You need 3 crystals", Message());
         Player.Instance.Crystals = 0;
-        Click("TrainingPointCard", "Press");
+        TestScene.Click("TrainingPointCard", "Press");
         Assert.Equal("You need 1 crystals", Message());
 
         Assert.Equal(5000, User("gold"));
@@ -175,11 +166,11 @@ public class ShopTests
         Assert.NotEmpty(InventoryItems.Instance.CardList);
 
         Interface.Instance.CloseSharesWindow();
-        Click("Stock", "OpenShares");
+        TestScene.Click("Stock", "OpenShares");
         Assert.True(Interface.Instance.SharesWindow.activeSelf);
         Assert.True(Interface.Instance.SharesHeroPanel.activeSelf);
 
-        Click("Stock", "BuyStock");
+        TestScene.Click("Stock", "BuyStock");
         Assert.Equal("The purchase failed (PaymentDeclined)", Message());
         Assert.True(OnlineBuffer.StockAvaliable);
     }

@@ -10,12 +10,6 @@ public class TaxesTests
         get { return (int)TestScene.Server.Player["user"]["gold"]; }
     }
 
-    private static void Run(params string[] words)
-    {
-        Program.Run(words);
-        Program.Settle();
-    }
-
     /// <summary>
     /// The seed's taxes were last collected two hours ago: 310 an hour, 558 stored.
     /// </summary>
@@ -27,7 +21,7 @@ public class TaxesTests
         Program.Settle();
         Assert.Contains("TaxesWindow/GoldTotal: 558", TestScene.Show("TaxesWindow"));
 
-        Run("click", "TaxesWindow", "Collect");
+        TestScene.Run("click", "TaxesWindow", "Collect");
         Assert.Equal(5558, Gold);
         Assert.Contains("GoldLabel: 5558", TestScene.Show("StatusPanel"));
         Assert.Contains("GoldTotal: 0", TestScene.Show("TaxesWindow"));
@@ -36,7 +30,7 @@ public class TaxesTests
         EngineHost.Tick(1);
         Assert.Empty(window.coinsContainer.GetComponentsInChildren<ObjectFlyController>());
 
-        Run("click", "TaxesWindow", "Collect");
+        TestScene.Run("click", "TaxesWindow", "Collect");
         Assert.Equal(5558, Gold);
         Assert.False(Interface.Instance.MessageWindow.activeSelf);
     }
@@ -56,18 +50,18 @@ public class TaxesTests
         Assert.InRange(MainController.SecondsToNextPeriod, 7190, 7200);
         Assert.Equal(window.Color3, window.IncomeProgress.Fill.color);
 
-        Run("click", "TaxesWindow", "Collect");
+        TestScene.Run("click", "TaxesWindow", "Collect");
         Assert.Equal(0, MainController.TaxPeriodIndex);
         Assert.Equal(310f, MainController.TaxesPerHour);
         Assert.InRange(MainController.SecondsToNextPeriod, 3590, 3600);
 
         TestScene.Server.AdvanceTime(1800);
-        Run("click", "TaxesWindow", "CheckServerTax");
+        TestScene.Run("click", "TaxesWindow", "CheckServerTax");
         Assert.Equal(155f, MainController.CurrentTaxesAmount);
         Assert.InRange(MainController.TaxesProgress, 0.49f, 0.51f);
         Assert.False(MainController.Instance.IsCanCollect());
         Assert.Matches("CollectDisabled/ButtonTimerLabel: 00:(29:5.|30:00)", TestScene.Show("TaxesWindow"));
-        Run("click", "TaxesWindow", "Collect");
+        TestScene.Run("click", "TaxesWindow", "Collect");
         Assert.Equal(5558, Gold);
 
         ServerController.Instance.CollectTaxes();
@@ -76,11 +70,11 @@ public class TaxesTests
         Assert.Contains("Taxes cannot be collected yet.", TestScene.Show("Interface/MessageWindow"));
 
         TestScene.Server.AdvanceTime(100000);
-        Run("click", "TaxesWindow", "CheckServerTax");
+        TestScene.Run("click", "TaxesWindow", "CheckServerTax");
         Assert.Equal(7, MainController.TaxPeriodIndex);
         Assert.Equal(0f, MainController.TaxesPerHour);
         Assert.Equal(1798f, MainController.CurrentTaxesAmount);
-        Run("click", "TaxesWindow", "Collect");
+        TestScene.Run("click", "TaxesWindow", "Collect");
         Assert.Equal(5558 + 1798, Gold);
     }
 
@@ -101,12 +95,12 @@ public class TaxesTests
         EngineHost.Tick(1);
         list.OnScroll(Vector2.zero);
         Program.Run(new[] { "point", "IslandList/SlideObject/IslandCard(Clone)#2/Go" });
-        Run("click", "IslandList", "OnPress");
+        TestScene.Run("click", "IslandList", "OnPress");
         Assert.Equal(0, updates);
 
         EngineHost.Tick(1);
-        Run("point", "IslandList/SlideObject/IslandCard(Clone)#2/Go");
-        Run("click", "IslandList", "OnPress");
+        TestScene.Run("point", "IslandList/SlideObject/IslandCard(Clone)#2/Go");
+        TestScene.Run("click", "IslandList", "OnPress");
         Assert.Equal(2, (int)TestScene.Server.Player["user"]["island_id"]);
         Assert.Equal(2, Player.Instance.GetCurrentIsland());
         Assert.Equal(1, updates);
@@ -123,7 +117,7 @@ public class TaxesTests
         Assert.Contains("TaskCard(Clone)/CollectButton", shown);
         Assert.Contains("ProgressPanel/ProgressNow: 1/5", shown);
 
-        Run("click", "TaskList/SlideObject/TaskCard(Clone)", "Collect");
+        TestScene.Run("click", "TaskList/SlideObject/TaskCard(Clone)", "Collect");
         Assert.Equal(5400, Gold);
         Assert.Contains("GoldLabel: 5400", TestScene.Show("StatusPanel"));
         Assert.Equal(2, list.CardList.Count);

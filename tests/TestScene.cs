@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -40,6 +41,23 @@ public static class TestScene
         Program.Run(new[] { "show", name });
         System.Console.SetOut(console);
         return output.ToString();
+    }
+
+    /// <summary>
+    /// One command of the example, then frames until its requests are answered.
+    /// </summary>
+    public static void Run(params string[] words)
+    {
+        Program.Run(words);
+        Program.Settle();
+    }
+
+    /// <summary>
+    /// The example's click command: that public method of the component on the object.
+    /// </summary>
+    public static void Click(params string[] words)
+    {
+        Run(new[] { "click" }.Concat(words).ToArray());
     }
 
     public static T Open<T>() where T : Component
