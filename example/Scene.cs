@@ -72,7 +72,7 @@ public static partial class Scene
 
         ServerController server = Get<ServerController>();
         server.Server = ServerController.ServerUrls.RELEASE;
-        server.ServerAddresses = new[] { serverUrl, serverUrl, serverUrl };
+        server.ServerAddresses = new[] { serverUrl, serverUrl };
         server.SelectUser = Get<SelectGameUser>();
 
         foreach (KeyValuePair<string, GameObject> pair in Objects)

@@ -167,9 +167,7 @@ public static partial class Scene
 
     private static T StoryAdd<T>(string name, Transform parent) where T : Component
     {
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(parent, false);
-        return go.AddComponent<T>();
+        return Child(name, parent).gameObject.AddComponent<T>();
     }
 
     private static Transform StoryButton(string name, Transform parent, UnityAction press)

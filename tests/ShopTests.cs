@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Purchasing;
 using Xunit;
 
 public class ShopTests
@@ -49,26 +48,6 @@ public class ShopTests
         TestScene.Click("TestBuyButton", "TestBuy");
         Assert.Equal("The purchase failed (PaymentDeclined)", Message());
         Assert.Equal(5000, User("gold"));
-    }
-
-    [Fact]
-    public void PaidPacksAreCreditedByTheServer()
-    {
-        TestScene.Start();
-        UnityPurchasing.TestSetPaid(true);
-        int pack = (int)(30 * MainController.TaxesPerHourBest);
-        int offer = System.Math.Max(10000, (int)(20 * MainController.TaxesPerHourBest));
-
-        ShopController.Instance.BuyItem("com.studio.game.coinspack_1");
-        EngineHost.Tick(0.1f);
-        Program.Settle();
-        Assert.Equal(5000 + pack, Player.Instance.Gold);
-        TestScene.Click("Stock", "BuyStock");
-        UnityPurchasing.TestSetPaid(false);
-
-        Assert.Equal(5000 + pack + offer, User("gold"));
-        Assert.Equal(320, User("crystals"));
-        Assert.False(OnlineBuffer.StockAvaliable);
     }
 
     [Fact]

@@ -27,7 +27,6 @@ public class BalanceController
     public Dictionary<int, RaidsInfo> RaidsBalance = new Dictionary<int, RaidsInfo>();
     public List<Tutorial> advTutorial = new List<Tutorial>();
     public List<TaskInfo> Tasks = new List<TaskInfo>();
-    public List<BattleBranch> BattleBranches = new List<BattleBranch>();
     public Dictionary<int, int> Reputations = new Dictionary<int, int>();
 
     private readonly StaticData data;
@@ -78,7 +77,7 @@ public class BalanceController
 
     public BattleBranch GetBattleBranch(int id)
     {
-        return BattleBranches.FirstOrDefault(b => b.ID == id) ?? new BattleBranch { ID = id, Level = 1 };
+        return new BattleBranch { ID = id, Level = 1 };
     }
 
     public TeamSlot GetSlot(int index)
@@ -91,8 +90,7 @@ public class BalanceController
     /// </summary>
     public TaskInfo GetSortedTask(int index)
     {
-        List<TaskInfo> sorted = Tasks.OrderByDescending(t => t.ProgressProcent >= 1f).ThenByDescending(t => t.ProgressProcent).ToList();
-        return index >= 0 && index < sorted.Count ? sorted[index] : null;
+        return Tasks.OrderByDescending(t => t.ProgressProcent >= 1f).ThenByDescending(t => t.ProgressProcent).ElementAt(index);
     }
 
     public TaskType GetTaskType(int id)

@@ -7,11 +7,7 @@ public class BattlePanel : MonoBehaviour
 {
     public enum WindowFromID
     {
-        MAIN,
-        QUEST,
-        LEAGUE,
-        CLAN,
-        RUSH
+        LEAGUE
     }
 
     public WindowFromID windowFrom;

@@ -31,18 +31,10 @@ public class Enums
 
     public enum TrainingType
     {
-        Strength = 1,
-        Agility = 2,
-        Intellect = 3,
-        Speed = 4
     }
 
     public enum FractionType
     {
-        None = 0,
-        Humans = 1,
-        Elves = 2,
-        Orcs = 3
     }
 
     public enum Reputation
@@ -61,9 +53,7 @@ public class Enums
 
     public enum AchievementType
     {
-        CityCapture,
-        QuestWin,
-        PvpWin
+        QuestWin
     }
 
     /// <summary>
@@ -71,13 +61,6 @@ public class Enums
     /// </summary>
     public enum StatType
     {
-        StatStrength = 1,
-        StatAgility = 2,
-        StatIntellect = 3,
-        StatSpeed = 4,
-        StatHp = 5,
-        StatDamage = 6,
-        StatArmor = 7,
         StatCooldown = 8,
         StatCooldownEx = 9,
         StatChance = 10,

@@ -14,7 +14,6 @@ public class InfoWindow : MonoBehaviour
     public Text StatLabel;
     public Image Icon;
 
-    public Item CurrentItem;
     public int SlotID;
 
     void Awake()
@@ -24,7 +23,6 @@ public class InfoWindow : MonoBehaviour
 
     public void Show(Item item, int slotID)
     {
-        CurrentItem = item;
         SlotID = slotID;
 
         NameLabel.text = item.Name;
@@ -36,7 +34,6 @@ public class InfoWindow : MonoBehaviour
 
     public void Close()
     {
-        CurrentItem = null;
         HelpClosePanel.SetActive(false);
     }
 }

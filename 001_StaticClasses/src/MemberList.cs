@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.EventSystems;
 
 /// <summary>
 /// A scrolling list of ListMember cards made from CardPrefab under SlideObject, with one selected
@@ -117,30 +116,10 @@ public class MemberList : MonoBehaviour
     }
 
     /// <summary>
-    /// Selects the card under the pointer.
+    /// A press on the list; IslandList forwards it to the Go button under the pointer.
     /// </summary>
     public virtual void OnPress()
     {
-        if (!IsAllowPress())
-            return;
-
-        PointerEventData pointer = new PointerEventData(EventSystem.current);
-        pointer.position = Input.mousePosition;
-        List<RaycastResult> results = new List<RaycastResult>();
-        EventSystem.current.RaycastAll(pointer, results);
-
-        foreach (RaycastResult result in results)
-        {
-            for (Transform t = result.gameObject.transform; t != null; t = t.parent)
-            {
-                ListMember member = t.GetComponent<ListMember>();
-                if (member != null && CardList.Contains(member))
-                {
-                    Select(member);
-                    return;
-                }
-            }
-        }
     }
 
     public void Select(ListMember member)

@@ -8,7 +8,6 @@ public class MiniProfile : ListMember
 {
     public int HeroID;
     public Hero MyHero;
-    public Enums.ProfileType ProfileType;
 
     public Image Icon;
     public Text LevelLabel;
@@ -32,7 +31,6 @@ public class MiniProfile : ListMember
     {
         MyHero = hero;
         HeroID = hero.HeroID;
-        ProfileType = type;
 
         Icon.sprite = Storage.Instance.GetHeroMiniIcon(hero.BasicClass);
         LevelLabel.text = hero.Level.ToString();

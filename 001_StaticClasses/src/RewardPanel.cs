@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// The numbers of a battle result panel; a panel fills only the labels it has.
+/// The numbers of a battle result panel.
 /// </summary>
 public class RewardPanel : MonoBehaviour
 {
@@ -36,13 +36,9 @@ public class RewardPanel : MonoBehaviour
         Show(ExpLabel, exp);
         Show(CrystalLabel, crystals);
 
-        if (ItemIcon != null)
-        {
-            ItemIcon.gameObject.SetActive(icon != null);
-            ItemIcon.sprite = icon;
-        }
-        if (ItemLabel != null)
-            ItemLabel.text = itemName;
+        ItemIcon.gameObject.SetActive(icon != null);
+        ItemIcon.sprite = icon;
+        ItemLabel.text = itemName;
     }
 
     /// <summary>
@@ -55,10 +51,8 @@ public class RewardPanel : MonoBehaviour
 
     public void SetRewardPVPClan(bool win)
     {
-        if (WinPanel != null)
-            WinPanel.SetActive(win);
-        if (LoosePanel != null)
-            LoosePanel.SetActive(!win);
+        WinPanel.SetActive(win);
+        LoosePanel.SetActive(!win);
     }
 
     public void SetRewardRush(int gold, int glory)
@@ -74,17 +68,13 @@ public class RewardPanel : MonoBehaviour
     {
         Show(GoldLabel, gold);
         Show(DustLabel, dust);
-        if (GoldLabel != null)
-            GoldLabel.gameObject.SetActive(!isClan);
-        if (DustLabel != null)
-            DustLabel.gameObject.SetActive(!isClan);
-        if (ChestButton != null)
-            ChestButton.SetActive(isClan);
+        GoldLabel.gameObject.SetActive(!isClan);
+        DustLabel.gameObject.SetActive(!isClan);
+        ChestButton.SetActive(isClan);
     }
 
     static void Show(Text label, int value)
     {
-        if (label != null)
-            label.text = value.ToString();
+        label.text = value.ToString();
     }
 }

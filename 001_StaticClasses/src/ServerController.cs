@@ -16,7 +16,6 @@ public class ServerController : MonoBehaviour
     public enum ServerUrls
     {
         DEV,
-        TEST,
         RELEASE
     }
 
@@ -24,7 +23,7 @@ public class ServerController : MonoBehaviour
     /// <summary>
     /// The address of each ServerUrls entry, in the enum's order; a setting of the scene.
     /// </summary>
-    public string[] ServerAddresses = new string[3];
+    public string[] ServerAddresses = new string[2];
     public ServerLoaderController Loader;
     public SelectGameUser SelectUser;
 
@@ -321,7 +320,7 @@ public class ServerController : MonoBehaviour
             {
                 item = new Item();
                 item.itemID = id;
-                item.ico = Storage.Instance.itemsIcons != null && id < Storage.Instance.itemsIcons.Length ? Storage.Instance.itemsIcons[id] : null;
+                item.ico = Storage.Instance.itemsIcons[id];
                 buffer.itemsDB[id] = item;
             }
             item.itemLevel = node["itemLevel"].AsInt;

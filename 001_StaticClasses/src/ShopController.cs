@@ -39,8 +39,7 @@ public class ShopController : IStoreListener
 
     private ProductVO GetByIndex(int type, int index)
     {
-        List<ProductVO> packs = products.FindAll(p => p.type == type);
-        return index >= 0 && index < packs.Count ? packs[index] : null;
+        return products.FindAll(p => p.type == type)[index];
     }
 
     public ProductVO GetActionItem(int stockId)

@@ -10,7 +10,6 @@ public class SoundController : MonoBehaviour
 
     public AudioSource Source;
     public List<AudioClip> Clips = new List<AudioClip>();
-    public string LastSound;
 
     void Awake()
     {
@@ -21,7 +20,6 @@ public class SoundController : MonoBehaviour
 
     public void PlaySound(string name)
     {
-        LastSound = name;
         AudioClip clip = Clips.Find(c => c != null && c.name == name);
         if (clip == null)
         {

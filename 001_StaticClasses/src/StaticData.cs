@@ -22,7 +22,6 @@ public class StaticData
     public QuestGroup[] quest_groups = new QuestGroup[0];
     public StoryLine[] storyline = new StoryLine[0];
     public MapStructure clan_war_map = new MapStructure();
-    public StaticUnit[] units = new StaticUnit[0];
     public string[] countries = new string[0];
     public string[] leagues = new string[0];
 

@@ -28,7 +28,7 @@ public class Storage : MonoBehaviour
 
     private static Sprite Pick(Sprite[] sprites, int index)
     {
-        return sprites != null && index >= 0 && index < sprites.Length ? sprites[index] : null;
+        return sprites[index];
     }
 
     public Island GetIsland(int id)
@@ -52,8 +52,7 @@ public class Storage : MonoBehaviour
     /// </summary>
     public string GetCountry(int code)
     {
-        string[] countries = StaticData.Instance.countries;
-        return code >= 0 && code < countries.Length ? countries[code] : string.Empty;
+        return StaticData.Instance.countries[code];
     }
 
     public string GetLanguage(int code)
@@ -81,6 +80,6 @@ public class Storage : MonoBehaviour
 
     public GameObject GetClanBuilding(int cityType)
     {
-        return cityType >= 0 && cityType < ClanBuildings.Length ? ClanBuildings[cityType] : null;
+        return ClanBuildings[cityType];
     }
 }

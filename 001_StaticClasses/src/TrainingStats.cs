@@ -1,14 +1,13 @@
 using System;
 
 /// <summary>
-/// A kind of training from the static data: its name, length and the stats it adds.
+/// A kind of training from the static data: its name, price and the stats it adds.
 /// </summary>
 [Serializable]
 public class TrainingStats
 {
     public int ID;
     public string Name;
-    public int Length;
     public int Price;
     public int[] Stats = new int[4];
 }

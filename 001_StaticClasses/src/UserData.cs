@@ -11,7 +11,6 @@ public class UserData
     public int gold;
     public int crystals;
     public int level;
-    public int exp;
     public int magic_dust;
     public int league_id;
     public int island_id;
@@ -22,8 +21,6 @@ public class UserData
     public int personalRaidPoints;
     public int clanRaidPoints;
     public int team_slots;
-    public int quest_points;
-    public int training_points;
     public int storyline_step;
     public bool storyline_wait;
     public bool tutorial_done;

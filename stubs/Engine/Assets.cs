@@ -10,29 +10,8 @@ public class Texture2D : Object
         this.height = height;
     }
 
-    public int width { get; private set; }
-    public int height { get; private set; }
-
-    /// <summary>Reads only the size, from a PNG or JPEG header.</summary>
-    public bool LoadImage(byte[] d)
-    {
-        if (d.Length > 24 && d[0] == 0x89 && d[1] == (byte)'P')
-        {
-            width = d[16] << 24 | d[17] << 16 | d[18] << 8 | d[19];
-            height = d[20] << 24 | d[21] << 16 | d[22] << 8 | d[23];
-            return true;
-        }
-        for (int i = 2; d.Length > 10 && d[0] == 0xFF && d[1] == 0xD8 && i + 9 < d.Length && d[i] == 0xFF; i += 2 + (d[i + 2] << 8 | d[i + 3]))
-        {
-            if (d[i + 1] >= 0xC0 && d[i + 1] <= 0xC3)
-            {
-                height = d[i + 5] << 8 | d[i + 6];
-                width = d[i + 7] << 8 | d[i + 8];
-                return true;
-            }
-        }
-        return false;
-    }
+    public int width { get; }
+    public int height { get; }
 }
 
 public class Sprite : Object

@@ -67,7 +67,6 @@ public static class EngineHost
         Resources.cache.Clear();
         Go.tweens.Clear();
         Social.Reset();
-        Purchasing.UnityPurchasing.TestSetPaid(false);
     }
 
     /// <summary>Runs frames until that much clock has passed.</summary>

@@ -46,7 +46,6 @@ public struct Vector3
 
     public void Set(float newX, float newY, float newZ) => this = new Vector3(newX, newY, newZ);
 
-    public static Vector3 Cross(Vector3 a, Vector3 b) => new(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
     public static Vector3 Scale(Vector3 a, Vector3 b) => new(a.x * b.x, a.y * b.y, a.z * b.z);
     public static Vector3 Lerp(Vector3 a, Vector3 b, float t) => a + (b - a) * Mathf.Clamp01(t);
     public static Vector3 operator +(Vector3 a, Vector3 b) => new(a.x + b.x, a.y + b.y, a.z + b.z);
@@ -58,40 +57,10 @@ public struct Vector3
     public override int GetHashCode() => HashCode.Combine(x, y, z);
 }
 
+/// <summary>Held as set; no rotation maths.</summary>
 public struct Quaternion
 {
-    public float x, y, z, w;
-
-    public Quaternion(float x, float y, float z, float w)
-    {
-        this.x = x;
-        this.y = y;
-        this.z = z;
-        this.w = w;
-    }
-
-    public static Quaternion identity => new(0f, 0f, 0f, 1f);
-    public static Quaternion Inverse(Quaternion q) => new(-q.x, -q.y, -q.z, q.w);
-
-    // Unity's order: about z, then x, then y.
-    public static Quaternion Euler(Vector3 e)
-    {
-        float h = Mathf.Deg2Rad / 2f;
-        return new Quaternion(0f, MathF.Sin(e.y * h), 0f, MathF.Cos(e.y * h)) * new Quaternion(MathF.Sin(e.x * h), 0f, 0f, MathF.Cos(e.x * h)) * new Quaternion(0f, 0f, MathF.Sin(e.z * h), MathF.Cos(e.z * h));
-    }
-
-    public static Quaternion operator *(Quaternion a, Quaternion b) => new(
-        a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
-        a.w * b.y + a.y * b.w + a.z * b.x - a.x * b.z,
-        a.w * b.z + a.z * b.w + a.x * b.y - a.y * b.x,
-        a.w * b.w - a.x * b.x - a.y * b.y - a.z * b.z);
-
-    public static Vector3 operator *(Quaternion q, Vector3 v)
-    {
-        var u = new Vector3(q.x, q.y, q.z);
-        Vector3 t = 2f * Vector3.Cross(u, v);
-        return v + q.w * t + Vector3.Cross(u, t);
-    }
+    public static Quaternion identity => new();
 }
 
 public struct Color
@@ -144,8 +113,6 @@ public struct Rect
 
 public static class Mathf
 {
-    public const float Deg2Rad = MathF.PI / 180f;
-
     public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
     public static int Clamp(int v, int min, int max) => v < min ? min : v > max ? max : v;
     public static float Clamp01(float v) => Clamp(v, 0f, 1f);

@@ -78,19 +78,8 @@ public class WWW
     public byte[] bytes => done ? data : new byte[0];
     public string text => done ? Encoding.UTF8.GetString(data).TrimStart('\uFEFF') : "";
 
-    /// <summary>A blank texture with the size the PNG or JPEG answer declares.</summary>
-    public Texture2D texture
-    {
-        get
-        {
-            if (tex is null)
-            {
-                tex = new Texture2D(2, 2);
-                tex.LoadImage(bytes);
-            }
-            return tex;
-        }
-    }
+    /// <summary>A blank texture: nothing is decoded.</summary>
+    public Texture2D texture => tex ??= new Texture2D(2, 2);
 }
 
 public static class JsonUtility
@@ -100,10 +89,8 @@ public static class JsonUtility
     internal static readonly JsonSerializerOptions Options = new JsonSerializerOptions
     {
         IncludeFields = true,
-        NumberHandling = JsonNumberHandling.AllowReadingFromString,
         AllowTrailingCommas = true,
         ReadCommentHandling = JsonCommentHandling.Skip,
-        Converters = { new LenientString(), new LenientBool() },
         TypeInfoResolver = new DefaultJsonTypeInfoResolver { Modifiers = { UnityFields } }
     };
 
@@ -179,35 +166,5 @@ public static class JsonUtility
             p.Set = f.SetValue;
             info.Properties.Add(p);
         }
-    }
-
-    // A number or boolean where a string field stands is read as its text.
-    private sealed class LenientString : JsonConverter<string>
-    {
-        public override string Read(ref Utf8JsonReader r, Type t, JsonSerializerOptions o)
-        {
-            if (r.TokenType == JsonTokenType.String || r.TokenType == JsonTokenType.Null)
-            {
-                return r.GetString();
-            }
-            using JsonDocument d = JsonDocument.ParseValue(ref r);
-            return d.RootElement.GetRawText();
-        }
-
-        public override void Write(Utf8JsonWriter w, string v, JsonSerializerOptions o) => w.WriteStringValue(v);
-    }
-
-    // 0/1 and "true"/"1" are read as booleans too.
-    private sealed class LenientBool : JsonConverter<bool>
-    {
-        public override bool Read(ref Utf8JsonReader r, Type t, JsonSerializerOptions o) => r.TokenType switch
-        {
-            JsonTokenType.True => true,
-            JsonTokenType.Number => r.GetDouble() != 0,
-            JsonTokenType.String => r.GetString() is string s && (s == "1" || s.Equals("true", StringComparison.OrdinalIgnoreCase)),
-            _ => false
-        };
-
-        public override void Write(Utf8JsonWriter w, bool v, JsonSerializerOptions o) => w.WriteBooleanValue(v);
     }
 }

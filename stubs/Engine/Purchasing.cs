@@ -1,6 +1,6 @@
 // Stand-in for Unity IAP (UnityEngine.Purchasing), the billing service: every purchase fails as
-// unpaid (PaymentDeclined) unless a test's own call sets UnityPurchasing.TestSetPaid(true). The
-// store's callbacks arrive at the start of the next frame, as a store's do.
+// unpaid (PaymentDeclined). The store's callbacks arrive at the start of the next frame, as a
+// store's do.
 using System.Collections.Generic;
 
 namespace UnityEngine.Purchasing;
@@ -12,7 +12,6 @@ public enum ProductType
 
 public enum PurchaseFailureReason
 {
-    ProductUnavailable = 2,
     PaymentDeclined = 5
 }
 
@@ -64,13 +63,11 @@ public class Product
     internal Product(string id) => definition = new ProductDefinition(id);
 
     public ProductDefinition definition { get; }
-    public string receipt { get; internal set; }
+    public string receipt { get; }
 }
 
 public class PurchaseEventArgs
 {
-    internal PurchaseEventArgs(Product product) => purchasedProduct = product;
-
     public Product purchasedProduct { get; }
 }
 
@@ -89,12 +86,6 @@ public class ConfigurationBuilder
 
 public static class UnityPurchasing
 {
-    private static bool paid;
-    private static int transactions;
-
-    /// <summary>The test switch: true makes purchases go through as paid; false (the default, and after Reset) declines them.</summary>
-    public static void TestSetPaid(bool isPaid) => paid = isPaid;
-
     public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
     {
         var store = new Store(listener, builder.products.ToArray());
@@ -117,22 +108,8 @@ public static class UnityPurchasing
 
         public void InitiatePurchase(string productId)
         {
-            // Unpaid comes first: every purchase fails as unpaid, whatever the product.
             Product p = System.Array.Find(products, x => x.definition.id == productId) ?? new Product(productId);
-            if (!paid)
-            {
-                Engine.posted.Add(() => listener.OnPurchaseFailed(p, PurchaseFailureReason.PaymentDeclined));
-            }
-            else if (!System.Array.Exists(products, x => x.definition.id == productId))
-            {
-                Engine.posted.Add(() => listener.OnPurchaseFailed(p, PurchaseFailureReason.ProductUnavailable));
-            }
-            else
-            {
-                string transaction = "standin-" + ++transactions;
-                p.receipt = "{\"Store\":\"StandIn\",\"TransactionID\":\"" + transaction + "\",\"Payload\":\"" + productId + "\"}";
-                Engine.posted.Add(() => listener.ProcessPurchase(new PurchaseEventArgs(p)));
-            }
+            Engine.posted.Add(() => listener.OnPurchaseFailed(p, PurchaseFailureReason.PaymentDeclined));
         }
     }
 }

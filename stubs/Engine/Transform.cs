@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Transform and RectTransform: a plain hierarchy of local values; world
-// values are derived through the parents (translation, rotation, scale).
+// values are derived through the parents (translation and scale); a rotation is only held.
 using System;
 using System.Collections.Generic;
 
@@ -9,7 +9,6 @@ public class Transform : Component
 {
     [NonSerialized] internal Transform parentT;
     [NonSerialized] internal readonly List<Transform> children = new();
-    private Quaternion localRotation = Quaternion.identity;
 
     public Transform parent => parentT;
     public int childCount => children.Count;
@@ -22,28 +21,20 @@ public class Transform : Component
         set => localPosition = parentT is null ? value : parentT.InverseTransformPoint(value);
     }
 
-    public Quaternion rotation
-    {
-        get => parentT is null ? localRotation : parentT.rotation * localRotation;
-        set => localRotation = parentT is null ? value : Quaternion.Inverse(parentT.rotation) * value;
-    }
-
-    public Vector3 eulerAngles
-    {
-        set => rotation = Quaternion.Euler(value);
-    }
+    public Quaternion rotation { get; set; }
+    public Vector3 eulerAngles { get; set; }
 
     public Vector3 lossyScale => parentT is null ? localScale : Vector3.Scale(parentT.lossyScale, localScale);
 
     public Vector3 TransformPoint(Vector3 p)
     {
-        Vector3 v = localPosition + localRotation * Vector3.Scale(localScale, p);
+        Vector3 v = localPosition + Vector3.Scale(localScale, p);
         return parentT is null ? v : parentT.TransformPoint(v);
     }
 
     internal Vector3 InverseTransformPoint(Vector3 p)
     {
-        Vector3 v = Quaternion.Inverse(localRotation) * ((parentT is null ? p : parentT.InverseTransformPoint(p)) - localPosition);
+        Vector3 v = (parentT is null ? p : parentT.InverseTransformPoint(p)) - localPosition;
         return Divide(v, localScale);
     }
 
@@ -60,14 +51,12 @@ public class Transform : Component
             }
         }
         Vector3 wp = position, ws = lossyScale;
-        Quaternion wr = rotation;
         parentT?.children.Remove(this);
         parentT = p;
         p?.children.Add(this);
         if (worldPositionStays)
         {
             position = wp;
-            rotation = wr;
             localScale = Divide(ws, p is null ? Vector3.one : p.lossyScale);
         }
         if (!go.isAsset)

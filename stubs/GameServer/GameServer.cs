@@ -63,26 +63,11 @@ public class GameServer : IDisposable
     /// </summary>
     public void Start(int port = 0)
     {
-        for (int attempt = 0; ; attempt++)
-        {
-            int chosen = port != 0 ? port : FreePort();
-            HttpListener http = new HttpListener();
-            http.Prefixes.Add("http://127.0.0.1:" + chosen + "/");
-            try
-            {
-                http.Start();
-            }
-            catch (HttpListenerException)
-            {
-                http.Close();
-                if (port != 0 || attempt >= 5)
-                    throw;
-                continue;
-            }
-            listener = http;
-            Url = "http://127.0.0.1:" + chosen + "/";
-            break;
-        }
+        int chosen = port != 0 ? port : FreePort();
+        listener = new HttpListener();
+        listener.Prefixes.Add("http://127.0.0.1:" + chosen + "/");
+        listener.Start();
+        Url = "http://127.0.0.1:" + chosen + "/";
         thread = new Thread(Listen) { IsBackground = true, Name = "GameServer" };
         thread.Start(listener);
     }
@@ -110,17 +95,6 @@ public class GameServer : IDisposable
         lock (state)
         {
             state.Offset += seconds;
-        }
-    }
-
-    /// <summary>
-    /// Binds a sign-in id to an account, so check_gp_id offers it to the player.
-    /// </summary>
-    public void BindAccount(string gpId, int accountId)
-    {
-        lock (state)
-        {
-            state.GpIds[gpId] = accountId;
         }
     }
 

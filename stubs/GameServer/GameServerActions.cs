@@ -34,7 +34,7 @@ internal class GameServerActions
             ["set_new_account"] = SetNewAccount,
             ["save_prev_account"] = () => Plain(() => state.GpIds[Text("gp_id")] = Int(user["id"])),
             ["collect_taxes"] = CollectTaxes,
-            ["get_tax"] = () => With(state.Full(account), "tax", state.StoredTax(account)),
+            ["get_tax"] = () => state.Full(account),
             ["set_island"] = SetIsland,
             ["collect_task"] = CollectTask,
             ["tutorial_step"] = TutorialStep,
@@ -287,21 +287,11 @@ internal class GameServerActions
     }
 
     /// <summary>
-    /// Credits a store pack: its gems, and its gold or GoldTaxHour hours of the best income when
-    /// more; the offer pack (type 3) gives its stock's contents and ends the offer.
+    /// The stand-in can confirm no receipt with a store, so it refuses every pack and credits none.
     /// </summary>
     private JsonObject BuyPack()
     {
-        string package = Text("package");
-        JsonObject product = Arr(state.Static, "products").OfType<JsonObject>().FirstOrDefault(p => (string)p["packageName"] == package);
-        Check(product != null, "Error_UnknownPackage");
-        JsonObject stock = Int(product["type"]) == 3 ? Find(Arr(state.Static, "stocks"), "id", Int(product["stockId"])) : null;
-        int gold = Int(stock?["gold"] ?? product["gold"]);
-        float taxOfHour = (float)Num(stock?["goldTaxHour"] ?? product["GoldTaxHour"]) * state.Income(account);
-        Reward(taxOfHour > gold ? (int)taxOfHour : gold, Int(stock?["gems"] ?? product["gems"]), 0, Int(stock?["magicDust"]));
-        if (stock != null && Int(account["stock"]["id"]) == Int(stock["id"]))
-            account["stock"]["id"] = 0;
-        return state.Full(account);
+        throw new GameServerError("Error_ReceiptRefused");
     }
 
     /// <summary>
