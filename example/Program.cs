@@ -12,15 +12,20 @@ using UnityEngine.UI;
 
 public static class Program
 {
+    /// <summary>
+    /// The server's stand-in that the example started, whose clock tick moves; null for a server
+    /// given by URL.
+    /// </summary>
+    public static GameServer Server;
+
     public static void Main(string[] args)
     {
-        GameServer server = null;
         string url = args.Length > 0 ? args[0] : null;
         if (url == null)
         {
-            server = new GameServer();
-            server.Start();
-            url = server.Url;
+            Server = new GameServer();
+            Server.Start();
+            url = Server.Url;
         }
         Scene.Build(url);
         Settle();
@@ -41,8 +46,8 @@ public static class Program
             }
             Settle();
         }
-        if (server != null)
-            server.Stop();
+        if (Server != null)
+            Server.Stop();
     }
 
     /// <summary>
@@ -71,7 +76,14 @@ public static class Program
                 Click(Find(words[1]), words[2], words.Skip(3).ToArray());
                 break;
             case "tick":
-                EngineHost.Tick(float.Parse(words[1], CultureInfo.InvariantCulture));
+                // The server's clock moves by the whole seconds that the game's clock passed.
+                int before = (int)Time.time;
+                EngineHost.Tick(Number(words[1]));
+                if (Server != null)
+                    Server.AdvanceTime((int)Time.time - before);
+                break;
+            case "move":
+                Find(words[1]).transform.position = new Vector3(Number(words[2]), Number(words[3]), Number(words[4]));
                 break;
             case "point":
                 GameObject[] targets = words.Skip(1).Select(Find).ToArray();
@@ -148,6 +160,11 @@ public static class Program
         throw new ArgumentException("no method " + method + " on " + target.name);
     }
 
+    private static float Number(string value)
+    {
+        return float.Parse(value, CultureInfo.InvariantCulture);
+    }
+
     private static object Convert(string value, Type type)
     {
         if (type.IsEnum)
@@ -158,13 +175,21 @@ public static class Program
     }
 
     /// <summary>
-    /// Prints every active object under the root with its text, if any, one "path: text" a line.
+    /// Prints every active object under the root with its text, if any, and its scale where it is
+    /// not 1 (a zoom, a pulse, an icon's size): "path: text (scale x)", "path: scale x y".
     /// </summary>
     public static void Show(Transform t, string path)
     {
         if (!t.gameObject.activeInHierarchy)
             return;
         string text = TextOf(t.gameObject);
+        string x = t.localScale.x.ToString("0.###", CultureInfo.InvariantCulture);
+        string y = t.localScale.y.ToString("0.###", CultureInfo.InvariantCulture);
+        if (x != "1" || y != "1")
+        {
+            string scale = "scale " + x + (y == x ? "" : " " + y);
+            text = text == null ? scale : text + " (" + scale + ")";
+        }
         Console.WriteLine(text == null ? path : path + ": " + text.Replace("\n", "\\n"));
         for (int i = 0; i < t.childCount; i++)
         {

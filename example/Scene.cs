@@ -18,7 +18,7 @@ public static partial class Scene
         "MainController", "Interface", "Storage", "MapController", "FightController", "SoundController",
         "ScreenLoader", "StatusPanel", "AdditionalTutor", "TutorialController", "Stock", "TestControll",
         "VKToolsEngine", "UIDRAGGER", "PinchZoom", "InventoryItems", "ProfileItems", "TutorialButton",
-        "ManagePanel", "BuildingTutorial"
+        "ManagePanel", "BuildingTutorial", "test"
     };
 
     private static readonly Assembly Game = typeof(ServerController).Assembly;
@@ -69,6 +69,7 @@ public static partial class Scene
         WireStory();
         WireShop();
         WireInventory();
+        WireViews();
 
         ServerController server = Get<ServerController>();
         server.Server = ServerController.ServerUrls.RELEASE;
@@ -90,6 +91,7 @@ public static partial class Scene
     static partial void WireStory();
     static partial void WireShop();
     static partial void WireInventory();
+    static partial void WireViews();
 
     /// <summary>
     /// A prefab of one component, its fields filled like the scene's.

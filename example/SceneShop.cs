@@ -1,5 +1,5 @@
 // The shop's part of the scene: the pack lists, the training window's buttons, the training point
-// card's pack and the hero panel's slot window.
+// card's pack, the hero panel's slot window and the offer window, hidden, with its hero panel.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -23,6 +23,9 @@ public static partial class Scene
 
         Get<TrainingPointCard>().SetInfo();
         Get<HeroPanel>().BuySlotWindow = Get<SlotWindow>();
+        Interface ui = Get<Interface>();
+        ui.SharesHeroPanel.transform.SetParent(ui.SharesWindow.transform, false);
+        ui.SharesWindow.SetActive(false);
     }
 
     /// <summary>

@@ -1,6 +1,6 @@
 // The scene's part for the storyline and the tutorials: the story window's answers and reward
-// cards; the guided tutorial's button, panel, coins and its BuySlot and CollectTax steps; the
-// first-run tutorial's windows by Code; the building tutorial's steps on the hero panel.
+// cards; the guided tutorial's button, panel, coins and its BuySlot, CollectTax and Train1
+// steps; the first-run tutorial's windows by Code; the building tutorial's steps on the hero panel.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -76,9 +76,18 @@ public static partial class Scene
             Get<TaxesWindow>().gameObject.SetActive(true);
             tutor.actionTutorial(TutorialType.CollectTax, 2);
         });
-        Array guides = Array.CreateInstance(typeof(AdditionalTutor).GetNestedType("TutorialInfo", BindingFlags.NonPublic), 2);
+        // Train1 (no goal check): the description, an arrow at the training button, then (the
+        // training window open) at its first training, then at the window while trainings go on.
+        RectTransform training = (RectTransform)Get<TrainingWindow>().transform;
+        RectTransform train = (RectTransform)StoryButton("TrainButton", Get<Interface>().transform, () =>
+        {
+            training.gameObject.SetActive(true);
+            tutor.actionTutorial(TutorialType.Train1, 2);
+        });
+        Array guides = Array.CreateInstance(typeof(AdditionalTutor).GetNestedType("TutorialInfo", BindingFlags.NonPublic), 3);
         guides.SetValue(StoryGuide(TutorialType.BuySlot, tutor.checkBuySlot, new[] { slots, buy }, tutor.settingArrow, tutor.settingArrow), 0);
         guides.SetValue(StoryGuide(TutorialType.CollectTax, tutor.checkTaxes, new[] { null, treasury, (RectTransform)Get<TaxesWindow>().CollectButton.transform }, tutor.blackWindow, tutor.settingArrow, tutor.settingArrow), 1);
+        guides.SetValue(StoryGuide(TutorialType.Train1, () => { }, new[] { null, train, training, training }, tutor.blackWindow, tutor.settingArrow, () => tutor.setDynamicArrowTarget(0), tutor.settingArrow), 2);
         StorySet(tutor, "tutorial", guides);
 
         // First-run tutorial: a window and a back for each Code 1..33; the management panel in the

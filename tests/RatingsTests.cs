@@ -82,7 +82,9 @@ public class RatingsTests
         MapController map = Scene.Get<MapController>();
         map.MapRoot.localPosition = new Vector3(1000, -1000, 0);
 
+        Assert.StartsWith("MapController/MapRoot: scale 0.55", TestScene.Show("MapController/MapRoot"));
         TestScene.Run("key", "KeypadMinus");
+        Assert.StartsWith("MapController/MapRoot: scale 0.5" + System.Environment.NewLine, TestScene.Show("MapController/MapRoot"));
         Assert.Equal(0.5f, map.MapRoot.localScale.x, 3);
         Assert.Equal(0.5f, MapController.Scale, 3);
         Assert.Equal(new Vector3(360, -290, 0), map.MapRoot.localPosition);

@@ -165,7 +165,7 @@ public class ShopTests
         Assert.Matches(@"^23:59:5\d$", stock.buttonText.text);
         Assert.NotEmpty(InventoryItems.Instance.CardList);
 
-        Interface.Instance.CloseSharesWindow();
+        Assert.False(Interface.Instance.SharesWindow.activeSelf);
         TestScene.Click("Stock", "OpenShares");
         Assert.True(Interface.Instance.SharesWindow.activeSelf);
         Assert.True(Interface.Instance.SharesHeroPanel.activeSelf);

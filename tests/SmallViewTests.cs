@@ -55,29 +55,23 @@ public class SmallViewTests
     public void BoxBelowTheFloorIsDestroyed()
     {
         TestScene.Build();
-        Box fallen = TestScene.Open<Box>();
-        Box standing = new GameObject("Standing").AddComponent<Box>();
-        fallen.transform.position = new Vector3(0, -2.5f, 0);
-        standing.transform.position = new Vector3(0, -1.5f, 0);
+        TestScene.Run("open", "Box");
+        TestScene.Run("move", "Box", "0", "-1.5", "0");
+        TestScene.Run("tick", "0.1");
+        Assert.False(Scene.Objects["Box"] == null);
 
-        EngineHost.RunFrame();
-
-        Assert.True(fallen == null);
-        Assert.False(standing == null);
+        TestScene.Run("move", "Box", "0", "-2.5", "0");
+        TestScene.Run("tick", "0.1");
+        Assert.True(Scene.Objects["Box"] == null);
     }
 
     [Fact]
     public void LoopListShowsTheTestEntries()
     {
         TestScene.Build();
-        TestScene.Open<test>().list.AddRange(new[] { "Play", "Shop", "Quit" });
-        ButtonsElement buttons = Scene.Get<ButtonsElement>();
-        buttons.ElementPrefab = TestScene.Prefab<ButtonElement>();
+        TestScene.Run("open", "ButtonsElement");
 
-        TestScene.Open<ButtonsElement>();
-        EngineHost.RunFrame();
-
-        ButtonElement[] rows = buttons.GetComponentsInChildren<ButtonElement>();
+        ButtonElement[] rows = Scene.Get<ButtonsElement>().GetComponentsInChildren<ButtonElement>();
         Assert.Equal(new[] { "Play", "Shop", "Quit" }, System.Array.ConvertAll(rows, r => r.text.text));
         Assert.Equal(-2 * rows[0].layouHeight, rows[2].transform.localPosition.y);
     }
@@ -86,19 +80,17 @@ public class SmallViewTests
     public void PulseScalesTheElementByItsCurve()
     {
         TestScene.Build();
-        PulseElementController pulse = TestScene.Open<PulseElementController>();
-        pulse.speed = 1f;
-        pulse.ac = new AnimationCurve(new Keyframe(0, 1), new Keyframe(0.5f, 1.5f), new Keyframe(1, 1));
-        EngineHost.RunFrame();
+        TestScene.Run("open", "PulseElementController");
+        Assert.Equal("PulseElementController", TestScene.Show("PulseElementController").Trim());
 
-        pulse.StartPulse();
-        EngineHost.Tick(0.25f);
-        float grown = pulse.transform.localScale.x;
-        Assert.InRange(grown, 1.1f, 1.5f);
+        TestScene.Click("PulseElementController", "StartPulse");
+        TestScene.Run("tick", "0.1");
+        string grown = TestScene.Show("PulseElementController");
+        Assert.Matches(@"^PulseElementController: scale 1\.[1-5]", grown);
 
-        pulse.StopPulse();
-        EngineHost.Tick(0.2f);
-        Assert.Equal(grown, pulse.transform.localScale.x);
+        TestScene.Click("PulseElementController", "StopPulse");
+        TestScene.Run("tick", "0.2");
+        Assert.Equal(grown, TestScene.Show("PulseElementController"));
     }
 
     [Fact]

@@ -111,11 +111,27 @@ public class StoryTests
     }
 
     [Fact]
+    public void Train1TutorialPointsAtItsOwnTargets()
+    {
+        TestScene.Start();
+        TestScene.Server.Player["adv_tutorial"].AsArray().RemoveAt(0);
+        TestScene.Server.Player["adv_tutorial"].AsArray().RemoveAt(0);
+        Reload();
+        TestScene.Click("AdditionalTutor", "startTutor");
+        Assert.Contains("panelText: Choose a hero and start a training.", TestScene.Show("AdditionalTutor/panel"));
+        TestScene.Click("AdditionalTutor", "closeBlackWindow");
+        Assert.Equal("TrainButton", AdditionalTutor.Instance.arrowController.curTransform.parent.name);
+        TestScene.Click("Interface/TrainButton", "onClick");
+        Assert.Equal("TrainingButton1", AdditionalTutor.Instance.arrowController.curTransform.parent.name);
+    }
+
+    [Fact]
     public void FirstRunTutorialStartsForANewPlayerAndWalksItsSteps()
     {
         TestScene.Start();
-        User["tutorial_done"] = false;
-        Reload();
+        TestScene.Click("GameServiceController", "LoginToGameService", "true");
+        TestScene.Click("SelectGameUser", "SendResult", "true");
+        TestScene.Click("SelectGameUser", "confirmOKPressed");
         TutorialController tutorial = TutorialController.Instance;
         Assert.True(TutorialController.InProgress);
         Assert.Equal(0.25f, tutorial.WorldMusic.volume);

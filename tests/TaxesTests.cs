@@ -79,6 +79,18 @@ public class TaxesTests
     }
 
     [Fact]
+    public void TickMovesTheServersClockToo()
+    {
+        TestScene.Start();
+        TestScene.Run("open", "TaxesWindow");
+        TestScene.Click("TaxesWindow", "Collect");
+        TestScene.Run("tick", "3601");
+        Assert.Contains("TaxesWindow/GoldTotal: 310", TestScene.Show("TaxesWindow"));
+        TestScene.Click("TaxesWindow", "Collect");
+        Assert.Equal(5558 + 310, Gold);
+    }
+
+    [Fact]
     public void GoOnAnIslandCardTravelsThere()
     {
         TestScene.Start();

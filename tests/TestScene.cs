@@ -17,7 +17,7 @@ public static class TestScene
     {
         if (Server != null)
             Server.Stop();
-        Server = new GameServer();
+        Program.Server = Server = new GameServer();
         Server.Start();
         Build(Server.Url, cacheFolder);
         return Server;
