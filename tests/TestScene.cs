@@ -11,7 +11,8 @@ public static class TestScene
     public static GameServer Server;
 
     /// <summary>
-    /// A fresh server from its seed, and the scene started against it.
+    /// A fresh server from its seed, and the scene started against it; the tick command moves its
+    /// clock, as the example's moves the server it started.
     /// </summary>
     public static GameServer Start(string cacheFolder = null)
     {
