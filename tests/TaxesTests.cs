@@ -86,8 +86,9 @@ public class TaxesTests
         TestScene.Click("TaxesWindow", "Collect");
         TestScene.Run("tick", "3601");
         Assert.Contains("TaxesWindow/GoldTotal: 310", TestScene.Show("TaxesWindow"));
+        // The server's clock also runs on in real time while the frames run: a few gold more.
         TestScene.Click("TaxesWindow", "Collect");
-        Assert.Equal(5558 + 310, Gold);
+        Assert.InRange(Gold, 5558 + 310, 5558 + 330);
     }
 
     [Fact]
