@@ -79,6 +79,19 @@ public class TaxesTests
     }
 
     [Fact]
+    public void TickMovesTheServersClockToo()
+    {
+        TestScene.Start();
+        TestScene.Run("open", "TaxesWindow");
+        TestScene.Click("TaxesWindow", "Collect");
+        TestScene.Run("tick", "3601");
+        Assert.Contains("TaxesWindow/GoldTotal: 310", TestScene.Show("TaxesWindow"));
+        // The server's clock also runs on in real time while the frames run: a few gold more.
+        TestScene.Click("TaxesWindow", "Collect");
+        Assert.InRange(Gold, 5558 + 310, 5558 + 330);
+    }
+
+    [Fact]
     public void GoOnAnIslandCardTravelsThere()
     {
         TestScene.Start();

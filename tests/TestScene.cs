@@ -11,13 +11,14 @@ public static class TestScene
     public static GameServer Server;
 
     /// <summary>
-    /// A fresh server from its seed, and the scene started against it.
+    /// A fresh server from its seed, and the scene started against it; the tick command moves its
+    /// clock, as the example's moves the server it started.
     /// </summary>
     public static GameServer Start(string cacheFolder = null)
     {
         if (Server != null)
             Server.Stop();
-        Server = new GameServer();
+        Program.Server = Server = new GameServer();
         Server.Start();
         Build(Server.Url, cacheFolder);
         return Server;
