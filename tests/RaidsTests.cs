@@ -36,6 +36,14 @@ public class RaidsTests
         Assert.True(MainController.InBattle);
         Assert.True(Interface.Instance.BattlePanel.activeSelf);
         Assert.False(Interface.Instance.RaidController.activeSelf);
+
+        // After the fight the other account's panel lists its own raid's members.
+        TestScene.Click("GameServiceController", "LoginToGameService", "true");
+        TestScene.Click("SelectGameUser", "SendResult", "true");
+        TestScene.Click("SelectGameUser", "confirmOKPressed");
+        TestScene.Run("open", "RaidController");
+        Assert.Contains("playerName: Selene", TestScene.Show(members));
+        Assert.DoesNotContain("playerName: Aldric", TestScene.Show(members));
     }
 
     [Fact]
@@ -52,9 +60,6 @@ public class RaidsTests
         }
         Assert.Equal(Status.NOT_ENOUGHT_MATES, OnlineBuffer.Instance.CurrentClanRaid.isCanBePlayedClan());
         Assert.Equal(Status.RAID_READY, raid.isCanBePlayedPersonal());
-        raid.LastFightTime = OnlineBuffer.ServerTime - 599;
-        Assert.Equal(Status.COOLDOWN, raid.isCanBePlayedPersonal());
-        raid.LastFightTime = OnlineBuffer.ServerTime - 600;
         Player.Instance.MyData.personalRaidPoints = 0;
         Assert.Equal(Status.NOT_ENOUGHT_POINTS, raid.isCanBePlayedPersonal());
 
@@ -79,6 +84,31 @@ public class RaidsTests
     }
 
     [Fact]
+    public void RaidTimersEndWithTheirWindowAndTheDay()
+    {
+        TestScene.Start();
+        // 19:26:30 UTC: 04:33:30 to midnight, 03:30 to the next 10-minute personal raid window.
+        TestScene.Server.AdvanceTime((69990 - TestScene.Server.Now % 86400 + 86400) % 86400);
+        TestScene.Run("open", "RaidController");
+        EngineHost.Tick(1);
+        Assert.Contains("membersUpdateTimer: 04:33:", TestScene.Show("RaidController/clanRaid/panelUI"));
+
+        string card = "RaidController/personalRaid/raidCards0";
+        TestScene.Click(card, "registerToRaid", "false");
+        TestScene.Click(card, "strartRaid", "false");
+        TestScene.Run("close", "RaidController");
+        TestScene.Run("open", "RaidController");
+        Assert.Contains("/raidTimerButton\nRaidController/personalRaid/raidCards0/raidTimer: 03:", TestScene.Show(card));
+        // The card's timer ends with the window, and so does the cooldown, here and on the server.
+        TestScene.Server.AdvanceTime(215);
+        EngineHost.Tick(215);
+        Program.Settle();
+        Assert.Contains("/startRaidButton", TestScene.Show(card));
+        TestScene.Click(card, "strartRaid", "false");
+        Assert.Equal(1, (int)TestScene.Server.Player["user"]["personalRaidPoints"]);
+    }
+
+    [Fact]
     public void StarsFollowThePowerShare()
     {
         RaidPanelController panel = new GameObject("p").AddComponent<RaidPanelController>();
@@ -95,6 +125,10 @@ public class RaidsTests
         TestScene.Run("click", "TournamentMenu", "startAnimaCollapse", "true");
         Assert.Equal("isOpen", Scene.Get<TournamentMenu>().GetComponent<Animator>().trigger);
         Assert.Contains("League: Silver League\\n3\nTournamentMenu/labels/Raid: Raids\\n2 / 3\nTournamentMenu/labels/Clan: Clan battle", TestScene.Show("TournamentMenu/labels"));
+        // Three members, the personal minimum: the personal points.
+        TestScene.Run("open", "RaidController");
+        EngineHost.Tick(1);
+        Assert.Contains("Raid: Raids\\n3 / 5", TestScene.Show("TournamentMenu/labels"));
 
         ServerController.Instance.RaidPersonalRegister(1);
         Program.Settle();
@@ -133,6 +167,7 @@ public class RaidsTests
         string quest = Result(BattleType.Quest, true, "{\"Gold\":300,\"Exp\":50,\"Reputation\":2,\"PrevMagicDust\":300}");
         Assert.Contains("QuestRewardPanel/GoldLabel: 300", quest);
         Assert.Contains("QuestRewardPanel/DustLabel: 40", quest);
+        Assert.Contains("ReputationLabel: Friendly", quest);
         TestScene.Run("click", "VictoryWindow", "CloseWindow");
         Assert.True(Scene.Objects["QuestWindow"].activeSelf);
 
@@ -149,13 +184,16 @@ public class RaidsTests
         Assert.Contains("RushRewardPanel/GloryLabel: 20", rush);
 
         Assert.Contains("RaidPanel/DustLabel: 40", Result(BattleType.PersonalRaid, true, "{\"PrevMagicDust\":300}"));
+        // The clan raid's chest comes with its fight.
+        TestScene.Run("open", "RaidController");
+        TestScene.Click("RaidController/clanRaid/raidCards0", "registerToRaid", "true");
+        TestScene.Click("RaidController/clanRaid/raidCards0", "strartRaid", "true");
         string clan = Result(BattleType.ClanRaid, true, "{}");
         Assert.Contains("RaidPanel/ChestButton", clan);
         Assert.DoesNotContain("RaidPanel/GoldLabel", clan);
-        OnlineBuffer.Instance.itemsDropAfterRaid.Add(OnlineBuffer.Instance.itemsDB[2]);
         TestScene.Run("click", "VictoryWindow", "raidClanRewardInfo");
         string chest = TestScene.Show("VictoryWindow/raidRevardClanPanel");
-        Assert.Contains("Names0: " + OnlineBuffer.Instance.itemsDB[2].Name, chest);
+        Assert.Contains("Names0: Iron Sword", chest);
         Assert.DoesNotContain("Names1", chest);
     }
 

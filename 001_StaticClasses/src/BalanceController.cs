@@ -3,7 +3,7 @@ using System.Linq;
 
 /// <summary>
 /// The game's balance: made from the static data when it loads (until then Instance is null),
-/// with the player's tasks, tutorials and branches that the server sends.
+/// with the player's tasks, tutorials, reputations and branches that the server sends.
 /// </summary>
 public class BalanceController
 {

@@ -38,8 +38,34 @@ public class OnlineBuffer
     public Dictionary<int, Item> ClothAtUnit = new Dictionary<int, Item>();
     public List<Item> itemsDropAfterRaid = new List<Item>();
 
-    public Dictionary<int, PersonalRaidUser> RaidsPersonalMembers = new Dictionary<int, PersonalRaidUser>();
-    public Dictionary<int, PersonalRaidUser> RaidsClanMembers = new Dictionary<int, PersonalRaidUser>();
+    private readonly Dictionary<int, PersonalRaidUser> raidsPersonalMembers = new Dictionary<int, PersonalRaidUser>();
+    private readonly Dictionary<int, PersonalRaidUser> raidsClanMembers = new Dictionary<int, PersonalRaidUser>();
+
+    /// <summary>
+    /// The raid members: one dictionary for good, as the raid panels hold it; a dictionary set here
+    /// has its members copied in, in its order.
+    /// </summary>
+    public Dictionary<int, PersonalRaidUser> RaidsPersonalMembers
+    {
+        get { return raidsPersonalMembers; }
+        set { CopyMembers(value, raidsPersonalMembers); }
+    }
+
+    public Dictionary<int, PersonalRaidUser> RaidsClanMembers
+    {
+        get { return raidsClanMembers; }
+        set { CopyMembers(value, raidsClanMembers); }
+    }
+
+    private static void CopyMembers(Dictionary<int, PersonalRaidUser> from, Dictionary<int, PersonalRaidUser> to)
+    {
+        to.Clear();
+        foreach (KeyValuePair<int, PersonalRaidUser> member in from)
+        {
+            to[member.Key] = member.Value;
+        }
+    }
+
     public RaidModel CurrentPersonalRaid = new RaidModel(false);
     public RaidModel CurrentClanRaid = new RaidModel(true);
     public List<RushUser> ClanMembers = new List<RushUser>();
@@ -123,7 +149,8 @@ public class OnlineBuffer
         {
             if (members < (isClan ? BalanceController.ClanRaidMembersMinimum : BalanceController.PersonalRaidMembersMinimum))
                 return RaidErrorStatus.NOT_ENOUGHT_MATES;
-            if (ServerTime - LastFightTime < cooldown)
+            // A fight cools the raid down until its cooldown window ends.
+            if (LastFightTime >= ServerTime - ServerTime % cooldown)
                 return RaidErrorStatus.COOLDOWN;
             if (points <= 0)
                 return RaidErrorStatus.NOT_ENOUGHT_POINTS;

@@ -109,8 +109,8 @@ public class RaidController : MonoBehaviour {
             }
         }
 
-        // The sorted dictionary replaces the shared member list before the battle type is set and
-        // the fight request sent.
+        // The sorted dictionary is copied into the shared member list before the battle type is
+        // set and the fight request sent.
         if (isClanRaid) { 
             OnlineBuffer.Instance.RaidsClanMembers = sortedDict;
             MainController.CurrentBattle = BattleType.ClanRaid;
@@ -163,15 +163,17 @@ public class RaidController : MonoBehaviour {
     }
 
     /// <summary>
-    /// Countdown to the next day boundary in hours, minutes and seconds; a full 60 minutes or
-    /// seconds is shown as 00.
+    /// Countdown to the next UTC midnight in hours, minutes and seconds, from the seconds left in
+    /// the day.
     /// </summary>
     public static string calculateWithDaysTimer() {
         int hoursLeft, minutesLeft, secondsLeft;
+        int daySeconds = BalanceController.DAY_HOURS * 3600;
+        int dayLeft = daySeconds - OnlineBuffer.ServerTime % daySeconds;
 
-        hoursLeft = BalanceController.DAY_HOURS - OnlineBuffer.toDateTime(OnlineBuffer.ServerTime).Hour % BalanceController.DAY_HOURS;
-        minutesLeft = BalanceController.DAY_MINS_SECONS - OnlineBuffer.toDateTime(OnlineBuffer.ServerTime).Minute % BalanceController.DAY_MINS_SECONS;
-        secondsLeft = BalanceController.DAY_MINS_SECONS - (OnlineBuffer.toDateTime(OnlineBuffer.ServerTime)).Second % BalanceController.DAY_MINS_SECONS;
+        hoursLeft = dayLeft / 3600;
+        minutesLeft = dayLeft / BalanceController.DAY_MINS_SECONS % BalanceController.DAY_MINS_SECONS;
+        secondsLeft = dayLeft % BalanceController.DAY_MINS_SECONS;
 
         StringConcatenator.Instance.Add(string.Format("{0:00}", hoursLeft))
             .Add(":").Add(string.Format("{0:00}", minutesLeft == BalanceController.DAY_MINS_SECONS ? 0 : minutesLeft))

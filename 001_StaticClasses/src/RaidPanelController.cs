@@ -32,8 +32,8 @@ public class RaidPanelController : MonoBehaviour {
         raidMemberCardsPool = new PoolManager<RaidMemberCard>(memberContainer, raidMemberCardPrefab);
         raidFields.maxRaidPoints = isClanPanel ? BalanceController.MaxClanRaidPoints : BalanceController.MaxPersonalRaidPoints;
         raidFields.raidCD = isClanPanel ? BalanceController.ClanRaidCooldown : BalanceController.PersonalRaidCooldown;
-        // Holds a reference to the dictionary present at Awake; StartFight later replaces the
-        // buffer's dictionary with a new one, which this reference does not follow.
+        // Holds the buffer's dictionary, which stays the same object; StartFight copies its sorted
+        // members into it.
         raidFields.raidUsers = (isClanPanel) ? OnlineBuffer.Instance.RaidsClanMembers : OnlineBuffer.Instance.RaidsPersonalMembers;
         Instance = this;
     }

@@ -260,6 +260,11 @@ public class ServerController : MonoBehaviour
         }
         OnlineBuffer.Instance.QuestPointsOffer.ID = answer["quest_points"]["id"].AsInt;
         OnlineBuffer.Instance.QuestPointsOffer.Gems = answer["quest_points"]["gems"].AsInt;
+        balance.Reputations.Clear();
+        foreach (JSONNode group in answer["reputation"].AsArray)
+        {
+            balance.Reputations[group["id"].AsInt] = group["value"].AsInt;
+        }
 
         JSONNode war = answer["clan_war"];
         ClanWarController.Instance.ClanID1 = war["clan1"]["id"].AsInt;
@@ -503,7 +508,16 @@ public class ServerController : MonoBehaviour
     private void SendFight(bool isClan)
     {
         FightController.Instance.gold = Player.Instance.Gold;
-        Send("raid_fight", new object[] { "clan", isClan ? 1 : 0 }, answer => OnlineBuffer.Instance.EnemyTeam = ParseHeroes(answer["enemy"]));
+        Send("raid_fight", new object[] { "clan", isClan ? 1 : 0 }, answer =>
+        {
+            OnlineBuffer.Instance.EnemyTeam = ParseHeroes(answer["enemy"]);
+            // The clan raid's chest, by item id; none for a personal raid.
+            OnlineBuffer.Instance.itemsDropAfterRaid.Clear();
+            foreach (JSONNode item in answer["chest"].AsArray)
+            {
+                OnlineBuffer.Instance.itemsDropAfterRaid.Add(OnlineBuffer.Instance.itemsDB[item.AsInt]);
+            }
+        });
     }
     #endregion
 

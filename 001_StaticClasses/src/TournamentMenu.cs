@@ -136,7 +136,7 @@ public class TournamentMenu : MonoBehaviour
         }
         else if (Player.Instance.MyData.personalRaidPoints > 0
                  && OnlineBuffer.Instance.RaidsPersonalMembers.Count
-                 >= BalanceController.ClanRaidMembersMinimum)
+                 >= BalanceController.PersonalRaidMembersMinimum)
         {
             labels.Raid.text = StringConcatenator.Instance
                                                        .Add(TextController.Instance.getText("Label_Raids"))

@@ -50,8 +50,8 @@ public class GameServer : IDisposable
 
     /// <summary>
     /// The current account's state: "user" (UserData fields), "cities", "tasks", "adv_tutorial",
-    /// "tutorials", "league", "clan", "stock", "quest_points", "rush", "raids", "heroes", "items",
-    /// "trainings". Tests may change it between requests.
+    /// "tutorials", "league", "clan", "stock", "quest_points", "reputation" (per quest group), "rush",
+    /// "raids", "heroes", "items", "trainings". Tests may change it between requests.
     /// </summary>
     public JsonObject Player
     {

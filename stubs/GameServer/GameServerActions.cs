@@ -363,8 +363,9 @@ internal class GameServerActions
     }
 
     /// <summary>
-    /// Spends a raid point (once the cooldown is over) and answers the raid's enemies: 2 +
-    /// difficulty heroes above the player's level.
+    /// Spends a raid point (once no fight falls in the current cooldown window) and answers the
+    /// raid's enemies: 2 + difficulty heroes above the player's level; for a clan raid the chest,
+    /// item_count ids of the player's items of the raid's item_level.
     /// </summary>
     private JsonObject RaidFight()
     {
@@ -375,7 +376,7 @@ internal class GameServerActions
         JsonObject info = Arr(state.Static, "raids").OfType<JsonObject>().FirstOrDefault(r => RaidId(r) == Int(raid["raid_id"]));
         Check(Int(raid["raid_id"]) != 0 && info != null, "Error_NotRegistered");
         Check(Int(user[points]) > 0, "Error_NoRaidPoints");
-        Check(Int(raid["last_fight"]) == 0 || state.Now - Int(raid["last_fight"]) >= cooldown, "Error_RaidCooldown");
+        Check(Int(raid["last_fight"]) < state.Now - state.Now % cooldown, "Error_RaidCooldown");
         Add(user, points, -1);
         raid["last_fight"] = state.Now;
         int difficulty = Int(info["difficulty"]);
@@ -386,7 +387,9 @@ internal class GameServerActions
             JsonArray stats = new JsonArray(new JsonObject { ["id"] = 1 + i % 3, ["value"] = 4 * level }, new JsonObject { ["id"] = 5, ["value"] = 40 * level * difficulty });
             enemy.Add(new JsonObject { ["HeroID"] = 9000 + 10 * difficulty + i, ["UserID"] = 0, ["Level"] = level, ["RareLevel"] = difficulty + 1, ["BasicClass"] = 1 + i % 3, ["stats"] = stats });
         }
-        return With(state.Full(account), "enemy", enemy);
+        JsonNode chest = isClan ? Arr(info, "clan").FirstOrDefault() : null;
+        JsonNode[] items = Arr(account, "items").Where(i => Int(i["itemLevel"]) == Int(chest?["item_level"])).Select(i => (JsonNode)Int(i["itemID"])).Take(Int(chest?["item_count"])).ToArray();
+        return With(With(state.Full(account), "enemy", enemy), "chest", new JsonArray(items));
     }
 
     private static int RaidId(JsonObject info)

@@ -121,7 +121,7 @@ internal class GameServerState
     public JsonObject Full(JsonObject account)
     {
         JsonObject answer = new JsonObject();
-        foreach (string key in new[] { "user", "cities", "tasks", "adv_tutorial", "tutorials", "league", "clan", "stock", "quest_points", "heroes", "items" })
+        foreach (string key in new[] { "user", "cities", "tasks", "adv_tutorial", "tutorials", "league", "clan", "stock", "quest_points", "reputation", "heroes", "items" })
         {
             answer[key] = account[key].DeepClone();
         }
