@@ -76,11 +76,15 @@ public static class Program
                 Click(Find(words[1]), words[2], words.Skip(3).ToArray());
                 break;
             case "tick":
-                // The server's clock moves by the whole seconds that the game's clock passed.
-                int before = (int)Time.time;
-                EngineHost.Tick(Number(words[1]));
-                if (Server != null)
-                    Server.AdvanceTime((int)Time.time - before);
+                // The server's clock moves with the game's, by the whole seconds passed, a second at a
+                // time, so that requests sent during the tick see the same time.
+                for (float left = Number(words[1]); left > 0; left--)
+                {
+                    int before = (int)Time.time;
+                    EngineHost.Tick(Math.Min(1f, left));
+                    if (Server != null)
+                        Server.AdvanceTime((int)Time.time - before);
+                }
                 break;
             case "move":
                 Find(words[1]).transform.position = new Vector3(Number(words[2]), Number(words[3]), Number(words[4]));
