@@ -219,7 +219,7 @@ public static partial class Scene
             }
         }
         OnlineBuffer.Instance = new OnlineBuffer();
-        Player.Instance = null;
+        Player.Instance = new Player();
         StaticData.Instance = null;
         BalanceController.Instance = null;
         WorldController.Instance = new WorldController();

@@ -59,6 +59,27 @@ public class InventoryTests
     }
 
     /// <summary>
+    /// A hero trained while the inventory is open is dressed with its training counted.
+    /// </summary>
+    [Fact]
+    public void TrainedHeroKeepsItsTrainingWhenDressed()
+    {
+        const string Second = "Inventory/ProfileItems/SlideObject/MiniProfile(Clone)#2";
+        OpenInventory();
+        Assert.Contains("PowerLabel: 318", TestScene.Show(Second));
+        TestScene.Run("click", Second, "Press");
+        TestScene.Run("open", "TrainingWindow");
+        TestScene.Run("click", "TrainingWindow/TrainingButton2", "Train");
+        TestScene.Run("click", Sword, "Press");
+        TestScene.Run("point", "Inventory/ClothContainer1");
+        Assert.Contains("PowerLabel: 328", TestScene.Show(Second));
+
+        TestScene.Run("close", "Inventory");
+        TestScene.Run("open", "Inventory");
+        Assert.Contains("PowerLabel: 328", TestScene.Show(Second));
+    }
+
+    /// <summary>
     /// A worn item cannot be put on again: the slots show red and a press sends nothing.
     /// </summary>
     [Fact]

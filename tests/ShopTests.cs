@@ -44,6 +44,10 @@ public class ShopTests
         gold.Card1.Press();
         EngineHost.Tick(1);
         Assert.Equal(gold.Card1.TargetColor, gold.Card1.Glow.color);
+        TestScene.Click("GoldPacks/SlideObject/ResourcePanel(Clone)#2/Card2", "Press");
+        EngineHost.Tick(1);
+        Assert.Equal(0f, gold.Card1.Glow.color.a);
+        Assert.Equal(gold.Card1.TargetColor, ((ResourcePanel)gold.List.CardList[1]).Card2.Glow.color);
         Assert.Contains("Need mobile platform to buy", Logged(gold.Card1.PressBuy));
 
         TestScene.Click("TestBuyButton", "TestBuy");
@@ -115,17 +119,29 @@ public class ShopTests
         Assert.Equal(70, User("training_points"));
     }
 
+    /// <summary>
+    /// Any locked card offers the slot after the open ones, and the panel shows it bought.
+    /// </summary>
     [Fact]
     public void TeamSlotIsBoughtForItsGold()
     {
+        const string Locked = "HeroPanel/CardRoot/HeroCardBotomPanel(Clone)#4";
         TestScene.Start();
-        SlotWindow window = TestScene.Open<SlotWindow>();
+        TestScene.Open<HeroPanel>();
+        SlotWindow window = Scene.Get<SlotWindow>();
+        TestScene.Click(Locked, "Press");
         Assert.Equal("1000", window.PriceLabel.text);
 
         TestScene.Click("SlotWindow", "Buy");
         Assert.Equal(4000, User("gold"));
         Assert.Equal(3, User("team_slots"));
         Assert.False(window.gameObject.activeSelf);
+        Assert.Equal(HeroCard.EmptySlot, HeroPanel.Instance.CardList[2].SlotType);
+
+        TestScene.Click(Locked, "Press");
+        Assert.Equal("2500", window.PriceLabel.text);
+        TestScene.Click("SlotWindow", "Buy");
+        Assert.Equal(1500, User("gold"));
     }
 
     [Fact]

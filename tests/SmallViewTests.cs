@@ -105,19 +105,19 @@ public class SmallViewTests
     public void SupportMessageChecksTheEmailAndText()
     {
         TestScene.Build();
-        OnlineBuffer.Instance.CurrentUserData = new UserData { id = 0, name = "Guest" };
-        Player.Instance = new Player();
         SupportWindow support = TestScene.Open<SupportWindow>();
-        GameObject message = Interface.Instance.MessageWindow;
-
         support.emailInput.text = "not-an-email";
         support.input.text = "Help";
         support.SendMessage();
         Assert.Equal("Support_ID_Not_Valid", Interface.Instance.MessageLabel.text);
 
-        OnlineBuffer.Instance.CurrentUserData.id = 1001;
+        TestScene.Start();
+        support = TestScene.Open<SupportWindow>();
+        GameObject message = Interface.Instance.MessageWindow;
+        support.emailInput.text = "not-an-email";
+        support.input.text = "Help";
         support.SendMessage();
-        Assert.Equal("Support_Email_Not_Valid", Interface.Instance.MessageLabel.text);
+        Assert.Equal("Please enter a valid email address.", Interface.Instance.MessageLabel.text);
 
         message.SetActive(false);
         support.emailInput.text = "player@mail.example";

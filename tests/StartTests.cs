@@ -47,7 +47,7 @@ public class StartTests
 
         Assert.Contains("MessageLabel: No connection to the server. Try again.", TestScene.Show("Interface/MessageWindow"));
         Assert.Contains("MessageButtonLabel: Connect", TestScene.Show("Interface/MessageWindow"));
-        Assert.Null(Player.Instance);
+        Assert.Equal(0, Player.Instance.PlayerID);
 
         GameServer server = new GameServer();
         server.Start();
@@ -78,7 +78,10 @@ public class StartTests
         Program.Settle();
 
         Assert.Equal(2002, Player.Instance.PlayerID);
-        Assert.Contains("GoldLabel: 900", TestScene.Show("StatusPanel"));
+        string panel = TestScene.Show("StatusPanel");
+        Assert.Contains("GoldLabel: 900", panel);
+        Assert.DoesNotContain("Button", panel);
+        Assert.False(Scene.Get<SelectGameUser>().gameObject.activeSelf);
     }
 
     [Fact]
@@ -94,7 +97,6 @@ public class StartTests
         Program.Settle();
         Assert.Equal(1001, Player.Instance.PlayerID);
 
-        Scene.Get<SelectGameUser>().gameObject.SetActive(false);
         service.ReconnectToGameService();
         service.LoginToGameService();
         Program.Settle();

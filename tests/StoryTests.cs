@@ -77,7 +77,6 @@ public class StoryTests
         Assert.Equal("BuyButton", AdditionalTutor.Instance.arrowController.curTransform.parent.name);
 
         TestScene.Click("SlotWindow", "Buy");
-        TestScene.Click("AdditionalTutor", "updateTutorial");
         Assert.True(Reported(1070));
         Assert.Contains("tutorType: Reward", TestScene.Show("TutorialButton"));
 
@@ -147,6 +146,10 @@ public class StoryTests
         Assert.True(MapController.Instance.MapScroll.enabled);
         Assert.Equal(0.5f, tutorial.WorldMusic.volume);
         Assert.True(tutorial.AllTutorial == null);
+
+        Reload();
+        Assert.False(TutorialController.InProgress);
+        Assert.Equal(0.5f, tutorial.WorldMusic.volume);
     }
 
     [Fact]

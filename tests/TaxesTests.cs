@@ -91,6 +91,7 @@ public class TaxesTests
         Assert.Same(Interface.Instance.DisabledMaterial, ((IslandCard)list.CardList[1]).Icon.material);
         int updates = 0;
         ServerController.OnMapUpdated += () => updates++;
+        Assert.Contains("MapRoot/City1", TestScene.Show("MapController"));
 
         EngineHost.Tick(1);
         list.OnScroll(Vector2.zero);
@@ -104,6 +105,7 @@ public class TaxesTests
         Assert.Equal(2, (int)TestScene.Server.Player["user"]["island_id"]);
         Assert.Equal(2, Player.Instance.GetCurrentIsland());
         Assert.Equal(1, updates);
+        Assert.DoesNotContain("MapRoot/City", TestScene.Show("MapController"));
     }
 
     [Fact]

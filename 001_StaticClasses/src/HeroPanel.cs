@@ -60,8 +60,8 @@ public class HeroPanel : MonoBehaviour
 
     public void OpenSlotWindow(int slotIndex)
     {
-        // Slots are counted from 1 in the balance.
-        BuySlotWindow.SetSlotInfo(slotIndex + 1);
+        // The server sells the slot after the open ones; slots are counted from 1 in the balance.
+        BuySlotWindow.SetSlotInfo(Player.Instance.TeamSlots + 1);
         BuySlotWindow.gameObject.SetActive(true);
     }
 }

@@ -49,6 +49,7 @@ public class Interface : MonoBehaviour
     public GameObject StorylineController;
     public GameObject SupportWindow;
     public GameObject TrainingWindow;
+    public GameObject SelectGameUser;
 
     private Action messageAction;
 
@@ -62,7 +63,7 @@ public class Interface : MonoBehaviour
     {
         get
         {
-            return new List<GameObject> { MessageWindow, ConfirmWindow, ProfileWindow, TaxesWindow, RaidController, RatingWindow, RushRatingWindow, SharesWindow, SlotWindow, QuestShop, VictoryWindow, QuestWindow, ClanWindow, ClanWarListWindow, ClanWarIsland, LeagueListWindow, StorylineController, SupportWindow, TrainingWindow };
+            return new List<GameObject> { MessageWindow, ConfirmWindow, ProfileWindow, TaxesWindow, RaidController, RatingWindow, RushRatingWindow, SharesWindow, SlotWindow, QuestShop, VictoryWindow, QuestWindow, ClanWindow, ClanWarListWindow, ClanWarIsland, LeagueListWindow, StorylineController, SupportWindow, TrainingWindow, SelectGameUser };
         }
     }
 

@@ -20,6 +20,7 @@ public class MapController : MonoBehaviour
     void Awake()
     {
         Instance = this;
+        ServerController.OnMapUpdated += UpdateCities;
     }
 
     /// <summary>

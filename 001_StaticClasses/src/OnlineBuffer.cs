@@ -29,7 +29,7 @@ public class OnlineBuffer
         }
     }
 
-    public UserData CurrentUserData;
+    public UserData CurrentUserData = new UserData();
     public int LastTaxTime;
     public RushUser CurrentEnemy = new RushUser();
     public List<Hero> EnemyTeam;

@@ -1,11 +1,12 @@
 using System.Collections.Generic;
 
 /// <summary>
-/// The signed-in player. Every value reads OnlineBuffer.CurrentUserData, so the two never differ.
+/// The signed-in player. Every value reads OnlineBuffer.CurrentUserData, so the two never differ;
+/// it exists from the start, with id 0 until the server's data arrives.
 /// </summary>
 public class Player
 {
-    public static Player Instance;
+    public static Player Instance = new Player();
 
     public static int currentStorylineStepID;
     public static bool isStorylineWait;

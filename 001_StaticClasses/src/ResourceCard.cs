@@ -46,6 +46,12 @@ public class ResourceCard : ListMember
 
     public override void MakeSelected()
     {
+        // The other packs of the list drop their glow.
+        foreach (ResourceCard card in List.SlideObject.GetComponentsInChildren<ResourceCard>(true))
+        {
+            card.TryReset(GetInstanceID());
+        }
+
         GoTweenConfig gTweenConf = new GoTweenConfig();
         gTweenConf.colorProp("color", TargetColor);
 

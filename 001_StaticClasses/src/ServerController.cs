@@ -139,7 +139,8 @@ public class ServerController : MonoBehaviour
             ScreenLoader.Instance.SetActive(false);
             if (Stock.Instance != null)
                 Stock.Instance.UpdateStock();
-            if (!OnlineBuffer.Instance.CurrentUserData.tutorial_done && !TutorialController.InProgress)
+            // The overlay is gone once the first-run tutorial has finished in this run.
+            if (!OnlineBuffer.Instance.CurrentUserData.tutorial_done && !TutorialController.InProgress && TutorialController.Instance.AllTutorial != null)
                 TutorialController.Instance.StartTutorial();
             // The localization's observers (the guided tutorial) show the loaded player.
             TextController.Instance.NotifyObservers();
@@ -212,7 +213,6 @@ public class ServerController : MonoBehaviour
         {
             OnlineBuffer.Instance.CurrentUserData = JsonUtility.FromJson<UserData>(user.ToString());
             OnlineBuffer.Instance.LastTaxTime = OnlineBuffer.Instance.CurrentUserData.last_tax_time;
-            Player.Instance = Player.Instance ?? new Player();
             Player.currentStorylineStepID = OnlineBuffer.Instance.CurrentUserData.storyline_step;
             Player.isStorylineWait = OnlineBuffer.Instance.CurrentUserData.storyline_wait;
             Player.FractionID = OnlineBuffer.Instance.CurrentUserData.fraction_id;
@@ -267,11 +267,13 @@ public class ServerController : MonoBehaviour
         ClanWarController.Instance.Clan2 = ParseWarClan(war["clan2"]);
         ClanWarController.Instance.EndTime = war["end_time"].AsInt;
 
+        // Heroes are kept by HeroID, as cards hold them.
+        List<Hero> known = new List<Hero>(Player.Instance.AllHeroes);
         Player.Instance.AllHeroes.Clear();
         Player.Instance.BattleHeroes.Clear();
         foreach (JSONNode node in answer["heroes"].AsArray)
         {
-            Hero hero = ParseHero(node);
+            Hero hero = ParseHero(node, known.Find(h => h.HeroID == node["HeroID"].AsInt));
             Player.Instance.AllHeroes.Add(hero);
             if (node["battle"].AsBool)
                 Player.Instance.BattleHeroes.Add(hero);
@@ -287,11 +289,15 @@ public class ServerController : MonoBehaviour
     }
 
     /// <summary>
-    /// A hero as the server sends it: {HeroID, UserID, Level, RareLevel, BasicClass, stats: [{id, value}]}.
+    /// A hero as the server sends it: {HeroID, UserID, Level, RareLevel, BasicClass, stats: [{id, value}]};
+    /// a known hero is filled anew, its item bonuses left for LoadItems.
     /// </summary>
-    private static Hero ParseHero(JSONNode node)
+    private static Hero ParseHero(JSONNode node, Hero hero = null)
     {
-        Hero hero = new Hero();
+        hero = hero ?? new Hero();
+        hero.Stats = new BonusEffect();
+        hero.ItemBonus = new BonusEffect();
+        hero.ItemHeroBonus = new BonusEffect();
         hero.HeroID = node["HeroID"].AsInt;
         hero.UserID = node["UserID"].AsInt;
         hero.Level = node["Level"].AsInt;
@@ -430,7 +436,11 @@ public class ServerController : MonoBehaviour
 
     public void BuyTeamSlot()
     {
-        Send("buy_slot");
+        Send("buy_slot", null, answer =>
+        {
+            HeroPanel.Instance.Refresh();
+            TextController.Instance.NotifyObservers();
+        });
     }
 
     public void TrainHero(int heroID, int trainingID)

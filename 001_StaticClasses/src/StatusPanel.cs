@@ -132,6 +132,8 @@ public class StatusPanel : MonoBehaviour
             }
             else
             {
+                GreenButton.SetActive(false);
+                OrangeButton.SetActive(false);
                 TimerLabel.gameObject.SetActive(false);
                 LeagueLabel.transform.localPosition = LabelPos1;
             }
