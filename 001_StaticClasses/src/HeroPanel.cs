@@ -25,8 +25,7 @@ public class HeroPanel : MonoBehaviour
 
     void OnEnable()
     {
-        if (Player.Instance != null)
-            Refresh();
+        Refresh();
     }
 
     public void Refresh()

@@ -58,7 +58,7 @@ public class MainController : MonoBehaviour
     /// </summary>
     public void UpdateTaxes()
     {
-        if (!ServerController.StaticLoaded || OnlineBuffer.Instance.CurrentUserData == null)
+        if (!ServerController.StaticLoaded)
             return;
 
         float income = 0;

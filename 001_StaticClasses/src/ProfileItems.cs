@@ -16,9 +16,6 @@ public class ProfileItems : MemberList
 
     void OnEnable()
     {
-        if (Player.Instance == null)
-            return;
-
         Load(Player.Instance.AllHeroes.Count);
         if (SelectedMember == null && CardList.Count > 0)
             Select(CardList[0]);

@@ -166,8 +166,7 @@ public class ServerController : MonoBehaviour
         WWWForm form = new WWWForm();
         form.AddField("action", action);
         form.AddField("device_id", SystemInfo.deviceUniqueIdentifier);
-        if (OnlineBuffer.Instance.CurrentUserData != null)
-            form.AddField("user_id", OnlineBuffer.Instance.CurrentUserData.id);
+        form.AddField("user_id", OnlineBuffer.Instance.CurrentUserData.id);
         for (int i = 0; fields != null && i + 1 < fields.Length; i += 2)
         {
             form.AddField((string)fields[i], fields[i + 1].ToString());
