@@ -56,7 +56,8 @@ public static partial class Scene
         Interface ui = Get<Interface>();
         ui.MessageLabel.transform.SetParent(ui.MessageWindow.transform, false);
         ui.MessageButtonLabel.transform.SetParent(ui.MessageWindow.transform, false);
-        ui.MessageWindow.SetActive(false);
+        // Windows start hidden, the placeholder ones under Interface too.
+        ui.CloseAllWindows();
 
         Get<InventoryItems>().CardPrefab = Prefab(typeof(ItemSlot));
         Get<ProfileItems>().CardPrefab = Prefab(typeof(MiniProfile));
