@@ -104,11 +104,11 @@ public static partial class Scene
         Get<ManagePanel>().transform.SetParent(Get<Interface>().transform, false);
         Get<ManagePanel>().transform.SetAsFirstSibling();
         MapController map = Get<MapController>();
-        for (int city = 1; city <= 4; city++)
+        for (int city = 1; city <= 7; city++)
         {
             map.Cities.Add(StoryAdd<Building>("City" + city, map.MapRoot));
             map.Cities[city - 1].CityID = city;
-            map.Cities[city - 1].transform.localPosition = new Vector3(500 * city - 1200, 300 - 200 * city, 0);
+            map.Cities[city - 1].transform.localPosition = new Vector3(500 * ((city - 1) % 4) - 700, 300 - 200 * city, 0);
         }
         BuildingPanel buildings = Get<BuildingsWindow>().panel;
         for (int id = 1; id <= 2; id++)

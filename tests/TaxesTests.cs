@@ -118,7 +118,14 @@ public class TaxesTests
         Assert.Equal(2, (int)TestScene.Server.Player["user"]["island_id"]);
         Assert.Equal(2, Player.Instance.GetCurrentIsland());
         Assert.Equal(1, updates);
-        Assert.DoesNotContain("MapRoot/City", TestScene.Show("MapController"));
+        Assert.Contains("MapRoot/City5", TestScene.Show("MapController"));
+        Assert.DoesNotContain("MapRoot/City1", TestScene.Show("MapController"));
+
+        TestScene.Click("GameServiceController", "LoginToGameService", "true");
+        TestScene.Click("SelectGameUser", "SendResult", "true");
+        TestScene.Click("SelectGameUser", "confirmOKPressed");
+        Assert.Contains("MapRoot/City1", TestScene.Show("MapController"));
+        Assert.DoesNotContain("MapRoot/City5", TestScene.Show("MapController"));
     }
 
     [Fact]

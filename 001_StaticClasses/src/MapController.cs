@@ -35,7 +35,7 @@ public class MapController : MonoBehaviour
     }
 
     /// <summary>
-    /// Shows each city object as captured or not.
+    /// Shows the city objects of the player's current island and hides the others.
     /// </summary>
     public void UpdateCities()
     {

@@ -143,6 +143,7 @@ public class ServerController : MonoBehaviour
                 TutorialController.Instance.StartTutorial();
             // The localization's observers (the guided tutorial) show the loaded player.
             TextController.Instance.NotifyObservers();
+            RaiseMapUpdate();
         });
     }
 
