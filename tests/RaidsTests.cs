@@ -38,9 +38,7 @@ public class RaidsTests
         Assert.False(Interface.Instance.RaidController.activeSelf);
 
         // After the fight the other account's panel lists its own raid's members.
-        TestScene.Click("GameServiceController", "LoginToGameService", "true");
-        TestScene.Click("SelectGameUser", "SendResult", "true");
-        TestScene.Click("SelectGameUser", "confirmOKPressed");
+        TestScene.SwitchAccount();
         TestScene.Run("open", "RaidController");
         Assert.Contains("playerName: Selene", TestScene.Show(members));
         Assert.DoesNotContain("playerName: Aldric", TestScene.Show(members));

@@ -128,9 +128,7 @@ public class StoryTests
     public void FirstRunTutorialStartsForANewPlayerAndWalksItsSteps()
     {
         TestScene.Start();
-        TestScene.Click("GameServiceController", "LoginToGameService", "true");
-        TestScene.Click("SelectGameUser", "SendResult", "true");
-        TestScene.Click("SelectGameUser", "confirmOKPressed");
+        TestScene.SwitchAccount();
         TutorialController tutorial = TutorialController.Instance;
         Assert.True(TutorialController.InProgress);
         Assert.Equal(0.25f, tutorial.WorldMusic.volume);

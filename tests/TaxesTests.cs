@@ -121,9 +121,7 @@ public class TaxesTests
         Assert.Contains("MapRoot/City5", TestScene.Show("MapController"));
         Assert.DoesNotContain("MapRoot/City1", TestScene.Show("MapController"));
 
-        TestScene.Click("GameServiceController", "LoginToGameService", "true");
-        TestScene.Click("SelectGameUser", "SendResult", "true");
-        TestScene.Click("SelectGameUser", "confirmOKPressed");
+        TestScene.SwitchAccount();
         Assert.Contains("MapRoot/City1", TestScene.Show("MapController"));
         Assert.DoesNotContain("MapRoot/City5", TestScene.Show("MapController"));
     }

@@ -61,6 +61,16 @@ public static class TestScene
         Run(new[] { "click" }.Concat(words).ToArray());
     }
 
+    /// <summary>
+    /// Signs in to the game service and takes the other account that the choice offers (Brenna).
+    /// </summary>
+    public static void SwitchAccount()
+    {
+        Click("GameServiceController", "LoginToGameService", "true");
+        Click("SelectGameUser", "SendResult", "true");
+        Click("SelectGameUser", "confirmOKPressed");
+    }
+
     public static T Open<T>() where T : Component
     {
         T component = Scene.Get<T>();
