@@ -231,7 +231,6 @@ public static partial class Scene
         ClanWarController.Instance = new ClanWarController();
         ShopController.Instance = new ShopController();
         ServerController.StaticLoaded = false;
-        ClanWarIsland.MapLoaded = false;
         TutorialController.InProgress = false;
         MainController.InBattle = false;
         MainController.CurrentBattle = BattleType.None;

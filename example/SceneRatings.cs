@@ -5,9 +5,9 @@ using UnityEngine.UI;
 public static partial class Scene
 {
     /// <summary>
-    /// The rating's column headers (tagged Detect, named after the server's columns), its pop-up
-    /// and the profile window; the clan war map's hex and castle prefabs and its fire; the map that
-    /// PinchZoom scales.
+    /// The rating's column headers (tagged Detect, named after the server's columns), its pop-up,
+    /// place and scroll, and the profile window; the clan war map's hex and castle prefabs and its
+    /// fire; the map that PinchZoom scales.
     /// </summary>
     static partial void WireRatings()
     {
@@ -17,6 +17,9 @@ public static partial class Scene
             Child(column, rating.transform).gameObject.tag = "Detect";
         }
         rating.additionalPanel.SetActive(false);
+        // The window sits below the screen's top bar; its list scrolls on its ScrollRect.
+        rating.transform.localPosition = new Vector3(0, -40, 0);
+        rating.SlideArea.onValueChanged.AddListener(rating.OnScroll);
         RushRatingCard card = rating.CardPrefab.GetComponent<RushRatingCard>();
         card.List = rating;
 

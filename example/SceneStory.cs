@@ -76,8 +76,9 @@ public static partial class Scene
             Get<TaxesWindow>().gameObject.SetActive(true);
             tutor.actionTutorial(TutorialType.CollectTax, 2);
         });
-        // Train1 (no goal check): the description, an arrow at the training button, then (the
-        // training window open) at its first training, then at the window while trainings go on.
+        // Train1 (no goal check): the description, an arrow at the left of the training button,
+        // then (the training window open) at its first training, then at the window while
+        // trainings go on.
         RectTransform training = (RectTransform)Get<TrainingWindow>().transform;
         RectTransform train = (RectTransform)StoryButton("TrainButton", Get<Interface>().transform, () =>
         {
@@ -88,6 +89,10 @@ public static partial class Scene
         guides.SetValue(StoryGuide(TutorialType.BuySlot, tutor.checkBuySlot, new[] { slots, buy }, tutor.settingArrow, tutor.settingArrow), 0);
         guides.SetValue(StoryGuide(TutorialType.CollectTax, tutor.checkTaxes, new[] { null, treasury, (RectTransform)Get<TaxesWindow>().CollectButton.transform }, tutor.blackWindow, tutor.settingArrow, tutor.settingArrow), 1);
         guides.SetValue(StoryGuide(TutorialType.Train1, () => { }, new[] { null, train, training, training }, tutor.blackWindow, tutor.settingArrow, () => tutor.setDynamicArrowTarget(0), tutor.settingArrow), 2);
+        Array trainSteps = StoryGet<Array>(guides.GetValue(2), "steps");
+        object trainStep = trainSteps.GetValue(1);
+        StorySet(trainStep, "arrowDirection", AdditionalTutor.Arrow.Directions.Left);
+        trainSteps.SetValue(trainStep, 1);
         StorySet(tutor, "tutorial", guides);
 
         // First-run tutorial: a window and a back for each Code 1..33; the management panel in the

@@ -27,6 +27,12 @@ public class RatingsTests
         Assert.False(first.clan.gameObject.activeSelf);
         Assert.Equal(6, Scene.Get<RushRatingWindow>().SlideObject.transform.childCount);
 
+        // Scrolled past its end, the list stops at its bottom marker.
+        RushRatingWindow rating = Scene.Get<RushRatingWindow>();
+        TestScene.Run("move", "RushRatingWindow/SlideObject", "0", "100", "0");
+        rating.SlideArea.verticalNormalizedPosition = 0.5f;
+        Assert.Equal(rating.bottomMax.position, rating.SlideObject.transform.position);
+
         first.OnPress();
         Assert.True(RushRatingWindow.Instance.additionalPanel.activeSelf);
         TestScene.Run("click", "RushRatingWindow", "OpenProfile");
@@ -73,6 +79,11 @@ public class RatingsTests
         Assert.Equal(CastleStatus.Hidden, StatusOf(2));
         Assert.Equal(CastleStatus.Captured, StatusOf(4));
         Assert.Equal(CastleStatus.Hidden, StatusOf(8));
+
+        // The scene loaded again builds its own map.
+        TestScene.Start();
+        TestScene.Run("open", "ClanWarIsland");
+        Assert.Equal(13, Castles().Length);
     }
 
     [Fact]

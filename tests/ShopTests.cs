@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -52,6 +53,14 @@ public class ShopTests
         TestScene.Click("TestBuyButton", "TestBuy");
         Assert.Equal("The purchase failed (PaymentDeclined)", Message());
         Assert.Equal(5000, User("gold"));
+
+        // With three gold packs the second row shows no second card.
+        string cache = Directory.CreateTempSubdirectory("game-cache").FullName;
+        string served = File.ReadAllText(Path.Combine(System.AppContext.BaseDirectory, "GameServerData", "StaticData.json"));
+        File.WriteAllText(Path.Combine(cache, "StaticData.json"), served.Replace("\"static_version\":\"3\"", "\"static_version\":\"9\"").Replace("\"type\":1,\"gold\":80000", "\"type\":4,\"gold\":80000"));
+        TestScene.Start(cache);
+        TestScene.Click("GoldPacks", "Load", "2");
+        Assert.False(((ResourcePanel)Scene.Objects["GoldPacks"].GetComponent<MemberList>().CardList[1]).Card2.gameObject.activeSelf);
     }
 
     [Fact]
@@ -156,8 +165,8 @@ public class ShopTests
 
         Stock stock = Scene.Get<Stock>();
         Assert.True(stock.StockButton.activeSelf);
-        // Two days left of the seed's offer: the hours wrap, the days are not shown.
-        Assert.Matches(@"^23:59:5\d$", stock.buttonText.text);
+        // Two days left of the seed's offer: the hours count the days.
+        Assert.Matches(@"^47:59:5\d$", stock.buttonText.text);
         Assert.NotEmpty(InventoryItems.Instance.CardList);
 
         Assert.False(Interface.Instance.SharesWindow.activeSelf);

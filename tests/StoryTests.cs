@@ -120,6 +120,8 @@ public class StoryTests
         Assert.Contains("panelText: Choose a hero and start a training.", TestScene.Show("AdditionalTutor/panel"));
         TestScene.Click("AdditionalTutor", "closeBlackWindow");
         Assert.Equal("TrainButton", AdditionalTutor.Instance.arrowController.curTransform.parent.name);
+        // At the button's left the arrow is turned a quarter to point right at it.
+        Assert.Equal(90f, AdditionalTutor.Instance.arrowController.curTransform.eulerAngles.z);
         TestScene.Click("Interface/TrainButton", "onClick");
         Assert.Equal("TrainingButton1", AdditionalTutor.Instance.arrowController.curTransform.parent.name);
     }

@@ -103,8 +103,8 @@ public class AdditionalTutor : MonoBehaviour, IObserver
         {
             Up = 0,
             Down = 180,
-            Left = 45,
-            Right = 250
+            Left = 90,
+            Right = 270
         }
     }
 
@@ -218,8 +218,8 @@ public class AdditionalTutor : MonoBehaviour, IObserver
 
         tutorButton.tutorActive(true);
 
-        // If no configured entry matches, curTutorial keeps its old value, so the Empty check
-        // stays right only while the fallback is the default.
+        // If no configured entry matches, curTutorial is the empty default and the tutorial stays
+        // idle.
         setCurTutorial();
         if (curTutorial.type == TutorialType.Empty) { return; }
         // Checks the goal at once, so a goal met earlier is reported without the player running
@@ -327,7 +327,8 @@ public class AdditionalTutor : MonoBehaviour, IObserver
                     break;
             }
 
-            arrowController.setArrow(target, curTutorial.steps[curTutorStep].arrowDirection);
+            // Build1 and Quest1 pick no target: their step goes on without the arrow.
+            if (target != null) { arrowController.setArrow(target, curTutorial.steps[curTutorStep].arrowDirection); }
 
             // When the lookup throws, the exception is logged and the step index stays where it
             // was.
@@ -358,8 +359,8 @@ public class AdditionalTutor : MonoBehaviour, IObserver
     }
 
     /// <summary>
-    /// Points at the slot of the first item with a count of 4 or more; the container's children are
-    /// ordered by item level, starting at level 1.
+    /// Points at the slot of the first item with a count of 4 or more, or at the container when
+    /// there is none; the container's children are ordered by item level, starting at level 1.
     /// </summary>
     public void setCraftPos(RectTransform levelContainer)
     {
@@ -374,7 +375,7 @@ public class AdditionalTutor : MonoBehaviour, IObserver
             }
         }
 
-        RectTransform target = levelContainer.GetChild(craftItem.itemLevel - 1).GetComponent<ItemLevelController>().getSlot(craftItem.itemID).GetComponent<RectTransform>();
+        RectTransform target = craftItem == null ? levelContainer : levelContainer.GetChild(craftItem.itemLevel - 1).GetComponent<ItemLevelController>().getSlot(craftItem.itemID).GetComponent<RectTransform>();
         curTutorial.steps[curTutorStep].arrowTarget = target;
         settingArrow();
     }
@@ -592,6 +593,7 @@ public class AdditionalTutor : MonoBehaviour, IObserver
     // set tutorial to current by tutor type
     private void setCurTutorial()
     {
+        curTutorial = new TutorialInfo();
         for(int i = 0; i < tutorial.Length; i++)
         {
             if (tutorial[i].type == curTutorialType)

@@ -32,7 +32,7 @@ public class ClanWarIsland : MonoBehaviour
 
 	public Color AttackColor;
 
-	public static bool MapLoaded;
+	public bool MapLoaded;
 
 	private float LastMove;
 
@@ -66,6 +66,12 @@ public class ClanWarIsland : MonoBehaviour
 
 		ClanWarController.OnDataUpdate += UpdateBuildings;
 	}
+
+	void OnDestroy()
+	{
+		ClanWarController.OnDataUpdate -= UpdateBuildings;
+	}
+
 	bool AllowPress = true;
 
 	//------------------------------------load hexes-------------------------
@@ -241,8 +247,8 @@ public class ClanWarIsland : MonoBehaviour
 
 	void OnEnable()
 	{
-		// Both steps run on first enable only; MapLoaded is static, so it stays set across
-		// instances, and LoadCities needs HexMatrix from BuildMap.
+		// Both steps run on this instance's first enable only; LoadCities needs HexMatrix from
+		// BuildMap.
 		if (!MapLoaded)
 		{
 			BuildMap();

@@ -24,10 +24,14 @@ public class RaidController : MonoBehaviour {
 
     void Awake() {
         Instance = this;
-        // Handlers are added in Awake and never removed, so a recreated controller adds another
-        // subscription.
+        // Handlers are added in Awake and removed in OnDestroy.
         ServerController.OnPersonalRaidUpdate += updateListsPersonal;
         ServerController.OnClanRaidUpdate += updateListsClan;
+    }
+
+    void OnDestroy() {
+        ServerController.OnPersonalRaidUpdate -= updateListsPersonal;
+        ServerController.OnClanRaidUpdate -= updateListsClan;
     }
 
     void OnEnable() {

@@ -42,9 +42,9 @@ public class ResourcePanel : ListMember
                     Card1.SetPackKey(Resource.packageName);
                 }
 
-                // A null second pack leaves Card2 showing whatever it showed before, because
-                // nothing resets it.
+                // Card2 is hidden when the row has no second pack.
                 Resource = ShopController.Instance.GetGoldPackByIndex(id+1);
+                Card2.gameObject.SetActive(Resource != null);
                 if (Resource != null)
                 {
                 	
@@ -83,6 +83,7 @@ public class ResourcePanel : ListMember
 				    Card1.SetPackKey(Resource.packageName);
 				}
                 Resource = ShopController.Instance.GetCrystalPackByIndex(id+1);
+                Card2.gameObject.SetActive(Resource != null);
                 
 				if (Resource != null)
                 {

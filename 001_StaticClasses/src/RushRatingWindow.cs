@@ -90,7 +90,7 @@ public class RushRatingWindow : MemberList {
             // dragged further down the list.
             if(SlideObject.transform.position.y >= 66.52f) {
                 SlideArea.StopMovement();
-                SlideObject.transform.position = bottomMax.localPosition;
+                SlideObject.transform.position = bottomMax.position;
             }
         } else if(dir.y < 0) {
             // Once the content reaches the top marker it snaps back to its position from Awake.

@@ -37,9 +37,11 @@ public class ShopController : IStoreListener
         return GetByIndex(CrystalPack, index);
     }
 
+    // Null past the last pack of the type, as a row with one pack asks for a second.
     private ProductVO GetByIndex(int type, int index)
     {
-        return products.FindAll(p => p.type == type)[index];
+        List<ProductVO> packs = products.FindAll(p => p.type == type);
+        return index < packs.Count ? packs[index] : null;
     }
 
     public ProductVO GetActionItem(int stockId)

@@ -27,13 +27,18 @@ public class StatusPanel : MonoBehaviour
     
     void Awake()
     {
-        // Only the first panel registers as the instance and subscribes to language changes;
-        // nothing here unsubscribes.
+        // Only the first panel registers as the instance and subscribes to language changes; it
+        // unsubscribes when destroyed.
         if (Instance == null)
         {
             Instance = this;
             ServerController.OnLanguageChange += UpdatePanel;
         }
+    }
+
+    private void OnDestroy()
+    {
+        ServerController.OnLanguageChange -= UpdatePanel;
     }
 
     private void Start()

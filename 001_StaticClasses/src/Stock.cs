@@ -156,13 +156,12 @@ public class Stock : MonoBehaviour
 
                         TimeSpan t1 = TimeSpan.FromSeconds(num);
 
-                        // Only Hours is used, so days are dropped; 25 hours remaining prints as
-                        // 01.
-                        string h = t1.Hours.ToString();
+                        // The hours count the days too: 25 hours remaining prints as 25.
+                        string h = ((int)t1.TotalHours).ToString();
                         string m = t1.Minutes.ToString();
                         string s = t1.Seconds.ToString();
 
-                        if (t1.Hours < 10)
+                        if (t1.TotalHours < 10)
                         {
                             h = "0" + t1.Hours.ToString();
                         }

@@ -76,11 +76,17 @@ public class TaxesWindow : MonoBehaviour
 	// Use this for initialization
 	void Start ()
     {
-        // These subscriptions are never removed here, so handlers stay attached after the window
-        // is disabled.
+        // These subscriptions stay while the window is disabled and are removed when it is
+        // destroyed.
         ServerController.OnTaskUpdate += UpdateTaxes;
         ServerController.OnMapUpdated += UpdateWindow;
 	}
+
+    private void OnDestroy()
+    {
+        ServerController.OnTaskUpdate -= UpdateTaxes;
+        ServerController.OnMapUpdated -= UpdateWindow;
+    }
 
     public void Collect()
     {

@@ -265,7 +265,7 @@ public class TextController : MonoBehaviour, IObservable
         {
             if (input.Length >= min_length && input.Length <= max_length)
             {
-                string pattern = @"^[\p{L}0-9_ ]+$";
+                string pattern = @"^[\p{L}0-9_ ]+\z";
                 bool valid = Regex.IsMatch(input, pattern, RegexOptions.IgnoreCase);
                 if (valid)
                 {
@@ -291,7 +291,7 @@ public class TextController : MonoBehaviour, IObservable
             if (input.Length >= min_length && input.Length <= max_length)
             {
                 // Same rules as checkValidInput, plus , ! ? . : ( ).
-                string pattern = @"^[\p{L}0-9_,!?.:() ]+$";
+                string pattern = @"^[\p{L}0-9_,!?.:() ]+\z";
                 bool valid = Regex.IsMatch(input, pattern, RegexOptions.IgnoreCase);
                 if (valid)
                 {

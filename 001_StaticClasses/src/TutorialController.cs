@@ -117,9 +117,9 @@ public class TutorialController : MonoBehaviour
                 }
             }
         }
-        catch (System.Exception)
+        catch (System.Exception e)
         {
-            Debug.Log("Exception when finish tutorial step");
+            Debug.Log("Exception when finish tutorial step: " + e);
         }
     }
 

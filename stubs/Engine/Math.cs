@@ -116,6 +116,7 @@ public static class Mathf
     public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
     public static int Clamp(int v, int min, int max) => v < min ? min : v > max ? max : v;
     public static float Clamp01(float v) => Clamp(v, 0f, 1f);
+    public static float Min(float a, float b) => MathF.Min(a, b);
     public static int Min(int a, int b) => Math.Min(a, b);
     public static float Max(float a, float b) => MathF.Max(a, b);
     public static int Max(int a, int b) => Math.Max(a, b);
