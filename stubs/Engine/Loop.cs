@@ -19,7 +19,7 @@ public static class EngineHost
     /// <summary>How many WWW requests have been started so far.</summary>
     public static int RequestsStarted => WWW.Started;
 
-    /// <summary>The folder Resources.Load reads; by default 001_StaticClasses/Resources found upward from the program.</summary>
+    /// <summary>The folder Resources.Load reads; by default Assets/Resources found upward from the program.</summary>
     public static string ResourcesPath
     {
         get => resourcesPath ??= FindResources();
@@ -36,7 +36,7 @@ public static class EngineHost
     {
         for (var d = new DirectoryInfo(AppContext.BaseDirectory); d is not null; d = d.Parent)
         {
-            string p = Path.Combine(d.FullName, "001_StaticClasses", "Resources");
+            string p = Path.Combine(d.FullName, "Assets", "Resources");
             if (Directory.Exists(p))
             {
                 return p;
