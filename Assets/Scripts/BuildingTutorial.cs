@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using BattleResultNamespace_1;
 using TMPro;
 
 /// <summary>
