@@ -80,12 +80,12 @@ public class RaidController : MonoBehaviour {
         addUser.setUser(user);
 
         if (!isClanRaid) {
-            if (!OnlineBuffer.Instance.RaidsPersonalMembers.ContainsKey((int)(Player.Instance.MyData.id))) {
-                OnlineBuffer.Instance.RaidsPersonalMembers.Add((int)(Player.Instance.MyData.id), addUser);
+            if (!OnlineBuffer.Instance.RaidsPersonalMembers.ContainsKey(Player.Instance.MyData.id)) {
+                OnlineBuffer.Instance.RaidsPersonalMembers.Add(Player.Instance.MyData.id, addUser);
             }
         } else {
-            if (!OnlineBuffer.Instance.RaidsClanMembers.ContainsKey((int)(Player.Instance.MyData.id))) {
-                OnlineBuffer.Instance.RaidsClanMembers.Add((int)(Player.Instance.MyData.id), addUser);
+            if (!OnlineBuffer.Instance.RaidsClanMembers.ContainsKey(Player.Instance.MyData.id)) {
+                OnlineBuffer.Instance.RaidsClanMembers.Add(Player.Instance.MyData.id, addUser);
             }
         }
 
