@@ -89,27 +89,27 @@ public class RaidController : MonoBehaviour {
             }
         }
 
-        Dictionary<int, PersonalRaidUser> dict = isClanRaid ? OnlineBuffer.Instance.RaidsClanMembers : OnlineBuffer.Instance.RaidsPersonalMembers;
+        Dictionary<int, PersonalRaidUser> members = isClanRaid ? OnlineBuffer.Instance.RaidsClanMembers : OnlineBuffer.Instance.RaidsPersonalMembers;
 
         Dictionary<int, PersonalRaidUser> sortedDict = new Dictionary<int, PersonalRaidUser>();
 
-        List<KeyValuePair<int, PersonalRaidUser>> myList = dict.ToList();
+        List<KeyValuePair<int, PersonalRaidUser>> membersByLevel = members.ToList();
 
         // Sorts by user level ascending; the position becomes each hero's raid wave, so
         // lower-level players fight in earlier waves.
-        myList.Sort(delegate (KeyValuePair<int, PersonalRaidUser> x, KeyValuePair<int, PersonalRaidUser> y) {
+        membersByLevel.Sort(delegate (KeyValuePair<int, PersonalRaidUser> x, KeyValuePair<int, PersonalRaidUser> y) {
             return x.Value.User.Level.CompareTo(y.Value.User.Level);
         });
 
-        for (int i = 0; i < myList.Count; i++) {
-            Hero[] heroes = myList.ElementAt(i).Value.GetAllUnits();
+        for (int i = 0; i < membersByLevel.Count; i++) {
+            Hero[] heroes = membersByLevel.ElementAt(i).Value.GetAllUnits();
 
             for (int j = 0; j < heroes.Length; j++) {
                 heroes[j].RaidWave = (ObscuredInt)i;
             }
 
-            if (!sortedDict.ContainsKey(myList.ElementAt(i).Key)) {
-                sortedDict.Add(myList.ElementAt(i).Key, myList.ElementAt(i).Value);
+            if (!sortedDict.ContainsKey(membersByLevel.ElementAt(i).Key)) {
+                sortedDict.Add(membersByLevel.ElementAt(i).Key, membersByLevel.ElementAt(i).Value);
             }
         }
 
