@@ -29,15 +29,15 @@ public class QuestShop : MonoBehaviour
     {
         // The gem price shown comes from the server record; the point count of 20 is fixed here,
         // not taken from that record.
-        Player.QuestsPurchasing q1 = OnlineBuffer.Instance.GetBuyQuestPoints();
+        Player.QuestsPurchasing purchase = OnlineBuffer.Instance.GetBuyQuestPoints();
 
-		QuestPointPack p1 = new QuestPointPack ();
-		p1.ID = q1.ID;
-		p1.Price = q1.Gems;
+		QuestPointPack pack = new QuestPointPack ();
+		pack.ID = purchase.ID;
+		pack.Price = purchase.Gems;
 
-        if (p1 != null)
+        if (pack != null)
         {
-            PointCard.SetInfo(20, (int)p1.Price);
+            PointCard.SetInfo(20, pack.Price);
         }
     }
 
