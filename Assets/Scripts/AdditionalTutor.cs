@@ -434,16 +434,16 @@ public class AdditionalTutor : MonoBehaviour, IObserver
     public void checkHeroLevelUp()
     {
         // Counts heroes at level 5 or higher: two finish LevelUp1, three finish LevelUp2.
-        int level = 0;
+        int highLevelHeroes = 0;
         List<Hero> heroes = Player.Instance.AllHeroes;
 
         for(int i = 0; i < heroes.Count; i++)
         {
-            if(heroes[i].Level >= 5) { level++; }
+            if(heroes[i].Level >= 5) { highLevelHeroes++; }
         }
 
-        if (level >= 2) { sendEndTutor(TutorialType.LevelUp1); }
-        if (level >= 3) { sendEndTutor(TutorialType.LevelUp2); }
+        if (highLevelHeroes >= 2) { sendEndTutor(TutorialType.LevelUp1); }
+        if (highLevelHeroes >= 3) { sendEndTutor(TutorialType.LevelUp2); }
     }
 
     public void checkTaxes()
@@ -627,11 +627,11 @@ public class AdditionalTutor : MonoBehaviour, IObserver
 
         for (int i = 0; i < startPoints.Length; i++)
         {
-            GameObject game = Instantiate(coinsPrefab);
-            game.transform.SetParent(coinsContainer);
-            game.transform.localScale = Vector3.one;
-            game.transform.position = startPoints[i].position;
-            controllers.Add(game.GetComponent<ObjectFlyController>());
+            GameObject coin = Instantiate(coinsPrefab);
+            coin.transform.SetParent(coinsContainer);
+            coin.transform.localScale = Vector3.one;
+            coin.transform.position = startPoints[i].position;
+            controllers.Add(coin.GetComponent<ObjectFlyController>());
         }
 
         for (int i = 0; i < controllers.Count; i++)
