@@ -60,7 +60,7 @@ public class TaxesWindow : MonoBehaviour
     private void OnEnable()
     {
         // Opening the window stamps the current server time as the last collect time.
-        MainController.LastTaxesCollect = (float)OnlineBuffer.ServerTime;
+        MainController.LastTaxesCollect = OnlineBuffer.ServerTime;
         // Cancel first so re-enabling never stacks a second repeating UpdateTaxes call.
         CancelInvoke("UpdateTaxes");
         InvokeRepeating("UpdateTaxes", 0f, 1f);
@@ -133,9 +133,8 @@ public class TaxesWindow : MonoBehaviour
     public void UpdateWindow()
     {
         GoldTotal.text = MainController.CurrentTaxesAmount.ToString();
-        // Cast to float before int because TaxesPerHour may be an obscured type; the fraction is
-        // truncated, so 12.9 shows as "+ 12".
-        int perHour = (int)(float)MainController.TaxesPerHour;
+        // The fraction is truncated, so 12.9 shows as "+ 12".
+        int perHour = (int)MainController.TaxesPerHour;
         GoldPerHour.text = "+ " + perHour.ToString();
 
         TimeSpan ts;
@@ -159,7 +158,7 @@ public class TaxesWindow : MonoBehaviour
             CollectActive.SetActive(true);
         }
 
-        ts = Interface.GetTimeSpan((int)(float)MainController.SecondsToNextPeriod);
+        ts = Interface.GetTimeSpan((int)MainController.SecondsToNextPeriod);
         IncomeText.text = ts.Duration().ToString();
         IncomeProgress.SetProgress(MainController.TaxesProgress);
 
@@ -172,7 +171,7 @@ public class TaxesWindow : MonoBehaviour
             CollectButton.GetComponent<Image>().sprite = GreyButton;
         }
 
-        int periodIndex = (int)MainController.TaxPeriodIndex;
+        int periodIndex = MainController.TaxPeriodIndex;
         if(PeriodColors.ContainsKey(periodIndex))
         {
             Color periodColor = PeriodColors[periodIndex];
