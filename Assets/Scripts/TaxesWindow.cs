@@ -141,11 +141,10 @@ public class TaxesWindow : MonoBehaviour
 
         // Seconds since the last collect; for example, with a 3600 cooldown and 600 elapsed the
         // label shows 00:50:00.
-        int timeLeft = OnlineBuffer.ServerTime - OnlineBuffer.Instance.LastTaxTime;
-        if(timeLeft < BalanceController.TaxesCooldown)
+        int elapsed = OnlineBuffer.ServerTime - OnlineBuffer.Instance.LastTaxTime;
+        if(elapsed < BalanceController.TaxesCooldown)
         {
-            int timeOut = BalanceController.TaxesCooldown - timeLeft;
-            ts = Interface.GetTimeSpan(timeOut);
+            ts = Interface.GetTimeSpan(BalanceController.TaxesCooldown - elapsed);
             // Duration() keeps the label non-negative even if the server clock moved backwards.
             ButtonTimerLabel.text = ts.Duration().ToString();
 
