@@ -173,8 +173,7 @@ public class TaxesWindow : MonoBehaviour
         int periodIndex = MainController.TaxPeriodIndex;
         if(PeriodColors.ContainsKey(periodIndex))
         {
-            Color periodColor = PeriodColors[periodIndex];
-            IncomeProgress.SetColor(periodColor);
+            IncomeProgress.SetColor(PeriodColors[periodIndex]);
         }
     }
 
