@@ -60,7 +60,7 @@ public class StatusPanel : MonoBehaviour
     {
         // Refreshes once per real-time second, and only on the team screen outside battle. Using
         // realtimeSinceStartup keeps the rate when timeScale changes.
-        if (System.Convert.ToBoolean(MainController.InBattle) == false &&
+        if (!MainController.InBattle &&
             ServerController.StaticLoaded &&
             Interface.InterfaceMode == Interface.UIMode.Team &&
             Time.realtimeSinceStartup - LastUpdate >= 1)
