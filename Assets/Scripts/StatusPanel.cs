@@ -22,8 +22,8 @@ public class StatusPanel : MonoBehaviour
 
     float LastUpdate = 0;
 
-    Vector3 LabelPos1 = new Vector3(0.0f, 1.0f, 0.0f);
-    Vector3 LabelPos2 = new Vector3(0.0f, 7.0f, 0.0f);
+    Vector3 LabelPosWithoutTimer = new Vector3(0.0f, 1.0f, 0.0f);
+    Vector3 LabelPosWithTimer = new Vector3(0.0f, 7.0f, 0.0f);
     
     void Awake()
     {
@@ -132,7 +132,7 @@ public class StatusPanel : MonoBehaviour
 
                 // The league label moves up to make room for the timer, and back down when the
                 // timer is hidden.
-                LeagueLabel.transform.localPosition = LabelPos2;
+                LeagueLabel.transform.localPosition = LabelPosWithTimer;
 
             }
             else
@@ -140,7 +140,7 @@ public class StatusPanel : MonoBehaviour
                 GreenButton.SetActive(false);
                 OrangeButton.SetActive(false);
                 TimerLabel.gameObject.SetActive(false);
-                LeagueLabel.transform.localPosition = LabelPos1;
+                LeagueLabel.transform.localPosition = LabelPosWithoutTimer;
             }
         }
 
