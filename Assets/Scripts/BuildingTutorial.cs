@@ -182,7 +182,7 @@ public class BuildingTutorial : MonoBehaviour
         {
             if (!MainController.Instance.HireReady)
             {
-                if (HeroPanel.Instance.CardList[2].SlotType == 2)
+                if (HeroPanel.Instance.CardList[2].SlotType == HeroCard.LockedSlot)
                     StartTutor(1001);
                 else
                     StartTutor(1002);               
