@@ -526,7 +526,7 @@ public class TextController : MonoBehaviour, IObservable
     }
     public static string Reverse(string s)
     {
-        if (MainController.CurrentLanguage != 14) // 14 - irak
+        if (MainController.CurrentLanguage != (int)LangNumbers.IQ)
             return s;
         char[] charArray = s.ToCharArray();
         Array.Reverse(charArray);
