@@ -551,7 +551,6 @@ public class TextController : MonoBehaviour, IObservable
         // A null entry is removed in place and i steps back, so the next observer is not skipped.
         for (int i = 0; i < observers.Count; i++)
         {
-            IObserver obs = observers[i];
             if (observers[i] == null)
             {
                 RemoveObserver(observers[i]);
