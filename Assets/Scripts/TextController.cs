@@ -355,15 +355,15 @@ public class TextController : MonoBehaviour, IObservable
     /// <returns></returns>
     public static string SymbolReplacer(char symbol, string targetText, string targetString)
     {
-        string lower = ">" + symbol + "<";
-        string upper = "<" + symbol + ">";
+        string invertedTag = ">" + symbol + "<";
+        string tag = "<" + symbol + ">";
         // The ">x<" form is replaced when present; otherwise "<x>". Only one of the two forms is
         // replaced per pass. The second pass repeats this in upper case, e.g. 'n' also covers
         // "<N>".
-        targetString = targetString.Replace(targetString.Contains(lower) ? lower : upper, targetText);
-        lower = lower.ToUpper();
-        upper = upper.ToUpper();
-        targetString = targetString.Replace(targetString.Contains(lower) ? lower : upper, targetText);
+        targetString = targetString.Replace(targetString.Contains(invertedTag) ? invertedTag : tag, targetText);
+        invertedTag = invertedTag.ToUpper();
+        tag = tag.ToUpper();
+        targetString = targetString.Replace(targetString.Contains(invertedTag) ? invertedTag : tag, targetText);
         return targetString;
     }
     public JSONNode LoadJsonFile(string name)
