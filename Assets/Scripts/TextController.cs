@@ -395,17 +395,17 @@ public class TextController : MonoBehaviour, IObservable
             textLabel = CheckEmoji(textLabel);
         // A single character in the Arabic ranges makes the whole text right-to-left with the
         // Arabic font. This takes priority over the CJK check.
-        bool needLang = CheckLang(textLabel, LangNumbers.IQ);
+        bool needArabic = CheckLang(textLabel, LangNumbers.IQ);
         bool needKor = CheckLang(textLabel, LangNumbers.KR) || CheckLang(textLabel, LangNumbers.JP) || CheckLang(textLabel, LangNumbers.CN);
         text.text = textLabel;
-        text.isRightToLeftText = needLang;
+        text.isRightToLeftText = needArabic;
         // Alignment is mirrored only when NEEDREVERSE is absent; passing it keeps the component's
         // own alignment.
         if (!CheckParamByte(param, TextParams.NEEDREVERSE))
-            ReverseAlign(text, needLang);
+            ReverseAlign(text, needArabic);
         // Font priority: Arabic, then CJK/Hangul, then museo if requested, else panton.
         TMP_FontAsset desireFont = null;
-        if (needLang)
+        if (needArabic)
             desireFont = arabicFont;
         else if (needKor)
             desireFont = koreanFont;
