@@ -110,14 +110,14 @@ public class ServerLoaderController : MonoBehaviour
         LogController.Log("Parse version.", LogController.LogType.Warning);
 
         var checkVersion = staticText.Substring(0, 25);
-        var indexOfDoubleDot = checkVersion.IndexOf(':');
+        var colonIndex = checkVersion.IndexOf(':');
 
-        var intIndex = checkVersion.IndexOf('"', indexOfDoubleDot + 1) + 1;
-        var endIndex = checkVersion.IndexOf('"', intIndex);
+        var versionStart = checkVersion.IndexOf('"', colonIndex + 1) + 1;
+        var endIndex = checkVersion.IndexOf('"', versionStart);
 
-        LogController.Log("Static parse version - " + checkVersion.Substring(intIndex, endIndex - intIndex), LogController.LogType.Warning);
+        LogController.Log("Static parse version - " + checkVersion.Substring(versionStart, endIndex - versionStart), LogController.LogType.Warning);
 
-        return checkVersion.Substring(intIndex, endIndex - intIndex);
+        return checkVersion.Substring(versionStart, endIndex - versionStart);
     }
 
     public bool IsResorcesStatic()
