@@ -53,7 +53,7 @@ public class PoolManager<T> where T : MonoBehaviour {
 		
 		// Starts at curPoolSize, so only the new slots get fresh instances; they begin inactive.
 		for(int i = curPoolSize; i < newSize; i++) { // instantiate new gameobjects, and create new entries in array
-			GameObject go = GameObject.Instantiate(prefab, Vector3.zero, Quaternion.identity) as GameObject;
+			GameObject go = GameObject.Instantiate(prefab, Vector3.zero, Quaternion.identity);
 			
 			go.transform.SetParent(container);
             go.transform.localScale = Vector3.one;

@@ -27,7 +27,7 @@ public class RaidCard : MonoBehaviour {
         MainController.Instance.UpdateTaxes();
 
         firstReardText.text = (curRaidRevard.goldTaxPecent * MainController.TaxesPerHourBest).ToString();
-        secondRevardText.text = ((int)curRaidRevard.magicDust).ToString();
+        secondRevardText.text = curRaidRevard.magicDust.ToString();
 	
 		// Kept so registerToRaid can look up this card's difficulty.
 		raidID = curRaidRevard.raidID;
@@ -72,7 +72,7 @@ public class RaidCard : MonoBehaviour {
         raidTimerButton.SetActive(false);
 
         // These three values are read but do not affect the result below.
-        int curPoints = (int)(isClan ? Player.Instance.MyData.clanRaidPoints : Player.Instance.MyData.personalRaidPoints);
+        int curPoints = (isClan ? Player.Instance.MyData.clanRaidPoints : Player.Instance.MyData.personalRaidPoints);
         int curUsers = (isClan ? OnlineBuffer.Instance.RaidsClanMembers.Count : OnlineBuffer.Instance.RaidsPersonalMembers.Count);
         int curraidID = (isClan ? OnlineBuffer.Instance.CurrentClanRaid.RaidID : OnlineBuffer.Instance.CurrentPersonalRaid.RaidID);
 

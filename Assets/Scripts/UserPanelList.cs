@@ -20,7 +20,7 @@ public class UserPanelList : MonoBehaviour {
         // Strongest first by the first unit's power; the row matching userID is highlighted.
         var sortedUsers = users.OrderByDescending(pair => pair.Value.getUnit(0).GetPowerHero());
         foreach (var user in sortedUsers) {
-            usersPool.getFromPool(i).setUserInfo(user.Value, i, (int)user.Value.User.UserID == userID);
+            usersPool.getFromPool(i).setUserInfo(user.Value, i, user.Value.User.UserID == userID);
             i++;
         }
         usersPool.backToPool(i);
