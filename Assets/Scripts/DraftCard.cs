@@ -34,9 +34,7 @@ public class DraftCard : MonoBehaviour
 
 
 		// AllWave of zero gives an infinite or NaN fill amount.
-		float IndicatorFillAmount = (float)CurrentWave / (float)AllWave;
-
-		Indicator.fillAmount = IndicatorFillAmount;
+		Indicator.fillAmount = (float)CurrentWave / AllWave;
 
 		// The clan text "NPC" marks the enemy side and picks its animation.
 		MyAnimator.SetTrigger (UserClan == "NPC" ? "PlayAnim" : "PlayMyAnim");
