@@ -109,8 +109,8 @@ public class Stock : MonoBehaviour
 
     public void BuyStock()
     {
-        stockInfo sI = OnlineBuffer.Instance.LastStock;
-        ProductVO product = ShopController.Instance.GetActionItem(sI.stockId);
+        stockInfo info = OnlineBuffer.Instance.LastStock;
+        ProductVO product = ShopController.Instance.GetActionItem(info.stockId);
 
         if (product != null)
         {
@@ -147,31 +147,31 @@ public class Stock : MonoBehaviour
                     {
                         // Example: registration at 1000, finish offset 7200, server time 5000
                         // gives 3200 seconds, which prints as 00:53:20.
-                        double num = regTime + data.GetFinishTime() - OnlineBuffer.ServerTime;
+                        double secondsLeft = regTime + data.GetFinishTime() - OnlineBuffer.ServerTime;
 
-                        if (num < 0)
+                        if (secondsLeft < 0)
                         {
-                            num = 0;
+                            secondsLeft = 0;
                         }
 
-                        TimeSpan t1 = TimeSpan.FromSeconds(num);
+                        TimeSpan timeLeft = TimeSpan.FromSeconds(secondsLeft);
 
                         // The hours count the days too: 25 hours remaining prints as 25.
-                        string h = ((int)t1.TotalHours).ToString();
-                        string m = t1.Minutes.ToString();
-                        string s = t1.Seconds.ToString();
+                        string h = ((int)timeLeft.TotalHours).ToString();
+                        string m = timeLeft.Minutes.ToString();
+                        string s = timeLeft.Seconds.ToString();
 
-                        if (t1.TotalHours < 10)
+                        if (timeLeft.TotalHours < 10)
                         {
-                            h = "0" + t1.Hours.ToString();
+                            h = "0" + timeLeft.Hours.ToString();
                         }
-                        if (t1.Minutes < 10)
+                        if (timeLeft.Minutes < 10)
                         {
-                            m = "0" + t1.Minutes.ToString();
+                            m = "0" + timeLeft.Minutes.ToString();
                         }
-                        if (t1.Seconds < 10)
+                        if (timeLeft.Seconds < 10)
                         {
-                            s = "0" + t1.Seconds.ToString();
+                            s = "0" + timeLeft.Seconds.ToString();
                         }
 
                         TimerText = h + ":" + m + ":" + s;
