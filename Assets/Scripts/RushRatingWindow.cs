@@ -53,7 +53,7 @@ public class RushRatingWindow : MemberList {
     public Transform topPosition;
     public Transform bottomMax;
     public GameObject additionalPanel;
-    Vector3 intPos;
+    Vector3 startPosition;
     Vector2 pointDir;
     bool Instantiates;
     bool RushInit;
@@ -61,7 +61,7 @@ public class RushRatingWindow : MemberList {
     #region metods
     void Awake() {
         Instance = this;
-        intPos = SlideObject.transform.position;
+        startPosition = SlideObject.transform.position;
     }
 
     public void additonalPanelActive(Transform pos) {
@@ -96,7 +96,7 @@ public class RushRatingWindow : MemberList {
             // Once the content reaches the top marker it snaps back to its position from Awake.
             if(SlideObject.transform.position.y <= topPosition.transform.position.y) {
                 SlideArea.StopMovement();
-                SlideObject.transform.position = intPos;
+                SlideObject.transform.position = startPosition;
             }
         }
     }
@@ -234,8 +234,8 @@ public class RushRatingWindow : MemberList {
     /// <summary>
     /// The column name is passed to the server as is; the new order comes back as another message.
     /// </summary>
-    public void sorted(string post) {
-        ServerController.Instance.RatingUsersGet(post, true);
+    public void sorted(string column) {
+        ServerController.Instance.RatingUsersGet(column, true);
     }
     #endregion;
 }
