@@ -30,11 +30,11 @@ public class PulseElementController : MonoBehaviour {
 	/// one unit of time, speed cycles a second.
 	/// </summary>
 	private IEnumerator Pulse() {
-		float startTime = 0;
+		float phase = 0;
 
 		while(true) {
-			startTime += Time.deltaTime * speed;
-			float scale = ac.Evaluate(startTime % 1f);
+			phase += Time.deltaTime * speed;
+			float scale = ac.Evaluate(phase % 1f);
 			rt.localScale = new Vector3(scale, scale, 1f);
 			yield return null;
 		}
