@@ -95,8 +95,8 @@ public class ClanWarIsland : MonoBehaviour
 		BalanceController.Instance.UpdateClanIncome();
 
 		//allbuildings hide
-		int ClanRegionCount = 0;
-		int EnemyRegionCount = 0;
+		int OpponentRegionCount = 0;
+		int OwnRegionCount = 0;
 
 		foreach (KeyValuePair<int, ClanBuilding> Pair in BuildingObjects)
 		{
@@ -107,47 +107,47 @@ public class ClanWarIsland : MonoBehaviour
 
 		if (ClanWarController.Instance.IsHasClanWarNow())
 		{
-			// When the player's clan is not ClanID1, Clan1's regions go into ClanRegionCount; only
+			// When the player's clan is not ClanID1, Clan1's regions go into OpponentRegionCount; only
 			// the side that was null-checked is tested, the other is read directly.
 			if (ClanController.Instance.ClanID != ClanWarController.Instance.ClanID1)
 			{
 				if (ClanWarController.Instance.Clan1 != null)
 				{
-					ClanRegionCount = ClanWarController.Instance.Clan1.Regions;
-					EnemyRegionCount = ClanWarController.Instance.Clan2.Regions;
+					OpponentRegionCount = ClanWarController.Instance.Clan1.Regions;
+					OwnRegionCount = ClanWarController.Instance.Clan2.Regions;
 				}
 			}
 			else
 			{
 				if (ClanWarController.Instance.Clan2 != null)
 				{
-					ClanRegionCount = ClanWarController.Instance.Clan2.Regions;
-					EnemyRegionCount = ClanWarController.Instance.Clan1.Regions;
+					OpponentRegionCount = ClanWarController.Instance.Clan2.Regions;
+					OwnRegionCount = ClanWarController.Instance.Clan1.Regions;
 				}
 			}
 		}
-		// Zero enemy regions falls back to the clan's own region count, and to 1 when that is also
+		// Zero own regions falls back to the clan's region count, and to 1 when that is also
 		// zero, so at least castles 1 and 2 are always marked captured.
-		if (EnemyRegionCount == 0)
+		if (OwnRegionCount == 0)
 		{
 			if (ClanController.Instance.RegionsCount > 0)
 			{
-				EnemyRegionCount = ClanController.Instance.RegionsCount;
+				OwnRegionCount = ClanController.Instance.RegionsCount;
 			}
 			else
 			{
-				EnemyRegionCount = 1;
+				OwnRegionCount = 1;
 			}
 		}
 
 		int ind = 1;
 
-		if (ClanRegionCount > 0)
+		if (OpponentRegionCount > 0)
 		{
 			int enemyid = 8;
 			// With 7 regions this stops at 6, so enemy ids 8..13 are shown; otherwise ids
 			// 8..(7+count), e.g. 3 regions show 8, 9, 10.
-			while ((ClanRegionCount == 7) ? (ind < ClanRegionCount) : (ind <= ClanRegionCount))
+			while ((OpponentRegionCount == 7) ? (ind < OpponentRegionCount) : (ind <= OpponentRegionCount))
 			{
 				ClanBuilding clanbuilding = BuildingObjects[enemyid];
 				if (clanbuilding != null)
@@ -159,13 +159,13 @@ public class ClanWarIsland : MonoBehaviour
 				enemyid++;
 			}
 		}
-		if (EnemyRegionCount > 0)
+		if (OwnRegionCount > 0)
 		{
 
 			int ind2 = 1;
 			// The bound runs one past the count: 2 regions mark ids 1, 2 and 3, while 7 regions
 			// mark only 1..7.
-			while ((EnemyRegionCount == 7) ? (ind2 < EnemyRegionCount + 1) : (ind2 <= EnemyRegionCount + 1))
+			while ((OwnRegionCount == 7) ? (ind2 < OwnRegionCount + 1) : (ind2 <= OwnRegionCount + 1))
 			{
 				ClanBuilding clanbuilding = BuildingObjects[ind2];
 				if (clanbuilding != null)
