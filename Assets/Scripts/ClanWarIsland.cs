@@ -162,19 +162,19 @@ public class ClanWarIsland : MonoBehaviour
 		if (OwnRegionCount > 0)
 		{
 
-			int ind2 = 1;
+			int castleID = 1;
 			// The bound runs one past the count: 2 regions mark ids 1, 2 and 3, while 7 regions
 			// mark only 1..7.
-			while ((OwnRegionCount == 7) ? (ind2 < OwnRegionCount + 1) : (ind2 <= OwnRegionCount + 1))
+			while ((OwnRegionCount == 7) ? (castleID < OwnRegionCount + 1) : (castleID <= OwnRegionCount + 1))
 			{
-				ClanBuilding clanbuilding = BuildingObjects[ind2];
+				ClanBuilding clanbuilding = BuildingObjects[castleID];
 				if (clanbuilding != null)
 				{
 					clanbuilding.SetStatus(CastleStatus.Captured);
 					clanbuilding.gameObject.SetActive(true);
 				}
-                Debug.Log("BuildingObjects - " + BuildingObjects[ind2]);
-				ind2++;
+                Debug.Log("BuildingObjects - " + BuildingObjects[castleID]);
+				castleID++;
 			}
 		}
 
@@ -350,10 +350,10 @@ public class ClanWarIsland : MonoBehaviour
 				Image im = hex.GetComponent<Image>();
 				// Shifts by the gap between the sprite's vertical centre and its pivot so sprites
 				// of different pivots line up on the same centre.
-				float spriteHeight = im.sprite.rect.height * 0.5f - im.sprite.pivot.y;
+				float pivotOffset = im.sprite.rect.height * 0.5f - im.sprite.pivot.y;
 
 
-				localpos.y += spriteHeight;
+				localpos.y += pivotOffset;
 
 				hex.transform.localScale = targetScale;
 				hex.transform.SetAsLastSibling();
