@@ -32,8 +32,8 @@ public class IslandCard : ListMember {
         // know.
         if (id != Player.Instance.GetCurrentIsland())
         {
-            Island i1 = Storage.Instance.GetIsland(id);
-            if (i1 != null)
+            Island island = Storage.Instance.GetIsland(id);
+            if (island != null)
             {
                 ServerController.Instance.SetIsland(id);
                 Interface.Instance.CloseTaxesWindow();
@@ -45,11 +45,11 @@ public class IslandCard : ListMember {
     {
         int id = Index + 1;
 
-        Island i1 = Storage.Instance.GetIsland(id);
+        Island island = Storage.Instance.GetIsland(id);
 
-        if (i1 != null)
+        if (island != null)
         {
-			string name = TextController.Instance.getText(i1.IslandName);
+			string name = TextController.Instance.getText(island.IslandName);
 			NameLabel.text = name;
 
 			string idString = string.Empty + id;
@@ -62,8 +62,8 @@ public class IslandCard : ListMember {
 				Icon.SetNativeSize();
 			}
 				
-			int max = i1.CityList.Count;
-			int cap = i1.GetCapturedCount();
+			int max = island.CityList.Count;
+			int cap = island.GetCapturedCount();
 			
 			ProgressLabel.text = string.Empty + cap + "/" + max;
 			ProgressLabel.gameObject.SetActive(true);
@@ -71,7 +71,7 @@ public class IslandCard : ListMember {
 			
 			// The three states are checked in order captured, opened, locked, so a captured island
 			// never gets the blue material.
-			if (i1.IsCaptured())
+			if (island.IsCaptured())
 			{
 				CapturedButton.SetActive(true);
 
@@ -81,7 +81,7 @@ public class IslandCard : ListMember {
 				BluePanel.material = null;
 				Icon.material = null;
 			}
-			else if (i1.IsOpenedIsland())
+			else if (island.IsOpenedIsland())
 			{
 				CapturedButton.SetActive(false);
 
@@ -167,8 +167,8 @@ public class IslandList : MemberList {
 
     public void OnMemberSelect(ListMember member)
     {
-        IslandCard Island = (IslandCard)member;
-        Debug.Log ("island" + (Island.Index + 1));
+        IslandCard card = (IslandCard)member;
+        Debug.Log ("island" + (card.Index + 1));
     }
 
 }
