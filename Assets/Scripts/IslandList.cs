@@ -49,8 +49,7 @@ public class IslandCard : ListMember {
 
         if (island != null)
         {
-			string name = TextController.Instance.getText(island.IslandName);
-			NameLabel.text = name;
+			NameLabel.text = TextController.Instance.getText(island.IslandName);
 
 			string idString = string.Empty + id;
 			// Icons are looked up by the id as a string, for example "3".
