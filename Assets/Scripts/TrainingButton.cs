@@ -21,8 +21,7 @@ public class TrainingButton : MonoBehaviour
         var trainStats = BalanceController.Instance.GetTrainingStats(TrainingID);
         if(trainStats != null)
         {
-            var name = TextController.Instance.getText(trainStats.Name);
-            NameLabel.text = name;
+            NameLabel.text = TextController.Instance.getText(trainStats.Name);
         }
     }
 
