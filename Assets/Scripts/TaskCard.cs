@@ -29,7 +29,7 @@ public class TaskCard : ListMember
     {
         // The reward is collected by DynamicID, which is a different key from the sorted index
         // this card displays.
-        ServerController.Instance.CollectTaskReward((int)CurrentTask.DynamicID);
+        ServerController.Instance.CollectTaskReward(CurrentTask.DynamicID);
     }
 
     public override void MakeSelected()
@@ -47,7 +47,7 @@ public class TaskCard : ListMember
         if (FTask != null)
         {
             CurrentTask = FTask;
-            TaskType type = BalanceController.Instance.GetTaskType((int)FTask.TypeID);
+            TaskType type = BalanceController.Instance.GetTaskType(FTask.TypeID);
 
             if (type != null)
             {
@@ -86,7 +86,7 @@ public class TaskCard : ListMember
                     BackImage.sprite = BlueButton;
                 }
 
-                Sprite getIcon = Storage.Instance.GetTaskIcon((int)FTask.TypeID);
+                Sprite getIcon = Storage.Instance.GetTaskIcon(FTask.TypeID);
 
                 // A missing icon leaves the previous sprite, which can carry over when cards are
                 // reused.
