@@ -29,11 +29,11 @@ public class TournamentMenu : MonoBehaviour
             updateButtons();
         }
 
-        string s;
+        string trigger;
 
         if (isExpand)
         {
-            s = "isOpen";
+            trigger = "isOpen";
             ServerController.Instance.GetRaidPersonalList();
             ServerController.Instance.GetRaidClanList();
             StopInfoRoutine();
@@ -41,11 +41,11 @@ public class TournamentMenu : MonoBehaviour
         }
         else
         {
-            s = "isClose";
+            trigger = "isClose";
             StopInfoRoutine();
         }
 
-        anim.SetTrigger(s);
+        anim.SetTrigger(trigger);
 
     }
 
