@@ -60,10 +60,10 @@ public class ScrollClamp : MonoBehaviour
         {
             // The left limit grows with the square of the card count: 10 cards give 2.56, squared
             // and negated to -6.5536, and is never right of the right limit, fixed at -2.7.
-            var m = ProfileItems.Instance.CardList.Count * 0.256f;
-            m *= -m;
-            MyTranform.position = new Vector3(Mathf.Clamp(MyTranform.position.x, Mathf.Min(m, -2.7f), -2.7f), MyTranform.position.y);
-            Debug.Log(m);
+            var leftLimit = ProfileItems.Instance.CardList.Count * 0.256f;
+            leftLimit *= -leftLimit;
+            MyTranform.position = new Vector3(Mathf.Clamp(MyTranform.position.x, Mathf.Min(leftLimit, -2.7f), -2.7f), MyTranform.position.y);
+            Debug.Log(leftLimit);
         }
 
     }
