@@ -159,11 +159,11 @@ public class VictoryWindow : MonoBehaviour
         {
             QuestPvPSection.SetActive(true);
             EventSection.SetActive(false);
-            QuestGroup group = BalanceController.Instance.GetQuestGroup((int)QuestController.Instance.currentFraction);
+            QuestGroup group = BalanceController.Instance.GetQuestGroup(QuestController.Instance.currentFraction);
             string name = TextController.Instance.getText(group.Name);
             FractionLabel.text = name.ToUpper();
             //репутация
-            Enums.Reputation rep = QuestController.Instance.getReputation(QuestController.Instance.GetCurrentReputation(), (int)QuestController.Instance.currentFraction);
+            Enums.Reputation rep = QuestController.Instance.getReputation(QuestController.Instance.GetCurrentReputation(), QuestController.Instance.currentFraction);
             ReputationLabel.text = TextController.Instance.getReputationText((int)rep);
         }
         else
@@ -188,8 +188,8 @@ public class VictoryWindow : MonoBehaviour
             RewardPanel panel = QuestRewardPanel.GetComponent<RewardPanel>();
             // Dust gained is the current total minus the total saved before battle, for example
             // 150 - 120 = 30; the dust panel shows only when this is positive.
-            int dustReward = (int)Player.Instance.MagicDust - (int)CurrentReward.PrevMagicDust;
-            panel.SetReward((int)CurrentReward.Gold, (int)CurrentReward.Reputation, (int)CurrentReward.Exp, dustReward);
+            int dustReward = Player.Instance.MagicDust - CurrentReward.PrevMagicDust;
+            panel.SetReward(CurrentReward.Gold, CurrentReward.Reputation, CurrentReward.Exp, dustReward);
             if (dustReward > 0) {
                 DustPanel.SetActive(true);
             }
@@ -204,7 +204,7 @@ public class VictoryWindow : MonoBehaviour
             QuestLoosePanel.SetActive(true);
         }
         //иконка
-        Sprite LeagueIcon = Storage.Instance.GetQuestGroupIcon((int)QuestController.Instance.currentFraction);
+        Sprite LeagueIcon = Storage.Instance.GetQuestGroupIcon(QuestController.Instance.currentFraction);
         if (LeagueIcon != null)
         {
             QuesIco.gameObject.SetActive(true);
@@ -246,7 +246,7 @@ public class VictoryWindow : MonoBehaviour
                 icon = OnlineBuffer.Instance.itemsDB[Player.Instance.rewardItem].ico;
                 itemName = OnlineBuffer.Instance.itemsDB[Player.Instance.rewardItem].Name + "\n" + OnlineBuffer.Instance.itemsDB[Player.Instance.rewardItem].DescriptionOld;
             }
-            panel.SetRewardPVP((int)CurrentReward.Gold, (int)CurrentReward.Glory, (int)CurrentReward.Exp, (int)CurrentReward.Crystals, icon, itemName);
+            panel.SetRewardPVP(CurrentReward.Gold, CurrentReward.Glory, CurrentReward.Exp, CurrentReward.Crystals, icon, itemName);
             PVPRewardPanel.SetActive(true);
         }
         else
@@ -254,7 +254,7 @@ public class VictoryWindow : MonoBehaviour
             //поражение
 
             RewardPanel panel = PVPLoosePanel.GetComponent<RewardPanel>();
-            panel.SetDrop((int)CurrentReward.Glory);
+            panel.SetDrop(CurrentReward.Glory);
             PVPLoosePanel.SetActive(true);
 
         }
@@ -288,15 +288,15 @@ public class VictoryWindow : MonoBehaviour
         RushInfo.SetActive(true);
 
         // Gold gained is the current gold minus the gold stored before the fight.
-        int goldReward = (int)OnlineBuffer.Instance.CurrentUserData.gold - (int)FightController.Instance.gold;
+        int goldReward = OnlineBuffer.Instance.CurrentUserData.gold - FightController.Instance.gold;
         // Kill ratio, for example 6 kills of 8 enemies gives 0.75, which is turned into a star
         // count. The count also indexes gloryReward, so it must stay within that array.
         float tempPercent = (float)MainController.LastBattleKills / FightController.Instance.CurrentRushEnemyCount;
         int starsCount = OnlineBuffer.Instance.GetRushStarsValue(tempPercent);       
         int gloryReward = RushController.Instance.gloryReward[starsCount];
 
-        Sprite LeagueOfPlayer = Storage.Instance.GetLeagueIcon((int)OnlineBuffer.Instance.CurrentUserData.league_id);
-        Sprite LeagueOfOponent = Storage.Instance.GetLeagueIcon((int)OnlineBuffer.Instance.CurrentEnemy.LeagueID);
+        Sprite LeagueOfPlayer = Storage.Instance.GetLeagueIcon(OnlineBuffer.Instance.CurrentUserData.league_id);
+        Sprite LeagueOfOponent = Storage.Instance.GetLeagueIcon(OnlineBuffer.Instance.CurrentEnemy.LeagueID);
         if (LeagueOfPlayer != null)
         {
             PlayerData.LeagueImage.sprite = LeagueOfPlayer;
@@ -371,8 +371,8 @@ public class VictoryWindow : MonoBehaviour
         RaidPanel.SetActive(true);
         if (!isClan)
         {
-            int goldReward = (int)OnlineBuffer.Instance.CurrentUserData.gold - (int)FightController.Instance.gold;
-            int dustReward = (int)Player.Instance.MagicDust - (int)CurrentReward.PrevMagicDust;
+            int goldReward = OnlineBuffer.Instance.CurrentUserData.gold - FightController.Instance.gold;
+            int dustReward = Player.Instance.MagicDust - CurrentReward.PrevMagicDust;
 
             panel.SetRewardRaid(false, goldReward, dustReward);
         }else
