@@ -15,7 +15,7 @@ public class RaidMemberCard : MonoBehaviour {
     /// </summary>
     public void setCard(PersonalRaidUser user, bool isClanUser,int StarsCount) {
         isClanUsers = isClanUser;
-        userID = (int)user.User.UserID;
+        userID = user.User.UserID;
 
         playerName.text = user.User.UserName;
         playerLevel.text = user.User.Level.ToString();

@@ -90,14 +90,14 @@ public class RaidPanelController : MonoBehaviour {
         // The query is lazy and is evaluated again by each loop; users with UserID 0 are skipped.
         var sortedDict = from entry in raidFields.raidUsers orderby entry.Value.getUnit(0).GetPowerHero() descending select entry;
         foreach (var raider in sortedDict) {
-            if ((int)raider.Value.User.UserID != 0) {
+            if (raider.Value.User.UserID != 0) {
                 if (maxStats < raider.Value.getUnit(0).GetPowerHero()) {
                     maxStats = raider.Value.getUnit(0).GetPowerHero();
                 }
             }
         }
         foreach (var raider in sortedDict) {
-            if ((int)raider.Value.User.UserID != 0) {
+            if (raider.Value.User.UserID != 0) {
                 raidMemberCardsPool.getFromPool(i).setCard(raider.Value, isClanPanel,SetStars(raider.Value.getUnit(0).GetPowerHero(), maxStats));
                 i++;
             }
