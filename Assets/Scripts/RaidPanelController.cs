@@ -110,25 +110,25 @@ public class RaidPanelController : MonoBehaviour {
     /// </summary>
     public int SetStars(float StatsHero, float MaxStat) {
 
-        float Porc = StatsHero * 100.0f / MaxStat;
+        float percent = StatsHero * 100.0f / MaxStat;
 
         int NewStars = 0;
-        if (Porc >= 92) {
+        if (percent >= 92) {
             NewStars = 6;
         } else
-        if (Porc >= 80) {
+        if (percent >= 80) {
             NewStars = 5;
         } else
-        if (Porc < 80 && Porc >= 70) {
+        if (percent < 80 && percent >= 70) {
             NewStars = 4;
         } else
-        if (Porc < 70 && Porc >= 55) {
+        if (percent < 70 && percent >= 55) {
             NewStars = 3;
         } else
-        if (Porc < 55 && Porc >= 40) {
+        if (percent < 55 && percent >= 40) {
             NewStars = 2;
         } else
-        if (Porc < 40 && Porc >= 20) {
+        if (percent < 40 && percent >= 20) {
             NewStars = 1;
         } else {
             NewStars = 0;
