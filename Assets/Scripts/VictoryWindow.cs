@@ -291,8 +291,8 @@ public class VictoryWindow : MonoBehaviour
         int goldReward = OnlineBuffer.Instance.CurrentUserData.gold - FightController.Instance.gold;
         // Kill ratio, for example 6 kills of 8 enemies gives 0.75, which is turned into a star
         // count. The count also indexes gloryReward, so it must stay within that array.
-        float tempPercent = (float)MainController.LastBattleKills / FightController.Instance.CurrentRushEnemyCount;
-        int starsCount = OnlineBuffer.Instance.GetRushStarsValue(tempPercent);       
+        float killRatio = (float)MainController.LastBattleKills / FightController.Instance.CurrentRushEnemyCount;
+        int starsCount = OnlineBuffer.Instance.GetRushStarsValue(killRatio);       
         int gloryReward = RushController.Instance.gloryReward[starsCount];
 
         Sprite LeagueOfPlayer = Storage.Instance.GetLeagueIcon(OnlineBuffer.Instance.CurrentUserData.league_id);
@@ -303,19 +303,19 @@ public class VictoryWindow : MonoBehaviour
             PlayerData.LeagueImage.SetNativeSize();
             // Each league icon is set to its native size and then scaled down by 3.3; for example
             // 330x165 becomes 100x50.
-            float k = PlayerData.LeagueImage.rectTransform.GetWidth()/3.3f;
-            float y = PlayerData.LeagueImage.rectTransform.GetHeight() / 3.3f;
-            PlayerData.LeagueImage.rectTransform.SetWidth(k);
-            PlayerData.LeagueImage.rectTransform.SetHeight(y);
+            float playerWidth = PlayerData.LeagueImage.rectTransform.GetWidth()/3.3f;
+            float playerHeight = PlayerData.LeagueImage.rectTransform.GetHeight() / 3.3f;
+            PlayerData.LeagueImage.rectTransform.SetWidth(playerWidth);
+            PlayerData.LeagueImage.rectTransform.SetHeight(playerHeight);
         }
         if (LeagueOfOponent != null)
         {
             OpponentData.LeagueImage.sprite = LeagueOfOponent;
             OpponentData.LeagueImage.SetNativeSize();
-            float k1 = OpponentData.LeagueImage.rectTransform.GetWidth()/3.3f;
-            float y1 = OpponentData.LeagueImage.rectTransform.GetHeight() / 3.3f;
-            OpponentData.LeagueImage.rectTransform.SetWidth(k1);
-            OpponentData.LeagueImage.rectTransform.SetHeight(y1);
+            float opponentWidth = OpponentData.LeagueImage.rectTransform.GetWidth()/3.3f;
+            float opponentHeight = OpponentData.LeagueImage.rectTransform.GetHeight() / 3.3f;
+            OpponentData.LeagueImage.rectTransform.SetWidth(opponentWidth);
+            OpponentData.LeagueImage.rectTransform.SetHeight(opponentHeight);
         }
 
         OpponentData.KillCount.text = MainController.LastBattleKills + "/" + FightController.Instance.CurrentRushEnemyCount;
