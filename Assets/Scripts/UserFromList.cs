@@ -17,17 +17,17 @@ public class UserFromList : MonoBehaviour {
     /// </summary>
     public void setUserInfo(PersonalRaidUser user, int index, bool isCurrent) {
         int Stars = 0;
-        List<Hero> lh = new List<Hero>();
+        List<Hero> heroes = new List<Hero>();
 
 
-        lh.AddRange(user.GetAllUnits());
+        heroes.AddRange(user.GetAllUnits());
 
-        lh.Sort(Hero.StarsComparer);
+        heroes.Sort(Hero.StarsComparer);
 
-        lh.Reverse();
+        heroes.Reverse();
 
         float MaxStat = 0;
-        foreach (Hero item in lh) {
+        foreach (Hero item in heroes) {
             if (item.UserID != 0) {
                 if (MaxStat < item.GetPowerHero()) {
                     MaxStat = item.GetPowerHero();
@@ -36,11 +36,11 @@ public class UserFromList : MonoBehaviour {
         }
 
         for (int i = 0; i < heroIcon.Length; i++) {
-            if (i < lh.Count) {
+            if (i < heroes.Count) {
                 // Uses the last enabled RaidPanelController singleton, which must exist.
-                Stars = RaidPanelController.Instance.SetStars(lh[i].GetPowerHero(), MaxStat);
+                Stars = RaidPanelController.Instance.SetStars(heroes[i].GetPowerHero(), MaxStat);
                 heroIcon[i].parentGO.SetActive(true);
-                heroIcon[i].ico.sprite = Storage.Instance.GetHeroMiniIcon(lh[i].BasicClass);
+                heroIcon[i].ico.sprite = Storage.Instance.GetHeroMiniIcon(heroes[i].BasicClass);
 
                 for (int j = 0; j < heroIcon[i].Stars.Length; j++) {
                     heroIcon[i].Stars[j].gameObject.SetActive(false);
