@@ -11,7 +11,7 @@ public class UIDRAGGER : MonoBehaviour, IDragHandler, IEndDragHandler {
     public Image[] Slots;
     public ScrollRect ItemsSrollPanel;
 
-    private Image selectedUIPanels;
+    private Image selectedImage;
     private ItemSlot SelectedSlot;
     private Vector3 moveOffset;
     private float lastClickTime;
@@ -76,13 +76,13 @@ public class UIDRAGGER : MonoBehaviour, IDragHandler, IEndDragHandler {
     {
         if (imageIsAvailableInArray(image))
         {
-            selectedUIPanels = image;
-            moveOffset = selectedUIPanels.transform.position - currentPos;
+            selectedImage = image;
+            moveOffset = selectedImage.transform.position - currentPos;
             Debug.Log("selectImage");
         }
         else
         {
-            selectedUIPanels = null;
+            selectedImage = null;
         }
 
     }
@@ -301,7 +301,7 @@ public class UIDRAGGER : MonoBehaviour, IDragHandler, IEndDragHandler {
 
     public void OnDrag(PointerEventData eventData)
     {
-        if (selectedUIPanels != null && UseDragAndDrop)
+        if (selectedImage != null && UseDragAndDrop)
         {
             Vector2 localPointerPosition;
             RectTransformUtility.ScreenPointToLocalPointInRectangle(
@@ -312,7 +312,7 @@ public class UIDRAGGER : MonoBehaviour, IDragHandler, IEndDragHandler {
 
             // Converts the pointer through the canvas so the image follows it under any canvas
             // scale or camera, then adds the offset from the grab.
-            selectedUIPanels.transform.position = parentCanvasOfImageToMove.transform.TransformPoint(localPointerPosition) + moveOffset;
+            selectedImage.transform.position = parentCanvasOfImageToMove.transform.TransformPoint(localPointerPosition) + moveOffset;
 
         }
     }
@@ -329,14 +329,14 @@ public class UIDRAGGER : MonoBehaviour, IDragHandler, IEndDragHandler {
 
     public void OnEndDrag(PointerEventData eventData)
     {
-        if (selectedUIPanels != null && UseDragAndDrop)
+        if (selectedImage != null && UseDragAndDrop)
         {
             foreach (Image image in Slots)
             {
                 var slotRect = RectTransformToScreenSpace(image.GetComponent<RectTransform>());
                 // Dropping counts only if the image's position lies inside a slot's screen rect;
                 // the raycast then picks the cloth slot under the pointer.
-                if (slotRect.Contains(selectedUIPanels.rectTransform.position))
+                if (slotRect.Contains(selectedImage.rectTransform.position))
                 {
                     PointerEventData pointerData = new PointerEventData(EventSystem.current);
                     pointerData.position = Input.mousePosition;
