@@ -84,7 +84,7 @@ public static partial class Scene
         }
     }
 
-    // What each job's part of the scene needs (prefabs, arrays, components on placeholders), one
+    // What each part of the scene needs (prefabs, arrays, components on placeholders), one
     // file a part: SceneTaxes.cs and so on.
     static partial void WireTaxes();
     static partial void WireRaids();
