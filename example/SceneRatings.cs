@@ -20,8 +20,7 @@ public static partial class Scene
         // The window sits below the screen's top bar; its list scrolls on its ScrollRect.
         rating.transform.localPosition = new Vector3(0, -40, 0);
         rating.SlideArea.onValueChanged.AddListener(rating.OnScroll);
-        RushRatingCard card = rating.CardPrefab.GetComponent<RushRatingCard>();
-        card.List = rating;
+        rating.CardPrefab.GetComponent<RushRatingCard>().List = rating;
 
         Interface ui = Get<Interface>();
         ui.ProfileName.transform.SetParent(ui.ProfileWindow.transform, false);
