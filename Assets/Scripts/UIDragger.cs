@@ -54,12 +54,11 @@ public class UIDRAGGER : MonoBehaviour, IDragHandler, IEndDragHandler {
         AdditionalTutor.Instance.checkTutorialCancel(AdditionalTutor.TutorialType.AddCloth, 3);
     }
 
-    private bool imageIsAvailableInArray(Image image)
+    private bool isDragItem(Image image)
     {
         bool result = false;
 
-        // Only the tag decides whether an image can be dragged; the Slots array is not consulted
-        // despite the method name.
+        // Only the tag decides whether an image can be dragged; the Slots array is not consulted.
         if (image.gameObject.tag == "DragItem")
         {
             result = true;
@@ -74,7 +73,7 @@ public class UIDRAGGER : MonoBehaviour, IDragHandler, IEndDragHandler {
     /// </summary>
     private void selectImage(Image image, Vector3 currentPos)
     {
-        if (imageIsAvailableInArray(image))
+        if (isDragItem(image))
         {
             selectedImage = image;
             moveOffset = selectedImage.transform.position - currentPos;
