@@ -41,12 +41,12 @@ public class RaidController : MonoBehaviour {
 
     void updateListsPersonal() {
         personalRaid.updateRaidCards();
-        personalRaid.updateMemberCars();
+        personalRaid.updateMemberCards();
     }
 
     void updateListsClan() {
         clanRaid.updateRaidCards();
-        clanRaid.updateMemberCars();
+        clanRaid.updateMemberCards();
     }
 
     #region Public Functions

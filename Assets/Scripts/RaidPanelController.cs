@@ -68,7 +68,7 @@ public class RaidPanelController : MonoBehaviour {
         }
     }
 
-    public void updateMemberCars() {
+    public void updateMemberCards() {
 
         if (!isClanPanel) {
             panelUI.raidPontsText.text = StringConcatenator.Instance.Add(Player.Instance.MyData.personalRaidPoints.ToString()).Add(" / ").Add(BalanceController.MaxPersonalRaidPoints.ToString()).getString();
